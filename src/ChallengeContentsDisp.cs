@@ -594,7 +594,7 @@ public class ChallengeContentsDisp : MonoBehaviour
       case eRNo1.R1_INIT0:
         // Waits until WindowSimple's own state has reached 1, meaning the window has opened,
         // before accepting input.
-        if (mWindowSimple.mBaseRNo0 >= 1)
+        if (mWindowSimple.mBaseRNo0 >= WindowSimple.eRNo0.WINDOW_R0_MOVE)
         {
           mRNo1 = eRNo1.R1_MOVE0;
           mHitBan.SetActive(false);

@@ -385,7 +385,7 @@ public class ChallengeLockDisp : MonoBehaviour {
 		case eDispR1.R1_INIT0:
 			// Waits until the window's open animation has reached its move step before taking
 			// input.
-			if( mWindowSimple.mBaseRNo0 >= WindowSimple.eBaseRNo0.R0_MOVE0 ) {
+			if( mWindowSimple.mBaseRNo0 >= WindowSimple.eRNo0.WINDOW_R0_MOVE ) {
 				mRNo1 = (int)eDispR1.R1_MOVE0;
 				mHitBan.SetActive( false );
 				mContents.SetActive( true );

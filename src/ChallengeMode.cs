@@ -435,7 +435,7 @@ public class ChallengeMode : WindowBaseScript
 
 		clrRuleString = Localization.Get( "CLG_DEFEAT");
 
-		if( (rule_w & (uint)SysManager.eCONDITIONS.CON_DAMAGE) != 0)
+		if( (rule_w & (uint)SysManager.eCRULE.HIT_____) != 0)
 		{
 			clrRuleString = Localization.Get( "CLG_HIT");
 			if( clrRuleString != null)
@@ -443,7 +443,7 @@ public class ChallengeMode : WindowBaseScript
 				clrRuleString = clrRuleString.Replace( "#", rulePtr.ToString( "0"));
 			}
 		}
-		else if( ( rule_w & (uint)SysManager.eCONDITIONS.CON_THROW) != 0)
+		else if( ( rule_w & (uint)SysManager.eCRULE.FINISH__) != 0)
 		{
 			switch( rulePtr)
 			{
@@ -462,7 +462,7 @@ public class ChallengeMode : WindowBaseScript
 			default:	break;
 			}
 		}
-		else if( ( rule_w & (uint)SysManager.eCONDITIONS.CON_TIMELIMIT) != 0)
+		else if( ( rule_w & (uint)SysManager.eCRULE.TM_REST_) != 0)
 		{
 			clrRuleString = Localization.Get( "CLG_REST_TIME");
 			if( clrRuleString != null)
@@ -470,7 +470,7 @@ public class ChallengeMode : WindowBaseScript
 				clrRuleString = clrRuleString.Replace( "#", rulePtr.ToString( "0"));
 			}
 		}
-		else if( ( rule_w & (uint)SysManager.eCONDITIONS.CON_COUNTER) != 0)
+		else if( ( rule_w & (uint)SysManager.eCRULE.ROUNDS__) != 0)
 		{
 			clrRuleString = Localization.Get( "CLG_RENSEN");
 			if( clrRuleString != null)
@@ -478,7 +478,7 @@ public class ChallengeMode : WindowBaseScript
 				clrRuleString = clrRuleString.Replace( "#", rulePtr.ToString( "0"));
 			}
 		}
-		else if( ( rule_w & (uint)SysManager.eCONDITIONS.CON_MISS) != 0)
+		else if( ( rule_w & (uint)SysManager.eCRULE.NO_MISS_) != 0)
 		{
 			clrRuleString = Localization.Get( "CLG_NOMISS");
 		}
@@ -508,7 +508,7 @@ public class ChallengeMode : WindowBaseScript
 		uint	setPtr = settei_w & SysManager.BIT_CONDITIONS;
 
 		plSetString = string.Empty;
-		if( ( settei_w & (uint)SysManager.eCONDITIONS.CON_LIM_BITS) != 0)
+		if( ( settei_w & (uint)SysManager.eCRULE.ACTLIMIT) != 0)
 		{
 			switch( setPtr)
 			{
@@ -527,7 +527,7 @@ public class ChallengeMode : WindowBaseScript
 			default:	break;
 			}
 		}
-		else if( ( settei_w & (uint)SysManager.eCONDITIONS.CON_CHAR_BITS) != 0)
+		else if( ( settei_w & (uint)SysManager.eCRULE.CHAR_ID_) != 0)
 		{
 			plSetString = Localization.Get( "CLG_LCHAR");
 			if( plSetString != null)
@@ -602,7 +602,7 @@ public class ChallengeMode : WindowBaseScript
 		if( mHitBan.activeSelf == false)
 		{
 			// 最初は開けない
-			if( SysManager.sGameSubMode == SysManager.eGAMESUBMODE.CHALLENGE_NORMAL && SysManager.sChallengeAreaNo == 0 && SysManager.sTutoFlag != SysManager.TUTO_FLAG_CHALLENGE)
+			if( SysManager.sGameSubMode == SysManager.eGAMESUBMODE.CHALLENGE_NORMAL && SysManager.sChallengeAreaNo == 0 && SysManager.sTutoFlag != SysManager.TUTO_FINISH)
 			{
 				if( SysManager.GetAreaStageAdvance( 0, TUTO_STG_EX__) == 0)
 				{
@@ -675,7 +675,7 @@ public class ChallengeMode : WindowBaseScript
 			// MOVE_0 and not blocked by the hit-ban cover.
 			mSelStageIx = (int)obj;
 			// 最初のチュートリアルは任意の場所に移動不可
-			if( SysManager.sGameSubMode == SysManager.eGAMESUBMODE.CHALLENGE_NORMAL && SysManager.sChallengeAreaNo == 0 && SysManager.sTutoFlag != SysManager.TUTO_FLAG_CHALLENGE)
+			if( SysManager.sGameSubMode == SysManager.eGAMESUBMODE.CHALLENGE_NORMAL && SysManager.sChallengeAreaNo == 0 && SysManager.sTutoFlag != SysManager.TUTO_FINISH)
 			{
 				// While a first-area tutorial step is pending, taps are ignored so the player
 				// follows the tutorial.
@@ -1349,12 +1349,12 @@ public class ChallengeMode : WindowBaseScript
 			{
 				mRNo1 = (int)eR1MapSel.R1_MAP_MOVE_0__;
 				// チュートリアルON
-				if( SysManager.sGameSubMode == SysManager.eGAMESUBMODE.CHALLENGE_NORMAL && SysManager.sChallengeAreaNo == 0 && SysManager.sTutoFlag != SysManager.TUTO_FLAG_CHALLENGE)
+				if( SysManager.sGameSubMode == SysManager.eGAMESUBMODE.CHALLENGE_NORMAL && SysManager.sChallengeAreaNo == 0 && SysManager.sTutoFlag != SysManager.TUTO_FINISH)
 				{
-					if( (SysManager.sTutoFlag & SysManager.TUTO_FLAG_CHALLENGE_0) == 0)
+					if( (SysManager.sTutoFlag & (uint)SysManager.eTUTO.TUTO_00) == 0)
 					{
 						mRNo1 = (int)eR1MapSel.R1_MAP_TUTO_0__;
-						mTutoNo = SysManager.TUTO_FLAG_CHALLENGE_0;
+						mTutoNo = (uint)SysManager.eTUTO.TUTO_00;
 						mTutoHitBan.SetActive( true);
 					}
 				}
@@ -1570,11 +1570,11 @@ public class ChallengeMode : WindowBaseScript
 						}
 						SysManager.SetUnlockFlag( SysManager.sChallengeAreaNo);
 						// 最初のチュートリアルは戻れない、解除は選択可能
-						if( SysManager.sGameSubMode == SysManager.eGAMESUBMODE.CHALLENGE_NORMAL && SysManager.sChallengeAreaNo == 0 && SysManager.sTutoFlag != SysManager.TUTO_FLAG_CHALLENGE)
+						if( SysManager.sGameSubMode == SysManager.eGAMESUBMODE.CHALLENGE_NORMAL && SysManager.sChallengeAreaNo == 0 && SysManager.sTutoFlag != SysManager.TUTO_FINISH)
 						{
 							// Clearing the first lock ends the first-area tutorial for good by
 							// setting the full tuto flag.
-							SysManager.sTutoFlag = SysManager.TUTO_FLAG_CHALLENGE;
+							SysManager.sTutoFlag = SysManager.TUTO_FINISH;
 							if( mCurEff != null)
 							{
 								mCurEff.SetActive( false);
@@ -1918,12 +1918,12 @@ public class ChallengeMode : WindowBaseScript
 				// 100 means unchanged. Other attack or HP values are applied as enemy settings.
 				if( SysManager.sEventEnemyInfo.mAttack != 100)
 				{
-					mInfo[mSelStageIx].muiEmSet0 = (uint)SysManager.eCONDITIONS.CON_EN_PAW;
+					mInfo[mSelStageIx].muiEmSet0 = (uint)SysManager.eCRULE.INC_ATK_;
 					mInfo[mSelStageIx].muiEmSet0Ptr = SysManager.sEventEnemyInfo.mAttack;
 				}
 				if( SysManager.sEventEnemyInfo.mHP != 100)
 				{
-					mInfo[mSelStageIx].muiEmSet1 = (uint)SysManager.eCONDITIONS.CON_EN_LIFE;
+					mInfo[mSelStageIx].muiEmSet1 = (uint)SysManager.eCRULE.INC_HP__;
 					mInfo[mSelStageIx].muiEmSet1Ptr = SysManager.sEventEnemyInfo.mHP;
 				}
 			}
@@ -2161,15 +2161,15 @@ public class ChallengeMode : WindowBaseScript
 			setDispExListFrame();
 			mRNo1 = (int)eR1MapDemo.R1_DEMO_MOVE_10_;
 			// 最初のチュートリアルか?
-			if( SysManager.sGameSubMode == SysManager.eGAMESUBMODE.CHALLENGE_NORMAL && SysManager.sChallengeAreaNo == 0 && SysManager.sTutoFlag != SysManager.TUTO_FLAG_CHALLENGE)
+			if( SysManager.sGameSubMode == SysManager.eGAMESUBMODE.CHALLENGE_NORMAL && SysManager.sChallengeAreaNo == 0 && SysManager.sTutoFlag != SysManager.TUTO_FINISH)
 			{
 				// Tutorial steps trigger on reaching stage TUTO_STG_EX__ (3) or TUTO_STG_LOCK (5)
 				// in the first area, and only once each, through their tuto flag bits.
-				if( mNextKey == TUTO_STG_EX__ && (SysManager.sTutoFlag & SysManager.TUTO_FLAG_CHALLENGE_1) == 0)
+				if( mNextKey == TUTO_STG_EX__ && (SysManager.sTutoFlag & (uint)SysManager.eTUTO.TUTO_01) == 0)
 				{
 					mRNo1 = (int)eR1MapDemo.R1_DEMO_TUTO_00_;			// 印明示
 				}
-				else if( mNextKey == TUTO_STG_LOCK && (SysManager.sTutoFlag & SysManager.TUTO_FLAG_CHALLENGE_4) == 0)
+				else if( mNextKey == TUTO_STG_LOCK && (SysManager.sTutoFlag & (uint)SysManager.eTUTO.TUTO_04) == 0)
 				{
 					mRNo1 = (int)eR1MapDemo.R1_DEMO_TUTO_04_;			// ひょうのちずは押して
 				}
@@ -2182,7 +2182,7 @@ public class ChallengeMode : WindowBaseScript
 				mRNo1 = (int)eR1MapDemo.R1_DEMO_TUTO_01_;
 				WindowLabel	scp = mWindowObject.GetComponent<WindowLabel>();
 				string str;
-				mTutoNo = SysManager.TUTO_FLAG_CHALLENGE_1;
+				mTutoNo = (uint)SysManager.eTUTO.TUTO_01;
 				str = Localization.Get( "TUTO_1");
 				scp.SetLabelString( str);
 				scp.SetScrollBarValue( 0.0f);
@@ -2199,7 +2199,7 @@ public class ChallengeMode : WindowBaseScript
 			{
 				mRNo1 = (int)eR1MapDemo.R1_DEMO_TUTO_02_;
 				SysManager.sTutoFlag |= mTutoNo;
-				mTutoNo = SysManager.TUTO_FLAG_CHALLENGE_2;
+				mTutoNo = (uint)SysManager.eTUTO.TUTO_02;
 				mTutoHitBan.SetActive( true);
 				// The tutorial cover stays up while the normal cover drops, so only the EX list
 				// button can be used until the list is opened.
@@ -2216,7 +2216,7 @@ public class ChallengeMode : WindowBaseScript
 			{
 				mRNo1 = (int)eR1MapDemo.R1_DEMO_TUTO_021;
 				SysManager.sTutoFlag |= mTutoNo;
-				mTutoNo = SysManager.TUTO_FLAG_CHALLENGE_3;
+				mTutoNo = (uint)SysManager.eTUTO.TUTO_03;
 				mTimer = 0.0f;
 				mWaitTime = 1.5f;
 			}
@@ -2270,7 +2270,7 @@ public class ChallengeMode : WindowBaseScript
 				scp.SetScrollBarValue( 0.0f);
 				
 				mWindowBaseScript = scp;
-				mTutoNo = SysManager.TUTO_FLAG_CHALLENGE_4;
+				mTutoNo = (uint)SysManager.eTUTO.TUTO_04;
 			}
 			else
 			{

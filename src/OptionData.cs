@@ -436,7 +436,7 @@ public class OptionData : MonoBehaviour
 			break;
 		case eConnectQR1.R1_CNTQ_INIT_1__:	// ウインドウ起動完了
 			// Input is unblocked only after the window's own opening has reached NORMAL.
-			if((int)mWindowSimple.mBaseRNo0 >= (int)WindowSimple.eRNo0.WSMPL_RNO0_NORMAL)
+			if((int)mWindowSimple.mBaseRNo0 >= (int)WindowSimple.eRNo0.WINDOW_R0_MOVE)
 			{
 				mRNo1 = (int)eConnectQR1.R1_CNTQ_SELECT__;
 				mHitBan.SetActive(false);	// 当たり判定を解除する
@@ -481,7 +481,7 @@ public class OptionData : MonoBehaviour
 			mHitBan.SetActive(true);
 			break;
 		case eMenuR1.R1_MENU_INIT_1__:	// ウインドウ起動完了
-			if((int)mWindowSimple.mBaseRNo0 >= (int)WindowSimple.eRNo0.WSMPL_RNO0_NORMAL)
+			if((int)mWindowSimple.mBaseRNo0 >= (int)WindowSimple.eRNo0.WINDOW_R0_MOVE)
 			{
 				mRNo1 = (int)eMenuR1.R1_MENU_SELECT__;
 				mHitBan.SetActive(false);	// 当たり判定を解除する
@@ -651,7 +651,7 @@ public class OptionData : MonoBehaviour
 			{
 				NetScript.eERROR nae;
 				nae = SysManager.sNet.GetErrorCode();
-				if(nae == NetScript.eERROR.OK)
+				if(nae == NetScript.eERROR.NONE)
 				{
 					// Network OK but result false means the ID and code did not match.
 					if(!SysManager.sNet.GetResult())
@@ -696,7 +696,7 @@ public class OptionData : MonoBehaviour
 			{
 				NetScript.eERROR nae;
 				nae = SysManager.sNet.GetErrorCode();
-				if(nae == NetScript.eERROR.OK)
+				if(nae == NetScript.eERROR.NONE)
 				{
 					// 次のシーケンスへ進む　キャラ進行の取得
 					// 起動時実行とは別物で、この時点ではまだ取得動作が起動時実行に戻されないため
@@ -740,7 +740,7 @@ public class OptionData : MonoBehaviour
 				mRNo1 = (int)eInputR1.R1_INPUT_RESULT_0;
 				NetScript.eERROR nae;
 				nae = SysManager.sNet.GetErrorCode();
-				if(nae == NetScript.eERROR.OK)
+				if(nae == NetScript.eERROR.NONE)
 				{
 					mDispLabel.text = Localization.Get("OP_DATA10_OK");
 					mDispButtonLabel.text = Localization.Get("CONNECT");

@@ -562,7 +562,7 @@ public class OptionFacebook : MonoBehaviour
 
 		case (int)eMenuR1.R1_MENU_INIT_1__:
 			// Input stays blocked until the window reaches its normal state.
-			if((int)mWindowSimple.mBaseRNo0 >= (int)WindowSimple.eRNo0.WD_RNO0_NORMAL)
+			if((int)mWindowSimple.mBaseRNo0 >= (int)WindowSimple.eRNo0.WINDOW_R0_MOVE)
 			{
 				mRNo1 = (int)eMenuR1.R1_MENU_SELECT__;
 				mHitBan.SetActive(false);

@@ -92,7 +92,7 @@ public class OptionSound : MonoBehaviour
 		{
 			// No sample plays while the window is still opening. The initial value assignments in
 			// Start would otherwise fire one.
-			if(mWindowSimple.mBaseRNo0 >= WindowSimple.eRNo0.WD_RNO0_NORMAL)
+			if(mWindowSimple.mBaseRNo0 >= WindowSimple.eRNo0.WINDOW_R0_MOVE)
 			{
 				float dist = SysManager.sVolumeSE - mOldSEVol;
 				if(dist < 0)
@@ -117,7 +117,7 @@ public class OptionSound : MonoBehaviour
 		}
 		if(mWindowSimple != null)
 		{
-			if(mWindowSimple.mBaseRNo0 >= WindowSimple.eRNo0.WD_RNO0_NORMAL)
+			if(mWindowSimple.mBaseRNo0 >= WindowSimple.eRNo0.WINDOW_R0_MOVE)
 			{
 				float dist = SysManager.sVolumeVoice - mOldVoiceVol;
 				if(dist < 0)

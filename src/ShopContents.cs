@@ -496,7 +496,7 @@ public class ShopContents : WindowBaseScript
 				SysManager.sLoadIndicator.StopLoadingIndicator();
 
 				NetScript.eERROR errcod = SysManager.sNet.GetErrorCode();
-				if (errcod == NetScript.eERROR.NO_ERROR)
+				if (errcod == NetScript.eERROR.NONE)
 				{
 					mRNo1 = (int) eR1Chk.CHK_CHK_2_;
 				}
@@ -531,7 +531,7 @@ public class ShopContents : WindowBaseScript
 				SysManager.sLoadIndicator.StopLoadingIndicator();
 
 				NetScript.eERROR errcod = SysManager.sNet.GetErrorCode();
-				if (errcod == NetScript.eERROR.NO_ERROR)
+				if (errcod == NetScript.eERROR.NONE)
 				{
 					mRNo1 = (int) eR1Chk.CHK_REQ_0_;
 				}
@@ -563,7 +563,7 @@ public class ShopContents : WindowBaseScript
 				SysManager.sLoadIndicator.StopLoadingIndicator();
 
 				NetScript.eERROR errcod = SysManager.sNet.GetErrorCode();
-				if (errcod == NetScript.eERROR.NO_ERROR)
+				if (errcod == NetScript.eERROR.NONE)
 				{
 					mRNo0			= eRNo0.R0_MOVE_;
 					mRNo1			= 0;
@@ -765,7 +765,7 @@ public class ShopContents : WindowBaseScript
 			mRNo1 = 1;
 
 			mList.SetActive(true);
-			if (mDispType == ShopMode.eDISP.NON)
+			if (mDispType == ShopMode.eDISP.DISP_LIST)
 			{
 				mOne.SetActive(false);
 				mQuestion.SetActive(false);
@@ -965,7 +965,7 @@ public class ShopContents : WindowBaseScript
 			mScrollView.OnScrollBar();
 			mScrollView.UpdateScrollbars(true);
 
-			if (mDispType != ShopMode.eDISP.NON)
+			if (mDispType != ShopMode.eDISP.DISP_LIST)
 			{
 				mList.SetActive(false);
 				setOneInfo();
@@ -1005,7 +1005,7 @@ public class ShopContents : WindowBaseScript
 			
 			if (mbTweenEnd)
 			{
-				if (mDispType == ShopMode.eDISP.NON)
+				if (mDispType == ShopMode.eDISP.DISP_LIST)
 				{
 					mRNo1		= (int)eR1Move.R1_MOVE_2;
 				}
@@ -1058,7 +1058,7 @@ public class ShopContents : WindowBaseScript
 			case eR1Move.R1_MOVE_6:
 			if (mbCancel)
 			{
-				if (mDispType != ShopMode.eDISP.NON)
+				if (mDispType != ShopMode.eDISP.DISP_LIST)
 				{
 					mRNo0		= eRNo0.R0_TERM_;
 					mRNo1		= 0;
@@ -1111,7 +1111,7 @@ public class ShopContents : WindowBaseScript
 			}
 			else
 			{
-				if (mDispType != ShopMode.eDISP.NON)
+				if (mDispType != ShopMode.eDISP.DISP_LIST)
 				{
 					mRNo1 = (int)eR1Move.R1_MOVE_4;
 				}
@@ -1156,7 +1156,7 @@ public class ShopContents : WindowBaseScript
 				}
 				else
 				{
-					if (mDispType != ShopMode.eDISP.NON)
+					if (mDispType != ShopMode.eDISP.DISP_LIST)
 					{
 						mRNo1 = (int)eR1Move.R1_MOVE_4;
 					}
@@ -1299,7 +1299,7 @@ public class ShopContents : WindowBaseScript
 			mHitBan.SetActive(true);
 			SysManager.sLoadIndicator.StopLoadingIndicator();
 
-			if (mDispType != ShopMode.eDISP.NON)
+			if (mDispType != ShopMode.eDISP.DISP_LIST)
 			{
 				mRNo0				= eRNo0.R0_TERM_;
 				mRNo1				= 0;

@@ -518,7 +518,7 @@ public class ShopMode : WindowBaseScript {
                 break;
             case eRestore.RESTORE_MOVE3:
                 if( SysManager.sNet.HistoryProc() == true ) {
-                    if( SysManager.sNet.GetErrorCode() != NetScript.eERROR.OK ) {
+                    if( SysManager.sNet.GetErrorCode() != NetScript.eERROR.NONE ) {
                         mbSuccess = false;
                     }
                     mRNo1 = (int)eRestore.RESTORE_DISP0;

@@ -31,6 +31,11 @@ public class SysManager : MonoBehaviour
         /// </summary>
         public const uint				TUTO_FINISH			= (uint)(eTUTO.TUTO_00 | eTUTO.TUTO_01 | eTUTO.TUTO_02 | eTUTO.TUTO_03 | eTUTO.TUTO_04 | eTUTO.TUTO_05);
 
+        /// <summary>
+        /// The parameter bits of a rule word (count, type or id), below its lowest eCRULE flag.
+        /// </summary>
+        public const uint				BIT_CONDITIONS		= (uint)eCRULE.HIT_____ - 1u;
+
 
 		public static int				sGameTime			= 0;
 		public static int				sGameTimeMax		= 0;
@@ -2157,6 +2162,12 @@ public class SysManager : MonoBehaviour
 			RULE_018	= 0x20000000u,
 			RULE_019	= 0x40000000u,
 			RULE_020	= 0x80000000u,
+		}
+
+		public enum ePlNO
+		{
+			NO_1P	= 0,
+			NO_2P	= 1,
 		}
 
 		public enum eGAMEMODE

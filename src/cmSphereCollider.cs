@@ -13,5 +13,5 @@ public class cmSphereCollider : MonoBehaviour
     }
 
     public eColliderCount num = eColliderCount._1;          //配置球数
-    public cmsSphereCollider[]  hit     = new cmsSphereCollider[1];            //選択ブロック用
+    public SphereCollider[]  hit     = new SphereCollider[1];            //選択ブロック用
 }

@@ -1,0 +1,175 @@
+// Stand-in for the Unity engine (UnityEngine): Application, Screen, SystemInfo, Handheld, TouchScreenKeyboard,
+// Profiler, StackTraceUtility and RenderSettings. Not the real engine.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public sealed class Application
+	{
+		static int sTargetFrameRate = 30;
+
+		/// <summary>The device the game believes it runs on (Android: Escape is the back key).</summary>
+		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
+		public static int targetFrameRate { get { return sTargetFrameRate; } set { sTargetFrameRate = value; } }
+		public static bool isPlaying { get { return true; } }
+		public static bool isEditor { get { return false; } }
+		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android; } }
+		public static bool runInBackground { get; set; }
+		public static string version { get { return "1.1.0"; } }
+		public static string unityVersion { get { return "4.6.0f3"; } }
+		public static string loadedLevelName { get { return "Main"; } }
+		public static int loadedLevel { get { return 0; } }
+		/// <summary>The last URL given to OpenURL (also printed as "OPEN URL url").</summary>
+		public static string lastOpenedURL { get; private set; }
+
+		public static string persistentDataPath
+		{
+			get
+			{
+				string p = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
+				if (string.IsNullOrEmpty(p)) p = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".fightgame", "data");
+				Directory.CreateDirectory(p);
+				return p;
+			}
+		}
+
+		public static string temporaryCachePath
+		{
+			get
+			{
+				string p = Path.Combine(persistentDataPath, "cache");
+				Directory.CreateDirectory(p);
+				return p;
+			}
+		}
+
+		public static string dataPath { get { return AppContext.BaseDirectory; } }
+		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
+
+		public static void OpenURL(string url)
+		{
+			lastOpenedURL = url;
+			Console.Out.WriteLine("OPEN URL " + url);
+			Console.Out.Flush();
+		}
+
+		public static void Quit()
+		{
+			Console.Out.WriteLine("Application.Quit");
+			Console.Out.Flush();
+			EngineLoop.QuitRequested = true;
+		}
+
+		internal static void Reset()
+		{
+			sTargetFrameRate = 30;
+			platform = RuntimePlatform.Android;
+			lastOpenedURL = null;
+		}
+	}
+
+	public sealed class Screen
+	{
+		public static int width { get; set; } = 1280;
+		public static int height { get; set; } = 720;
+		public static float dpi { get; set; } = 320f;
+		public static int sleepTimeout { get; set; }
+		public static bool fullScreen { get; set; } = true;
+
+		internal static void Reset()
+		{
+			width = 1280;
+			height = 720;
+			dpi = 320f;
+		}
+	}
+
+	public sealed class SystemInfo
+	{
+		public static int systemMemorySize { get { return 2048; } }
+		public static int graphicsMemorySize { get { return 512; } }
+		public static string deviceUniqueIdentifier
+		{
+			get { string s = Environment.GetEnvironmentVariable("DEVICE_ID"); return string.IsNullOrEmpty(s) ? "headless-device-0001" : s; }
+		}
+		public static string deviceModel { get { return "Headless"; } }
+		public static string operatingSystem { get { return "Android OS (headless stand-in)"; } }
+	}
+
+	public sealed class Handheld
+	{
+		/// <summary>Whether the activity indicator (spinner) is shown.</summary>
+		public static bool activityIndicatorShown { get; private set; }
+		public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) { }
+		public static void StartActivityIndicator() { activityIndicatorShown = true; }
+		public static void StopActivityIndicator() { activityIndicatorShown = false; }
+		public static void Vibrate() { }
+	}
+
+	public class TouchScreenKeyboard
+	{
+		static TouchScreenKeyboard sCurrent;
+
+		string mText;
+		bool mDone;
+		bool mCanceled;
+
+		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType)
+		{
+			sCurrent = new TouchScreenKeyboard();
+			sCurrent.mText = text ?? string.Empty;
+			return sCurrent;
+		}
+
+		public static TouchScreenKeyboard Open(string text) { return Open(text, TouchScreenKeyboardType.Default); }
+
+		public static bool visible { get { return sCurrent != null && !sCurrent.mDone; } }
+		public static bool hideInput { get; set; }
+		public bool active { get { return this == sCurrent && !mDone; } set { if (!value) mDone = true; } }
+		public bool done { get { return mDone; } }
+		public bool wasCanceled { get { return mCanceled; } }
+		public string text { get { return mText; } set { mText = value; } }
+
+		/// <summary>Host: the person typed text and pressed done on the open keyboard. False when none is open.</summary>
+		public static bool Submit(string text)
+		{
+			if (sCurrent == null || sCurrent.mDone) return false;
+			sCurrent.mText = text ?? string.Empty;
+			sCurrent.mDone = true;
+			return true;
+		}
+
+		/// <summary>Host: the person closed the open keyboard with the back key.</summary>
+		public static bool Cancel()
+		{
+			if (sCurrent == null || sCurrent.mDone) return false;
+			sCurrent.mCanceled = true;
+			sCurrent.mDone = true;
+			return true;
+		}
+
+		internal static void Reset() { sCurrent = null; }
+	}
+
+	public sealed class Profiler
+	{
+		public static uint usedHeapSize { get { return (uint)Math.Min(uint.MaxValue, GC.GetTotalMemory(false)); } }
+		public static int GetRuntimeMemorySize(Object o)
+		{
+			Texture t = o as Texture;
+			return t != null ? t.width * t.height * 4 : 0;
+		}
+	}
+
+	public class StackTraceUtility
+	{
+		public static string ExtractStackTrace() { return Environment.StackTrace; }
+	}
+
+	public sealed class RenderSettings
+	{
+		public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
+		public static bool fog { get; set; }
+	}
+}

@@ -1,0 +1,136 @@
+// Stand-in for the Unity engine (UnityEngine): Component, Behaviour and MonoBehaviour (coroutines, Invoke,
+// messages). Not the real engine.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		[ThreadStatic] internal static GameObject sPendingOwner;
+
+		internal GameObject mGameObject;
+
+		public Component() { mGameObject = sPendingOwner; }
+
+		public GameObject gameObject { get { return mGameObject; } }
+		public Transform transform { get { return mGameObject != null ? mGameObject.mTransform : null; } }
+
+		public override string name
+		{
+			get { return mGameObject != null ? mGameObject.name : base.name; }
+			set { if (mGameObject != null) mGameObject.name = value; else base.name = value; }
+		}
+
+		public string tag { get { return mGameObject.tag; } set { mGameObject.tag = value; } }
+		public bool CompareTag(string t) { return mGameObject.tag == t; }
+
+		public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
+		public T GetComponent<T>() where T : Component { return mGameObject.GetComponent<T>(); }
+		public Component GetComponent(string type) { return mGameObject.GetComponent(type); }
+		public Component[] GetComponents(Type type) { return mGameObject.GetComponents(type); }
+		public T[] GetComponents<T>() where T : Component { return mGameObject.GetComponents<T>(); }
+		public Component GetComponentInChildren(Type type) { return mGameObject.GetComponentInChildren(type); }
+		public T GetComponentInChildren<T>() where T : Component { return mGameObject.GetComponentInChildren<T>(); }
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return mGameObject.GetComponentsInChildren(type, includeInactive); }
+		public T[] GetComponentsInChildren<T>() where T : Component { return mGameObject.GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
+		public Component GetComponentInParent(Type type) { return mGameObject.GetComponentInParent(type); }
+		public T GetComponentInParent<T>() where T : Component { return mGameObject.GetComponentInParent<T>(); }
+		public T[] GetComponentsInParent<T>(bool includeInactive = false) where T : Component { return mGameObject.GetComponentsInParent<T>(includeInactive); }
+
+		// Unity 4 shortcut properties.
+		public Animation animation { get { return mGameObject.animation; } }
+		public AudioSource audio { get { return mGameObject.audio; } }
+		public Camera camera { get { return mGameObject.camera; } }
+		public Renderer renderer { get { return mGameObject.renderer; } }
+		public Collider collider { get { return mGameObject.collider; } }
+		public Light light { get { return mGameObject.light; } }
+
+		public void SendMessage(string methodName) { mGameObject.SendMessage(methodName); }
+		public void SendMessage(string methodName, object value) { mGameObject.SendMessage(methodName, value); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { mGameObject.SendMessage(methodName, value, options); }
+		public void SendMessage(string methodName, SendMessageOptions options) { mGameObject.SendMessage(methodName, options); }
+		public void BroadcastMessage(string methodName) { mGameObject.BroadcastMessage(methodName); }
+		public void BroadcastMessage(string methodName, object parameter) { mGameObject.BroadcastMessage(methodName, parameter); }
+		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { mGameObject.BroadcastMessage(methodName, parameter, options); }
+		public void BroadcastMessage(string methodName, SendMessageOptions options) { mGameObject.BroadcastMessage(methodName, options); }
+	}
+
+	public class Behaviour : Component
+	{
+		[SerializeField] internal bool mEnabled = true;
+
+		// Engine state: Awake done, OnEnable delivered (and no OnDisable since), Start done.
+		internal bool mAwoken;
+		internal bool mLive;
+		internal bool mStarted;
+
+		public bool enabled
+		{
+			get { return mEnabled; }
+			set
+			{
+				if (mEnabled == value) return;
+				mEnabled = value;
+				EngineLoop.EnabledChanged(this);
+			}
+		}
+
+		public bool isActiveAndEnabled { get { return mEnabled && mGameObject != null && mGameObject.activeInHierarchy; } }
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		internal readonly List<Coroutine> mCoroutines = new List<Coroutine>();
+		internal readonly List<EngineLoop.InvokeEntry> mInvokes = new List<EngineLoop.InvokeEntry>();
+
+		public bool useGUILayout { get; set; }
+
+		public static void print(object message) { Debug.Log(message); }
+
+		public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine, null); }
+
+		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			System.Reflection.MethodInfo m = EngineLoop.FindMethod(GetType(), methodName, value != null ? 1 : 0);
+			if (m == null) m = EngineLoop.FindMethod(GetType(), methodName, value != null ? 0 : 1);
+			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
+			object[] args = m.GetParameters().Length == 1 ? new object[] { value } : null;
+			IEnumerator e = m.Invoke(this, args) as IEnumerator;
+			return EngineLoop.StartCoroutine(this, e, methodName);
+		}
+
+		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
+
+		public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutines(this, c => c.mRoot == routine); }
+
+		public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutines(this, c => c == routine); }
+
+		public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, c => c.mMethodName == methodName); }
+
+		public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, c => true); }
+
+		public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
+
+		public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.AddInvoke(this, methodName, time, repeatRate); }
+
+		public void CancelInvoke() { mInvokes.Clear(); }
+
+		public void CancelInvoke(string methodName) { mInvokes.RemoveAll(i => i.mMethod == methodName); }
+
+		public bool IsInvoking(string methodName) { return mInvokes.Exists(i => i.mMethod == methodName); }
+
+		public bool IsInvoking() { return mInvokes.Count > 0; }
+	}
+
+	public class ScriptableObject : Object
+	{
+		public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
+
+		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+	}
+}

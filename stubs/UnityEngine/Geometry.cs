@@ -1,0 +1,83 @@
+// Stand-in for the Unity engine (UnityEngine): Rect, Bounds, Ray and RaycastHit. Not the real engine.
+using System;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct Rect
+	{
+		public float x;
+		public float y;
+		public float width;
+		public float height;
+
+		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+
+		public float xMin { get { return x; } set { width += x - value; x = value; } }
+		public float yMin { get { return y; } set { height += y - value; y = value; } }
+		public float xMax { get { return x + width; } set { width = value - x; } }
+		public float yMax { get { return y + height; } set { height = value - y; } }
+		public Vector2 center { get { return new Vector2(x + width * 0.5f, y + height * 0.5f); } }
+		public Vector2 size { get { return new Vector2(width, height); } }
+
+		public bool Contains(Vector2 p) { return p.x >= x && p.x < x + width && p.y >= y && p.y < y + height; }
+		public bool Contains(Vector3 p) { return Contains((Vector2)p); }
+
+		public static bool operator ==(Rect lhs, Rect rhs) { return lhs.x == rhs.x && lhs.y == rhs.y && lhs.width == rhs.width && lhs.height == rhs.height; }
+		public static bool operator !=(Rect lhs, Rect rhs) { return !(lhs == rhs); }
+		public override bool Equals(object o) { return o is Rect && this == (Rect)o; }
+		public override int GetHashCode() { return x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1); }
+		public override string ToString() { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
+	}
+
+	[Serializable]
+	public struct Bounds
+	{
+		public Vector3 center;
+		public Vector3 extents;
+
+		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.extents = size * 0.5f; }
+
+		public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
+		public Vector3 min { get { return center - extents; } }
+		public Vector3 max { get { return center + extents; } }
+
+		public void SetMinMax(Vector3 min, Vector3 max) { extents = (max - min) * 0.5f; center = min + extents; }
+		public void Encapsulate(Vector3 p) { SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p)); }
+		public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
+		public bool Contains(Vector3 p)
+		{
+			Vector3 lo = min, hi = max;
+			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
+		}
+
+		public override string ToString() { return string.Format("Center: {0}, Extents: {1}", center, extents); }
+	}
+
+	public struct Ray
+	{
+		Vector3 mOrigin;
+		Vector3 mDirection;
+		// The screen point the ray was made from (Camera.ScreenPointToRay); the physics stand-in hits by it.
+		internal Vector2 mScreenPoint;
+		internal bool mFromScreen;
+
+		public Ray(Vector3 origin, Vector3 direction) { mOrigin = origin; mDirection = direction.normalized; mScreenPoint = Vector2.zero; mFromScreen = false; }
+
+		public Vector3 origin { get { return mOrigin; } set { mOrigin = value; } }
+		public Vector3 direction { get { return mDirection; } set { mDirection = value.normalized; } }
+		public Vector3 GetPoint(float distance) { return mOrigin + mDirection * distance; }
+	}
+
+	public struct RaycastHit
+	{
+		internal Collider mCollider;
+		internal Vector3 mPoint;
+		internal float mDistance;
+
+		public Collider collider { get { return mCollider; } }
+		public Vector3 point { get { return mPoint; } set { mPoint = value; } }
+		public float distance { get { return mDistance; } set { mDistance = value; } }
+		public Transform transform { get { return mCollider != null ? mCollider.transform : null; } }
+	}
+}

@@ -1,0 +1,102 @@
+// Stand-in for the Unity engine (UnityEngine): PlayerPrefs, kept in a JSON file (env PLAYERPREFS_PATH, default
+// ~/.fightgame/playerprefs.json), written on every set and on Save(). Not the real engine.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+
+namespace UnityEngine
+{
+	public sealed class PlayerPrefs
+	{
+		static Dictionary<string, int> sInts;
+		static Dictionary<string, float> sFloats;
+		static Dictionary<string, string> sStrings;
+		static string sLoadedFrom;
+
+		/// <summary>The file in use.</summary>
+		public static string FilePath
+		{
+			get
+			{
+				string p = Environment.GetEnvironmentVariable("PLAYERPREFS_PATH");
+				if (string.IsNullOrEmpty(p)) p = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".fightgame", "playerprefs.json");
+				return p;
+			}
+		}
+
+		static void Ensure()
+		{
+			string path = FilePath;
+			if (sInts != null && sLoadedFrom == path) return;
+			sInts = new Dictionary<string, int>();
+			sFloats = new Dictionary<string, float>();
+			sStrings = new Dictionary<string, string>();
+			sLoadedFrom = path;
+			if (!File.Exists(path)) return;
+			try
+			{
+				JsonObject root = JsonNode.Parse(File.ReadAllText(path)) as JsonObject;
+				if (root == null) return;
+				if (root["int"] is JsonObject io) foreach (KeyValuePair<string, JsonNode> kv in io) sInts[kv.Key] = kv.Value.GetValue<int>();
+				if (root["float"] is JsonObject fo) foreach (KeyValuePair<string, JsonNode> kv in fo) sFloats[kv.Key] = kv.Value.GetValue<float>();
+				if (root["string"] is JsonObject so) foreach (KeyValuePair<string, JsonNode> kv in so) sStrings[kv.Key] = kv.Value.GetValue<string>();
+			}
+			catch (Exception e)
+			{
+				Debug.LogError("PlayerPrefs: cannot read " + path + ": " + e.Message);
+			}
+		}
+
+		public static void Save()
+		{
+			Ensure();
+			JsonObject root = new JsonObject();
+			JsonObject io = new JsonObject(), fo = new JsonObject(), so = new JsonObject();
+			foreach (KeyValuePair<string, int> kv in sInts) io[kv.Key] = kv.Value;
+			foreach (KeyValuePair<string, float> kv in sFloats) fo[kv.Key] = kv.Value;
+			foreach (KeyValuePair<string, string> kv in sStrings) so[kv.Key] = kv.Value;
+			root["int"] = io;
+			root["float"] = fo;
+			root["string"] = so;
+			string path = FilePath;
+			string dir = Path.GetDirectoryName(Path.GetFullPath(path));
+			if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
+			string tmp = path + ".tmp";
+			File.WriteAllText(tmp, root.ToJsonString(new JsonSerializerOptions { WriteIndented = true }));
+			File.Move(tmp, path, true);
+		}
+
+		/// <summary>Drops the in-memory copy; the next access reads the file again (tests).</summary>
+		internal static void ResetMemory()
+		{
+			sInts = null;
+			sFloats = null;
+			sStrings = null;
+			sLoadedFrom = null;
+		}
+
+		static void Remove(string key)
+		{
+			sInts.Remove(key);
+			sFloats.Remove(key);
+			sStrings.Remove(key);
+		}
+
+		public static void SetInt(string key, int value) { Ensure(); Remove(key); sInts[key] = value; Save(); }
+		public static void SetFloat(string key, float value) { Ensure(); Remove(key); sFloats[key] = value; Save(); }
+		public static void SetString(string key, string value) { Ensure(); Remove(key); sStrings[key] = value ?? string.Empty; Save(); }
+
+		public static int GetInt(string key) { return GetInt(key, 0); }
+		public static int GetInt(string key, int defaultValue) { Ensure(); int v; return sInts.TryGetValue(key, out v) ? v : defaultValue; }
+		public static float GetFloat(string key) { return GetFloat(key, 0f); }
+		public static float GetFloat(string key, float defaultValue) { Ensure(); float v; return sFloats.TryGetValue(key, out v) ? v : defaultValue; }
+		public static string GetString(string key) { return GetString(key, string.Empty); }
+		public static string GetString(string key, string defaultValue) { Ensure(); string v; return sStrings.TryGetValue(key, out v) ? v : defaultValue; }
+
+		public static bool HasKey(string key) { Ensure(); return sInts.ContainsKey(key) || sFloats.ContainsKey(key) || sStrings.ContainsKey(key); }
+		public static void DeleteKey(string key) { Ensure(); Remove(key); Save(); }
+		public static void DeleteAll() { Ensure(); sInts.Clear(); sFloats.Clear(); sStrings.Clear(); Save(); }
+	}
+}
