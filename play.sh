@@ -10,7 +10,7 @@ cd "$(dirname "$0")"
 
 if [ "${NO_BUILD:-0}" != "1" ]; then
 	log=$(mktemp)
-	if ! dotnet build Game.sln -nologo -v q >"$log" 2>&1; then
+	if ! dotnet build Game.sln -nologo -v q ${GAME_ARTIFACTS:+--artifacts-path "$GAME_ARTIFACTS"} >"$log" 2>&1; then
 		grep -E "error" "$log" | sort -u | head -40 >&2
 		echo "play.sh: build failed (full log: $log)" >&2
 		exit 1
@@ -18,6 +18,8 @@ if [ "${NO_BUILD:-0}" != "1" ]; then
 	rm -f "$log"
 fi
 
+if [ -n "${GAME_ARTIFACTS:-}" ]; then SERVER_DLL="$GAME_ARTIFACTS/bin/GameServer/debug/GameServer.dll"; HOST_DLL="$GAME_ARTIFACTS/bin/Host/debug/Host.dll"
+else SERVER_DLL=stubs/GameServer/bin/Debug/net10.0/GameServer.dll; HOST_DLL=host/bin/Debug/net10.0/Host.dll; fi
 PORT="${GAME_SERVER_PORT:-18080}"
 export GAME_SERVER_PORT="$PORT"
 export GAME_SERVER_DATA="${GAME_SERVER_DATA:-$HOME/.fightgame/server}"
@@ -38,7 +40,7 @@ if [ "${NO_SERVER:-0}" != "1" ]; then
 		exit 1
 	fi
 	mkdir -p "$GAME_SERVER_DATA"
-	dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll >>"$GAME_SERVER_DATA/server.log" 2>&1 </dev/null &
+	dotnet "$SERVER_DLL" >>"$GAME_SERVER_DATA/server.log" 2>&1 </dev/null &
 	server_pid=$!
 	up=0
 	for _ in $(seq 1 100); do
@@ -55,4 +57,4 @@ if [ "${NO_SERVER:-0}" != "1" ]; then
 	export http_proxy="http://127.0.0.1:$PORT"
 fi
 
-dotnet host/bin/Debug/net10.0/Host.dll "$@"
+dotnet "$HOST_DLL" "$@"

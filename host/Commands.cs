@@ -19,8 +19,9 @@ public sealed class Commands
                                 use wait (two touches may overlap)
   key NAME                      a key press and release (Escape is the device's back key)
   text STRING                   what the on-screen keyboard returns (done)
-  show                          the live, active objects with a label or sprite (path | label | sprite) and the
-                                screen state (SysManager.sRNo, sUINo, sGameMode)
+  show                          the live, active objects with a label, sprite or slider (path | label | sprite
+                                [| value=slider value] [| clip=clipped panel width, e.g. a fight's HP bar,
+                                240 full]) and the screen state (SysManager.sRNo, sUINo, sGameMode)
   help                          this text
 PATH: '/'-joined object names from a root, e.g. UI Root/Camera/Title/OK. A '(Clone)' suffix may be left out, and a
 path may be the end of a longer one when that is unique (e.g. Title/OK).";
@@ -328,14 +329,20 @@ path may be the end of a longer one when that is unique (e.g. Title/OK).";
 		{
 			UILabel label = null;
 			UISprite sprite = null;
+			UIProgressBar bar = null;
+			UIPanel clip = null;
 			foreach (Component c in g.GetComponents<Component>())
 			{
 				if (label == null && c is UILabel && ((UILabel)c).enabled) label = (UILabel)c;
 				if (sprite == null && c is UISprite && ((UISprite)c).enabled) sprite = (UISprite)c;
+				if (bar == null && c is UIProgressBar) bar = (UIProgressBar)c;
+				if (clip == null && c is UIPanel && ((UIPanel)c).baseClipRegion.z != 0f) clip = (UIPanel)c;
 			}
-			if (label == null && sprite == null) continue;
+			if (label == null && sprite == null && bar == null && clip == null) continue;
 			string text = label != null ? (label.text ?? string.Empty).Replace("\r", "").Replace("\n", "\\n") : string.Empty;
-			sb.Append(PathOf(g) + " | " + text + " | " + (sprite != null ? sprite.spriteName : string.Empty) + "\n");
+			sb.Append(PathOf(g) + " | " + text + " | " + (sprite != null ? sprite.spriteName : string.Empty)
+				+ (bar != null ? " | value=" + bar.value.ToString("0.00", CultureInfo.InvariantCulture) : string.Empty)
+				+ (clip != null ? " | clip=" + (clip.enabled ? Math.Max(0f, clip.baseClipRegion.z) : 0f).ToString("0", CultureInfo.InvariantCulture) : string.Empty) + "\n");
 		}
 		int screen = (int)SysManager.sRNo[0];
 		sb.Append("state: sRNo=" + (screen >= 0 && screen < sScreens.Length ? sScreens[screen] : screen.ToString()) + "/" + (int)SysManager.sRNo[1]

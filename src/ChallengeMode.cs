@@ -550,7 +550,7 @@ public class ChallengeMode : WindowBaseScript
 	public static void ReceiveUnlockKey()
 	{
 		int		areaNo;
-		foreach( FacebookManager.AppRequest req in FacebookManager.Instance.AppRequestList)
+		foreach( FacebookManager.AppRequest req in FacebookManager.Instance.AppRequestList.ToArray())
 		{
 			// Only UNLOCK requests with an area number whose lock is still closed are taken. Each
 			// one taken is deleted so it is used only once.

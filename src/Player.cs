@@ -247,10 +247,10 @@ public class Player : MonoBehaviour
 			return false;
 		}
 		mInit = true;
-		mWeapon.InitWeapon(this);
 		mEnemy.InitEnemy(this);
 		mEnemy.LoadEnemy(this);
 		setup_start();
+		mWeapon.InitWeapon(this);
 		return true;
 	}
 
@@ -358,7 +358,12 @@ public class Player : MonoBehaviour
 		case MOVESTATUS.MOVESTATUS_WALK:
 		case MOVESTATUS.MOVESTATUS_DASH:
 		case MOVESTATUS.MOVESTATUS_JUMP:
+			break;
 		case MOVESTATUS.MOVESTATUS_GUARD:
+			// ガード硬直中は出せない
+			if (mTimer <= 0 || mPushTimer > 0) {
+				return false;
+			}
 			break;
 		case MOVESTATUS.MOVESTATUS_ATTACK:
 			if (!mAttackData.IsCancel()) {

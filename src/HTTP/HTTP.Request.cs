@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Net.Sockets;
 using System.Text;
@@ -29,6 +30,8 @@ namespace HTTP
 
         // 送受信スレッドが書き込み、最後に isDone を立てる
         private volatile bool done = false;
+        private readonly ManualResetEventSlim doneEvent = new ManualResetEventSlim(false);
+        private long waitedMs = 0;
         private Exception error = null;
         private Response reply = null;
 
@@ -50,9 +53,22 @@ namespace HTTP
             }
         }
 
+        // 疑似時間で回るフレームのため、ポーリング時に実時間で最大この時間だけ完了を待つ
+        // (ローカルのサーバなら最初のポーリングで終わる)
+        private const long WAIT_MS = 5000;
+
         public bool isDone
         {
-            get { return done; }
+            get
+            {
+                if (!done && waitedMs < WAIT_MS)
+                {
+                    Stopwatch sw = Stopwatch.StartNew();
+                    doneEvent.Wait((int)(WAIT_MS - waitedMs));
+                    waitedMs += sw.ElapsedMilliseconds + 1;
+                }
+                return done;
+            }
         }
 
         public Exception exception
@@ -72,6 +88,8 @@ namespace HTTP
         public void Send()
         {
             done = false;
+            doneEvent.Reset();
+            waitedMs = 0;
             error = null;
             reply = null;
             Thread th = new Thread(Run);
@@ -104,6 +122,7 @@ namespace HTTP
                 error = e;
             }
             done = true;
+            doneEvent.Set();
         }
 
         // 1回分の送受信

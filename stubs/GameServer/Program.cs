@@ -67,6 +67,47 @@ public static class Program
 		}
 	}
 
+
+	static TcpListener sListener;
+
+	/// <summary>
+	/// Starts the server inside this process (for tests) on a free 127.0.0.1 port with its state in dataDir;
+	/// returns the port. Stop ends it.
+	/// </summary>
+	public static int Start(string dataDir)
+	{
+		Stop();
+		Settings.DataDir = dataDir;
+		Settings.Port = 0;
+		Directory.CreateDirectory(dataDir);
+		GameApi.Init();
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		Settings.Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		sListener = listener;
+		Thread t = new Thread(() => {
+			try {
+				while (true) {
+					TcpClient client = listener.AcceptTcpClient();
+					ThreadPool.QueueUserWorkItem(_ => Serve(client));
+				}
+			} catch (SocketException) {
+			} catch (ObjectDisposedException) {
+			}
+		});
+		t.IsBackground = true;
+		t.Start();
+		return Settings.Port;
+	}
+
+	public static void Stop()
+	{
+		if (sListener != null) {
+			sListener.Stop();
+			sListener = null;
+		}
+	}
+
 	static void Serve(TcpClient client)
 	{
 		try {

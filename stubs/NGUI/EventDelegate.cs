@@ -139,6 +139,32 @@ public class EventDelegate
 		return type.IsValueType ? Activator.CreateInstance(type) : null;
 	}
 
+	/// <summary>
+	/// The call a missing prefab bound in the editor, named "Class.Method" (the first live Class at or above `from`)
+	/// or "Method" (the first script at or above `from` that has it); a GameObject parameter gets `from`'s object.
+	/// Null (and an error logged) when no such script is found.
+	/// </summary>
+	internal static EventDelegate Bound(Component from, string spec)
+	{
+		int dot = spec.LastIndexOf('.');
+		string cls = dot >= 0 ? spec.Substring(0, dot) : null;
+		string method = spec.Substring(dot + 1);
+		for (Transform t = from.transform; t != null; t = t.parent)
+		{
+			foreach (Component c in t.GetComponents(typeof(MonoBehaviour)))
+			{
+				if (cls != null && c.GetType().Name != cls) continue;
+				if (c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null) continue;
+				EventDelegate del = new EventDelegate((MonoBehaviour)c, method);
+				foreach (Parameter p in del.parameters)
+					if (p.expectedType == typeof(GameObject)) p.value = from.gameObject;
+				return del;
+			}
+		}
+		Debug.LogError("EventDelegate: no script at or above " + from.name + " for " + spec);
+		return null;
+	}
+
 	/// <summary>Runs every delegate of the list, in order, on a copy (a handler may change the list).</summary>
 	public static void Execute(List<EventDelegate> list)
 	{

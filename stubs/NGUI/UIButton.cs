@@ -6,6 +6,11 @@ using UnityEngine;
 public class UIButton : UIButtonColor
 {
 	public List<EventDelegate> onClick = new List<EventDelegate>();
+	/// <summary>
+	/// Stands in for an onClick entry a missing prefab set in the editor: "Class.Method" or "Method", the first such
+	/// script at or above this button (EventDelegate.Bound); a GameObject parameter gets the button.
+	/// </summary>
+	public string callWhenClicked;
 	[SerializeField] string mNormalSprite;
 	[SerializeField] bool mEnabled = true;
 
@@ -41,5 +46,10 @@ public class UIButton : UIButtonColor
 	{
 		if (!isEnabled) return;
 		EventDelegate.Execute(onClick);
+		if (!string.IsNullOrEmpty(callWhenClicked))
+		{
+			EventDelegate del = EventDelegate.Bound(this, callWhenClicked);
+			if (del != null) del.Execute();
+		}
 	}
 }

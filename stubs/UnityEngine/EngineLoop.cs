@@ -11,7 +11,8 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// The engine's frame loop, for the host and the tests. One Tick is one frame: Start for newly enabled scripts,
-	/// Update, coroutines, Invoke, LateUpdate, then the end-of-frame destroys.
+	/// Update, coroutines, Invoke, LateUpdate, then the end-of-frame destroys (Start, Update and LateUpdate in the
+	/// project's script execution order, see ExecutionOrder).
 	/// </summary>
 	public static class EngineLoop
 	{
@@ -45,7 +46,7 @@ namespace UnityEngine
 			Action fs = FrameStarted;
 			if (fs != null) fs();
 			RunStarts();
-			foreach (Behaviour b in sBehaviours.ToArray())
+			foreach (Behaviour b in ExecutionOrder.Sort(sBehaviours.ToArray()))
 				if (Ready(b)) CallMessage(b, "Update");
 			StepCoroutines();
 			RunInvokes();
@@ -55,7 +56,7 @@ namespace UnityEngine
 				Animation a = b as Animation;
 				if (a != null) a.Advance(Time.deltaTime);
 			}
-			foreach (Behaviour b in sBehaviours.ToArray())
+			foreach (Behaviour b in ExecutionOrder.Sort(sBehaviours.ToArray()))
 				if (Ready(b)) CallMessage(b, "LateUpdate");
 			ProcessDestroyQueue();
 			Compact();
@@ -92,6 +93,7 @@ namespace UnityEngine
 			sFilling.Clear();
 			sBuildingTemplate = false;
 			Resources.ResetCache();
+			ExecutionOrder.Reset();
 			Time.Reset();
 			Input.Reset();
 			Physics.Reset();
@@ -162,13 +164,24 @@ namespace UnityEngine
 			return n == 1;
 		}
 
-		static bool Ready(Behaviour b) { return !b.mDestroyed && b.mLive && b.mStarted; }
+		// A script whose object (or an object above it) was destroyed this frame gets no further Update/LateUpdate:
+		// the order of Update among scripts is not defined, and a screen manager that has handed over (BootManager
+		// in TERM) must not run once more after the one that destroyed it.
+		static bool Ready(Behaviour b) { return !b.mDestroyed && b.mLive && b.mStarted && !DestroyQueued(b); }
+
+		static bool DestroyQueued(Behaviour b)
+		{
+			if (b.mDestroyQueued) return true;
+			for (Transform t = b.mGameObject != null ? b.mGameObject.mTransform : null; t != null; t = t.mParent)
+				if (t.mGameObject.mDestroyQueued) return true;
+			return false;
+		}
 
 		static void RunStarts()
 		{
 			for (int guard = 0; guard < 100 && sPendingStart.Count > 0; guard++)
 			{
-				Behaviour[] l = sPendingStart.ToArray();
+				Behaviour[] l = ExecutionOrder.Sort(sPendingStart.ToArray());
 				sPendingStart.Clear();
 				foreach (Behaviour b in l)
 				{
@@ -1075,7 +1088,13 @@ namespace UnityEngine
 				if (isGo) return child;
 				if (ft == typeof(Transform)) return child.mTransform;
 				Component have = GetExisting(child, ft);
-				return have ?? AddComponent(child, ft, true);
+				if (have != null) return have;
+				Component made = AddComponent(child, ft, true);
+				// A blank game script stands in for a reference only: it is added disabled, so a screen manager
+				// (e.g. WindowBaseScript.mMenuManagerScript's MenuManager) does not start running by itself.
+				Behaviour mb = made as Behaviour;
+				if (mb != null && ft.Assembly != typeof(Object).Assembly) mb.enabled = false;
+				return made;
 			}
 			if (ft.IsAbstract) return null;
 			try

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): WWW, an HTTP GET run in the background (HttpClient; the
-// http_proxy/no_proxy variables are honoured as HttpClient's default proxy does), and
+// http_proxy/no_proxy variables are honoured, read at each request), and
 // LoadFromCacheOrDownload, which keeps downloaded asset bundles in Caching by URL and version. Not the real engine.
 using System;
 using System.Net.Http;
@@ -10,8 +10,41 @@ namespace UnityEngine
 {
 	public sealed class WWW : IDisposable, IYieldWait
 	{
-		// No time-out of its own, as the engine's WWW: the callers count their own.
-		static readonly HttpClient sClient = new HttpClient() { Timeout = Timeout.InfiniteTimeSpan };
+		// No time-out of its own, as the engine's WWW: the callers count their own. The proxy is looked up in
+		// http_proxy/no_proxy at each request (not once per process), so a changed setting takes effect.
+		static readonly HttpClient sClient = new HttpClient(new HttpClientHandler() { Proxy = new EnvProxy(), UseProxy = true })
+			{ Timeout = Timeout.InfiniteTimeSpan };
+
+		sealed class EnvProxy : System.Net.IWebProxy
+		{
+			public System.Net.ICredentials Credentials { get; set; }
+
+			static string Env(string name)
+			{
+				string v = Environment.GetEnvironmentVariable(name);
+				return string.IsNullOrEmpty(v) ? Environment.GetEnvironmentVariable(name.ToUpperInvariant()) : v;
+			}
+
+			public Uri GetProxy(Uri destination)
+			{
+				string p = Env("http_proxy");
+				return new Uri(p.Contains("://") ? p : "http://" + p);
+			}
+
+			public bool IsBypassed(Uri host)
+			{
+				if (string.IsNullOrEmpty(Env("http_proxy")) || host.Scheme != "http") return true;
+				string np = Env("no_proxy");
+				if (string.IsNullOrEmpty(np)) return false;
+				string h = host.Host.ToLowerInvariant();
+				foreach (string e in np.Split(','))
+				{
+					string n = e.Trim().ToLowerInvariant().TrimStart('.');
+					if (n == "*" || (n.Length > 0 && (h == n || h.EndsWith("." + n, StringComparison.Ordinal)))) return true;
+				}
+				return false;
+			}
+		}
 
 		readonly string mUrl;
 		readonly int mVersion;

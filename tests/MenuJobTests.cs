@@ -1,0 +1,153 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using Xunit;
+
+// The menu jobs (options, stamina, shop, data transfer) through their windows as the title opens them:
+// the prefab from Resources, the game's own scripts, frames from the engine loop.
+[Collection("engine")]
+public class MenuJobTests : IDisposable
+{
+	public MenuJobTests()
+	{
+		Environment.SetEnvironmentVariable("GAME_RESOURCES", ResourcesDir());
+		TestEnv.Fresh();
+		SysManager.InitVar();
+		SysManager.sConnectOK = true;
+		SysManager.sBackDisable = false;
+	}
+
+	public void Dispose()
+	{
+		Program.Stop();
+		Environment.SetEnvironmentVariable("http_proxy", null);
+	}
+
+	static string ResourcesDir([CallerFilePath] string here = "")
+	{
+		return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "..", "Resources"));
+	}
+
+	static GameObject Open(string prefab)
+	{
+		return Open(prefab, null);
+	}
+
+	// The window as its owner makes it: instantiated, set up before its Start, then opened.
+	static GameObject Open(string prefab, Action<GameObject> setup)
+	{
+		GameObject go = UnityEngine.Object.Instantiate(Resources.Load("Menu/Prefabs/" + prefab)) as GameObject;
+		if (setup != null) setup(go);
+		EngineLoop.Run(15);
+		return go;
+	}
+
+	static UILabel Label(GameObject root, string path)
+	{
+		return EngineLoop.FindChildNoCreate(root.transform, path).GetComponent<UILabel>();
+	}
+
+	static GameObject Child(GameObject root, string path)
+	{
+		return EngineLoop.FindChildNoCreate(root.transform, path).gameObject;
+	}
+
+	// The NetScript (and the loading spinner) the windows talk to the server through, with the server
+	// stand-in started in this process.
+	static void StartServer()
+	{
+		int port = Program.Start(Path.Combine(TestEnv.Dir, "srv"));
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+		GameObject sys = new GameObject("net");
+		SysManager.sNet = sys.AddComponent<NetScript>();
+		SysManager.sLoadIndicator = sys.AddComponent<LoadIndicator>();
+	}
+
+	static void RunUntilDone()
+	{
+		EngineLoop.RunUntil(() => SysManager.sNet.GetSendStatus() == NetScript.eSTATUS.DONE, 3000);
+	}
+
+	// J23: a slider moves the volume, and the volume comes back from the save after a restart.
+	[Fact]
+	public void SoundVolumeFromTheSliderIsKeptInTheSave()
+	{
+		SysManager.sVolumeBGM = 1.0f;
+		GameObject win = Open("OptionSoundPrefab");
+		UISlider bgm = Child(win, "Panel/bg/BGM/HorizontalSlider").GetComponent<UISlider>();
+		Assert.Equal(1.0f, bgm.value);
+
+		bgm.value = 0.25f;
+		Assert.Equal(0.25f, SysManager.sVolumeBGM);
+		win.GetComponent<WindowSimple>().WindowCanceled();
+		EngineLoop.Run(15);
+		Assert.True(win.GetComponent<WindowSimple>().IsDead());
+		SysManager.SaveVar(false);
+
+		EngineLoop.ResetAll();
+		SysManager.InitVar();
+		SysManager.LoadVar();
+		Assert.Equal(0.25f, SysManager.sVolumeBGM);
+	}
+
+	// J17: a Miracle item gives one point and moves the refill clock back an hour; with no heal item the
+	// heal button asks to go to the shop instead.
+	[Fact]
+	public void RecoveryWindowUsesTheMiracleItemAndOffersTheShopWithoutHealItems()
+	{
+		SysManager.SubActPoint(3);
+		DateTime due = SysManager.sActPointTimer;
+		SysManager.AddItems(SysManager.eITEMKIND.ITEM_LIFE_1, 1);
+		GameObject win = Open("ActRecoveryPrefab", g => g.GetComponent<ActRecover>().SetRecoverKind(ActRecover.eKind.KIND_RCVR_Q__));
+		ActRecover ar = win.GetComponent<ActRecover>();
+		Assert.Equal("2", Label(win, "Panel/bg/Question/data/now").text);
+		Assert.Equal("0", Label(win, "Panel/bg/Question/act/num").text);
+		Assert.Equal("1", Label(win, "Panel/bg/Question/act1/num").text);
+
+		ar.PressItemButton();
+		EngineLoop.Run(2);
+		Assert.Equal(Localization.Get("GO_SHOP_Q"), Label(win, "Panel/bg/Question2/str").text);
+		ar.PressQuestion2Button(Child(win, "Panel/bg/Question2/no"));
+		EngineLoop.Run(20);
+		Assert.True(Child(win, "Panel/bg/Question").activeSelf);
+
+		ar.PressItem1Button();
+		EngineLoop.Run(2);
+		Assert.Equal(Localization.Get("USE_ITEM_HP"), Label(win, "Panel/bg/Question2/str").text);
+		ar.PressQuestion2Button(Child(win, "Panel/bg/Question2/ok"));
+		EngineLoop.Run(20);
+		Assert.Equal(3, SysManager.sActPoint);
+		Assert.Equal(0, SysManager.GetItems(SysManager.eITEMKIND.ITEM_LIFE_1));
+		Assert.Equal(due.AddMinutes(-60), SysManager.sActPointTimer);
+		Assert.True(Child(win, "Panel/bg/Finished").activeSelf);
+
+		ar.PressFinishedOkButton();
+		EngineLoop.Run(30);
+		Assert.True(win.GetComponent<WindowSimple>().IsDead());
+	}
+
+	// J17: points come back by themselves, one an hour, counted from the refill clock.
+	[Fact]
+	public void StaminaRefillsOnePointAnHour()
+	{
+		SysManager.SubActPoint(4);
+		Assert.Equal(1, SysManager.sActPoint);
+		System.Reflection.MethodInfo check = typeof(SysManager).GetMethod("LifeRecoveryCheck",
+			System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		SysManager sys = new GameObject("sys").AddComponent<SysManager>();
+		check.Invoke(sys, null);
+		Assert.Equal(1, SysManager.sActPoint);
+
+		// An hour and a minute later: one point back.
+		SysManager.sActPointTimer = SysManager.sActPointTimer.AddMinutes(-61);
+		check.Invoke(sys, null);
+		Assert.Equal(2, SysManager.sActPoint);
+
+		// Past the full-refill moment: all five.
+		SysManager.sActPointTimer = DateTime.Now.AddMinutes(-1);
+		check.Invoke(sys, null);
+		Assert.Equal(5, SysManager.sActPoint);
+	}
+}
+

@@ -1,0 +1,205 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+// Issue 9: the Facebook and ad jobs on their first-commit paths, with the Facebook and AdMob stand-ins behind them.
+[Collection("engine")]
+public class SocialTests : IDisposable
+{
+	public SocialTests()
+	{
+		TestEnv.Fresh();
+		FB.Logout();
+	}
+
+	public void Dispose()
+	{
+		PlugRig.Offline();
+	}
+
+	// J13: signed in, the three friends' UNLOCK replies are taken from the app requests (and deleted there), and
+	// the lock window then opens the area with no EX goals and no key item.
+	[Fact]
+	public void ThreeFriendsHelpOpensTheAreaLock()
+	{
+		PlugRig.StartSys(false);
+		JsonArray requests = new JsonArray();
+		for (int i = 1; i <= 3; i++)
+		{
+			requests.Add(AppRequest("r" + i, "0", 0, "20000000000000" + i));
+		}
+		requests.Add(AppRequest("r4", "1", 1, "200000000000004"));
+		JsonObject store = new JsonObject();
+		store["apprequests"] = requests;
+		File.WriteAllText(FacebookStore(), store.ToJsonString());
+
+		SignIn();
+		FacebookManager.Instance.getAppRequest();
+		PlugRig.Wait(() => !FacebookManager.Instance.IsAppRequestWait);
+		ChallengeMode.ReceiveUnlockKey();
+		PlugRig.Wait(() => !FacebookManager.Instance.IsAppDeleteWait);
+		Assert.Equal("200000000000003", SysManager.GetLockHelpFriend(0, 2));
+
+		GameObject win = PlugRig.Open("Menu/Prefabs/Challenge/LockDispPrefab");
+		ChallengeLockDisp lockDisp = win.GetComponent<ChallengeLockDisp>();
+		// The lock grid is stage 5 of area 0; it needs 3 EX goals, none are cleared and no key item is owned.
+		lockDisp.SetUnlockData(0, 5, 3, 0);
+		GameObject hitBan = win.transform.Find("Panel/hit_ban").gameObject;
+		PlugRig.Wait(() => !hitBan.activeSelf);
+		lockDisp.PressUnlockButton();
+		PlugRig.Wait(() => SysManager.GetClearAreaStage(0, 5) != 0);
+		Assert.Equal(Localization.Get("AREA_OPEN"), win.transform.Find("Panel/bg/Opened/title").GetComponent<UILabel>().text);
+		Assert.Equal(0, SysManager.GetItems(SysManager.eITEMKIND.ITEM_UNLOCK));
+		JsonArray left = (JsonArray)JsonNode.Parse(File.ReadAllText(FacebookStore()))["apprequests"];
+		Assert.Single(left);
+		Assert.Equal("r4", (string)left[0]["id"]);
+		Assert.Null(EngineLoop.LastException);
+	}
+
+	// J17/J18: the stamina window's ad button; when the ad closes the Miracle item is granted, saved and the history
+	// sync runs.
+	[Fact]
+	public void AdCloseInStaminaWindowGrantsMiracle()
+	{
+		PlugRig.StartSys(true);
+		GameObject vital = PlugRig.Open("Menu/Prefabs/VitalButtonPrefab");
+		EngineLoop.Tick();
+		vital.GetComponent<VitalButton>().PressVitalButton();
+		ActRecover rec = null;
+		PlugRig.Wait(() => (rec = UnityEngine.Object.FindObjectOfType<ActRecover>()) != null
+			&& !rec.transform.Find("Panel/hit_ban").gameObject.activeSelf);
+		rec.PressAdmobButton();
+		PlugRig.Wait(() => UnityEngine.Object.FindObjectOfType<ChallengeGetItemDisp>() != null);
+		Assert.Equal(1, SysManager.GetItems(SysManager.eITEMKIND.ITEM_LIFE_1));
+		// The history sync that follows made the account and read it back.
+		PlugRig.Wait(() => SysManager.sPersonID >= 0 && (SysManager.sNetAction & 8u) == 0);
+		Assert.Null(EngineLoop.LastException);
+		EngineLoop.ResetAll();
+		SysManager.InitVar();
+		SysManager.LoadVar();
+		Assert.Equal(1, SysManager.GetItems(SysManager.eITEMKIND.ITEM_LIFE_1));
+	}
+
+	// J21: the VS-win prize window's Facebook button signs in and posts the boast with the win count to the feed.
+	[Fact]
+	public void VsWinBoastPostsToTheFeed()
+	{
+		PlugRig.StartSys(false);
+		FacebookManager.Instance.Init();
+		PlugRig.Wait(() => FacebookManager.Instance.IsSDKInit);
+		GameObject win = PlugRig.Open("Menu/Prefabs/VSGetItemDispPrefab");
+		VSGetItemDisp disp = win.GetComponent<VSGetItemDisp>();
+		disp.SetDispType(10);
+		ChallengeMode.PRIZEINFO prize = new ChallengeMode.PRIZEINFO();
+		prize.mKind = 1;
+		prize.mPtr = 7;
+		prize.mNum = 1;
+		disp.GetItemListAdd(0, prize);
+		GameObject hitBan = win.transform.Find("Panel/hit_ban").gameObject;
+		GameObject connect = win.transform.Find("Panel/bg/Normal/connect").gameObject;
+		PlugRig.Wait(() => !hitBan.activeSelf);
+		disp.PressConnect();
+		PlugRig.Wait(() => !connect.activeSelf);
+		Assert.True(FB.IsLoggedIn);
+		JsonArray feed = (JsonArray)JsonNode.Parse(File.ReadAllText(FacebookStore()))["feed"];
+		Assert.Single(feed);
+		Assert.Equal(Localization.Get("FB_BOAST").Replace("#", "10"), (string)feed[0]["description"]);
+		Assert.Null(EngineLoop.LastException);
+	}
+
+	static JsonObject AppRequest(string id, string message, int type, string fromId)
+	{
+		JsonObject r = new JsonObject();
+		r["id"] = id;
+		r["message"] = message;
+		r["data"] = "{\"type\":" + type + "}";
+		JsonObject from = new JsonObject();
+		from["id"] = fromId;
+		from["name"] = "Friend " + fromId.Substring(fromId.Length - 1);
+		r["from"] = from;
+		r["created_time"] = "2015-06-01T10:00:00+0000";
+		return r;
+	}
+
+	static string FacebookStore()
+	{
+		return Path.Combine(TestEnv.Dir, "facebook.json");
+	}
+
+	static void SignIn()
+	{
+		FacebookManager.Instance.Init();
+		PlugRig.Wait(() => FacebookManager.Instance.IsSDKInit);
+		FacebookManager.Instance.Login();
+		PlugRig.Wait(() => !FacebookManager.Instance.IsLoginWait);
+		Assert.True(FacebookManager.Instance.IsLoggedIn);
+	}
+}
+
+// What the boot leaves for a test that starts at a menu: the scene root carrying SysManager (which adds the network,
+// indicator and billing parts), a menu up (no boot runs), and optionally online against the server stand-in
+// started in this process for the test (Offline stops it).
+internal static class PlugRig
+{
+	static int sPort;
+
+	public static int Port { get { return sPort; } }
+
+	public static void StartSys(bool online)
+	{
+		// The repository's Resources and download content, wherever the tests were built to.
+		string repo = Path.GetDirectoryName(Path.GetDirectoryName(SourceFile()));
+		Environment.SetEnvironmentVariable("GAME_RESOURCES", Path.Combine(repo, "Resources"));
+		Environment.SetEnvironmentVariable("GAME_CONTENT", Path.Combine(repo, "content"));
+		if (online)
+		{
+			sPort = Program.Start(Path.Combine(TestEnv.Dir, "srv"));
+			Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + sPort);
+		}
+		NGUITools.CreateUI(false, LayerMask.NameToLayer("UI_MIDDLE"));
+		GameObject root = EngineLoop.CreatePlaceholder("SysManager");
+		root.AddComponent<SysManager>();
+		SysManager.SetRNo(SysManager.eRNO.MENU, SysManager.eRNO.MOVE);
+		EngineLoop.Tick();
+		// Boot's version check reached the server (or not).
+		SysManager.sConnectOK = online;
+	}
+
+	static string SourceFile([CallerFilePath] string path = "")
+	{
+		return path;
+	}
+
+	public static void Offline()
+	{
+		if (sPort != 0)
+		{
+			Program.Stop();
+			sPort = 0;
+		}
+		Environment.SetEnvironmentVariable("http_proxy", null);
+	}
+
+	/// <summary>Runs frames until the condition holds; fails (with the last script exception, if any) when it doesn't.</summary>
+	public static void Wait(Func<bool> condition, int maxFrames = 900)
+	{
+		if (!EngineLoop.RunUntil(condition, maxFrames))
+		{
+			string roots = string.Empty;
+			foreach (GameObject g in EngineLoop.SceneObjects())
+			{
+				if (g.transform.parent == null) roots += " " + g.name;
+			}
+			Assert.Fail("condition not reached at " + SysManager.sRNo[0] + "/" + SysManager.sRNo[1] + ", scene:" + roots
+				+ "; last script exception: " + EngineLoop.LastException);
+		}
+	}
+
+	public static GameObject Open(string path)
+	{
+		return UnityEngine.Object.Instantiate(Resources.Load(path)) as GameObject;
+	}
+}
