@@ -5,8 +5,9 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-// The fight (GameManager with its Game_UI prefab, the fighters from their download bundles, the CPU from its data
-// file) as SysManager starts it, with the game server stand-in serving the bundles in this process.
+// The fight as SysManager starts it: GameManager on its Game_UI prefab, the fighters and their attack tables from
+// the download bundles (the game server stand-in serves content/ in this process), the CPU from its data file, and
+// the fight buttons read through touches.
 [Collection("engine")]
 public class FightTests : IDisposable
 {
@@ -25,8 +26,8 @@ public class FightTests : IDisposable
 		return Path.GetDirectoryName(here);
 	}
 
-	// A fresh scene, the server stand-in (bundles from content/) and the object carrying SysManager, its download
-	// list already read as the boot reads it; no screen runs yet.
+	// A fresh scene, the server stand-in and the object carrying SysManager, with the download list read as the
+	// boot reads it; no screen runs yet.
 	internal static void Start()
 	{
 		Environment.SetEnvironmentVariable("GAME_RESOURCES", Path.GetFullPath(Path.Combine(Here(), "..", "Resources")));
@@ -43,9 +44,11 @@ public class FightTests : IDisposable
 		for (int i = 0; i < list.Length; i++) { k += 89; list[i] ^= k; }
 		DLManager.sDLList.Clear();
 		DLManager.sDLAsset.Clear();
-		SoundManager.sSEList.Clear();
 		DLManager.MakeDLList(Encoding.UTF8.GetString(list));
 		DLManager.sServer = "http://127.0.0.1:" + port + "/dl/";
+		SoundManager.sSEList.Clear();
+		SysManager.sManager = null;
+		GameManager.SetRNo(GameManager.eRNO.INIT, GameManager.eRNO.INIT);
 
 		NGUITools.CreateUI(false, LayerMask.NameToLayer("UI_MIDDLE"));
 		SysManager.SetRNo(SysManager.eRNO.MENU, SysManager.eRNO.MENU);
@@ -56,124 +59,155 @@ public class FightTests : IDisposable
 
 	internal static void Stop()
 	{
+		EngineLoop.FrameStarted -= FeedPad;
 		Time.timeScale = 1f;
 		Program.Stop();
 		Environment.SetEnvironmentVariable("http_proxy", null);
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
 	}
 
-	// SysManager goes to the fight as MenuManager.GotoGame sends it; returns once the round is under way.
+	// SysManager goes to the fight as MenuManager.GotoGame sends it; returns once the first round is under way.
 	internal static void Fight(SysManager.eGAMEMODE mode, SysManager.ePlID p1, SysManager.ePlID p2)
 	{
 		SysManager.sGameMode = mode;
 		SysManager.sGameSubMode = SysManager.eGAMESUBMODE.VS_COM;
 		SysManager.sPlayer[0].miPlID = p1;
 		SysManager.sPlayer[1].miPlID = p2;
-		SysManager.sDiffIndex = 0;
-		SysManager.sSingleIndex = 0;
-		SysManager.sDifficult = 0;
-		SysManager.sStageNo = 0;
+		SysManager.sStageNo = CharSel.single_stage_tbl[(int)p2];
 		SysManager.SetRNo(SysManager.eRNO.GAME, SysManager.eRNO.INIT);
-		Assert.True(EngineLoop.RunUntil(() => GameManager.sRNo[0] == GameManager.eRNO.MOVE, 3000), "the round did not start: " + EngineLoop.LastException);
+		WaitRound();
 	}
 
-	[Theory]
-	[InlineData(6, 0)]
-	[InlineData(6, 14)]
-	[InlineData(6, 15)]
-	[InlineData(6, 19)]
-	[InlineData(8, 0)]
-	[InlineData(8, 14)]
-	[InlineData(8, 15)]
-	[InlineData(8, 19)]
-	public void Explore(int strat, int me)
+	internal static void WaitRound()
 	{
-		int wins = 0, total = 0;
-		for (int n = 0; n < 12; n++)
-		{
-			UnityEngine.Random.seed = n * 7 + 3;
-			Fight(SysManager.eGAMEMODE.SINGLE, (SysManager.ePlID)me, (SysManager.ePlID)(new int[]{14,15,19,0})[n % 4]);
-			int f = 0;
-			Action feed = () => {
-				f++;
-				if (GameManager.soPlayer == null || GameManager.soPlayer[0] == null) return;
-				Player a = GameManager.soPlayer[0], b = GameManager.soPlayer[1];
-				float d = Mathf.Abs(a.mPos.x - b.mPos.x);
-				int fw = a.mPos.x < b.mPos.x ? 8 : 2, bk = fw == 8 ? 2 : 8;
-				int pad = 0;
-				switch (strat) {
-				case 0: pad = (f % 40 < 30) ? bk : ((f % 40 == 31) ? 16 : 0); break;
-				case 1: if (b.mAttackFlag) pad = bk; else if (d > 7) pad = fw; else if (f % 6 == 0) pad = 16; break;
-				case 2: pad = (f % 36 < 30) ? bk : ((f % 36 == 30) ? (4 | 32) : 4); break;
-				case 3: if (b.mAttackFlag) pad = bk | 4; else if (d > 6) pad = fw; else if (f % 10 == 0) pad = 4|32; else pad = 4; break;
-				case 4: pad = (f % 10 == 0) ? 4|32 : 4; break;
-				case 5: pad = (f % 60 < 15) ? fw : ((f % 10 == 0) ? 4|32 : 4); break;
-				case 6: pad = (f % 60 < 15) ? 8 : ((f % 10 == 0) ? 4|32 : 4); break;
-				case 7: pad = (f % 10 == 0) ? 4|16 : 4; break;
-				case 8: pad = (f % 40 < 10) ? 8 : ((f % 10 == 0) ? 4|32 : 4); break;
-				case 9: pad = (f % 90 < 20) ? 8 : ((f % 10 == 0) ? 4|32 : 4); break;
-				case 10: pad = (f % 60 < 15) ? 8 : ((f % 6 == 0) ? 4|32 : 4); break;
-				}
-				GameIO.sGamePad_Press[0] |= pad;
-			};
-			EngineLoop.FrameStarted += feed;
-			EngineLoop.RunUntil(() => SysManager.sRNo[0] != SysManager.eRNO.GAME, 12000);
-			EngineLoop.FrameStarted -= feed;
-			total++;
-			if (SysManager.sResult == SysManager.eRESULT.WIN1P) wins++;
-			if (false) Console.WriteLine("strat " + strat + " fight " + n + " result " + SysManager.sResult + " wins " + SysManager.sPlayer[0].miWin + "/" + SysManager.sPlayer[1].miWin + " frames " + f);
-			Stop(); Start();
-		}
-		Console.WriteLine("strat " + strat + " me " + me + ": " + wins + "/" + total + " exc " + EngineLoop.ExceptionCount);
-	}
-}
-public class FightDebug
-{
-	sealed class F { public GameObject g; public Vector2 s; public int left; public int id; }
-	static System.Collections.Generic.List<F> sF = new System.Collections.Generic.List<F>();
-	static int sNext;
-	static void Touch(string name, int frames, float dx, float dy)
-	{
-		GameObject g = GameObject.Find(name);
-		if (g == null) return;
-		Vector3 world = g.transform.TransformPoint(new Vector3(dx, dy, 0f));
-		Camera cam = NGUITools.FindCameraForLayer(g.layer);
-		Vector3 s3 = cam.WorldToScreenPoint(world);
-		F f = new F { g = g, s = new Vector2((float)Math.Round(s3.x, 2), (float)Math.Round(s3.y, 2)), left = frames, id = sNext++ };
-		foreach (F o in sF) if ((o.s - f.s).sqrMagnitude < 1f) f.s += new Vector2(2f, 2f);
-		sF.Add(f);
-		Input.SetFinger(f.id, f.s);
-		Physics.SetTarget(f.s, g, world);
-	}
-	static void Frame()
-	{
-		foreach (F f in sF.ToArray()) { if (f.left <= 0) { Input.SetFinger(f.id, null); sF.Remove(f); } }
-		EngineLoop.Tick();
-		foreach (F f in sF) f.left--;
+		Assert.True(EngineLoop.RunUntil(() => GameManager.sRNo[0] == GameManager.eRNO.MOVE, 3000), "no round under way: " + EngineLoop.LastException);
 	}
 
-	[Theory]
-	[InlineData(0)]
-	[InlineData(1)]
-	public void HostLike(int me)
+	// Player 2 stops thinking and both stand still `apart` units apart (player 1 on the left), facing each other.
+	internal static void Stand(float apart)
 	{
-		int wins = 0;
-		for (int n = 0; n < 8; n++)
+		GameManager.soPlayer[1].mEnemyFlag = false;
+		GameManager.soPlayer[0].mPos.x = 0f;
+		GameManager.soPlayer[1].mPos.x = apart;
+		EngineLoop.Run(2);
+	}
+
+	static int sFeed, sFeedPad;
+
+	static void FeedPad()
+	{
+		GameIO.sGamePad_Press[sFeedPad] |= sFeed;
+		sFeed = 0;
+	}
+
+	// One frame of the pad `pad` holding these bits (what GameIO gathers from the fight buttons).
+	internal static void PressPad(int pad, int bits)
+	{
+		sFeedPad = pad;
+		sFeed = bits;
+		EngineLoop.FrameStarted -= FeedPad;
+		EngineLoop.FrameStarted += FeedPad;
+		EngineLoop.Run(1);
+	}
+
+	// A finger held for one frame on a fight button of Game_UI, as the host's touch puts it there.
+	static void Touch(string button)
+	{
+		GameObject g = GameObject.Find(button);
+		Vector3 world = g.transform.position;
+		Vector3 s = NGUITools.FindCameraForLayer(g.layer).WorldToScreenPoint(world);
+		Vector2 screen = new Vector2(s.x, s.y);
+		Input.SetFinger(0, screen);
+		Physics.SetTarget(screen, g, world);
+		EngineLoop.Run(1);
+		Input.SetFinger(0, null);
+		EngineLoop.Run(1);
+		Physics.RemoveTarget(screen);
+	}
+
+	// The winner punches the loser, left with `hp`, standing in reach; returns once GameManager has the round.
+	internal static void KoRound(int winner, int hp)
+	{
+		Stand(6f);
+		SysManager.sPlayer[winner ^ 1].miHP = hp;
+		GameManager.soPlayer[0].mEnemyFlag = false;
+		PressPad(winner, (int)GameIO.BUTTON.BUTTON_PUNCH);
+		Assert.True(EngineLoop.RunUntil(() => GameManager.sRNo[0] != GameManager.eRNO.MOVE, 120), "the punch did not end the round");
+	}
+
+	static int PunchPower(int id)
+	{
+		string file = Path.Combine(Here(), "..", "content", "Game", string.Format("PA{0:D4}", id), "TextAsset", string.Format("PL_{0:D4}.hit", id));
+		return PlayerData.Json2PLATTACK_DATA(File.ReadAllText(file))[0].mAttackPow;
+	}
+
+	// J10: the punch button hits an opponent in reach for the table's power (at AT 100); out of reach it misses.
+	[Fact]
+	public void PunchInReachTakesTheTablePowerAndOutOfReachNothing()
+	{
+		Fight(SysManager.eGAMEMODE.SINGLE, SysManager.ePlID.ID_BIMAX_FLAME, SysManager.ePlID.ID_BACHYURA___);
+		Assert.Equal(100, SysManager.sPlayer[0].miAT);
+
+		Stand(30f);
+		Touch("Punch");
+		EngineLoop.Run(30);
+		Assert.Equal(400, SysManager.sPlayer[1].miHP);
+
+		Stand(6f);
+		Touch("Punch");
+		EngineLoop.Run(30);
+		Assert.Equal(400 - PunchPower(0), SysManager.sPlayer[1].miHP);
+		Assert.Equal(1, SysManager.sPlayer[0].miCombo);
+	}
+
+	// J10: a KO gives the round to the one standing; the next round starts with full HP.
+	[Fact]
+	public void KoEndsTheRoundAndTheNextOneStartsAfresh()
+	{
+		Fight(SysManager.eGAMEMODE.VS, SysManager.ePlID.ID_BIMAX_FLAME, SysManager.ePlID.ID_PROTEUS____);
+
+		KoRound(0, 10);
+		Assert.Equal(GameManager.eRNO.FINISH, GameManager.sRNo[0]);
+		Assert.Equal(GameManager.eWINLOSE.WIN1P, GameManager.sWinLose & (GameManager.eWINLOSE.WIN1P | GameManager.eWINLOSE.WIN2P));
+		Assert.Equal(1, SysManager.sPlayer[0].miWin);
+		Assert.Equal(0, SysManager.sPlayer[1].miWin);
+
+		WaitRound();
+		Assert.Equal(1, GameManager.sRound);
+		Assert.Equal(400, SysManager.sPlayer[1].miHP);
+		Assert.Equal(SysManager.eRNO.GAME, SysManager.sRNo[0]);
+	}
+
+	// J10: at time-up the side with more HP takes the round, marked TIMEUP.
+	[Fact]
+	public void TimeUpGoesToTheSideWithMoreHp()
+	{
+		Fight(SysManager.eGAMEMODE.VS, SysManager.ePlID.ID_BIMAX_FLAME, SysManager.ePlID.ID_PROTEUS____);
+		Stand(30f);
+		SysManager.sPlayer[0].miHP = 150;
+		SysManager.sPlayer[1].miHP = 200;
+		SysManager.sGameTime = 2;
+		Assert.True(EngineLoop.RunUntil(() => GameManager.sRNo[0] == GameManager.eRNO.FINISH, 10));
+		Assert.Equal(GameManager.eWINLOSE.WIN2P | GameManager.eWINLOSE.TIMEUP, GameManager.sWinLose & GameManager.eWINLOSE.CLEARMASK);
+		Assert.Equal(1, SysManager.sPlayer[1].miWin);
+		Assert.Equal(0, SysManager.sPlayer[0].miWin);
+	}
+
+	// J7: the CPU, thinking from its data file, presses attack buttons and hurts a player who does nothing.
+	[Fact]
+	public void CpuFromItsDataFilePressesButtons()
+	{
+		Assert.NotNull(Resources.Load("Game/Prefabs/Enemy/Single/se0000000", typeof(TextAsset)));
+		Fight(SysManager.eGAMEMODE.SINGLE, SysManager.ePlID.ID_BIMAX_FLAME, SysManager.ePlID.ID_BACHYURA___);
+		Assert.True(GameManager.soPlayer[1].mEnemyFlag);
+		int buttons = 0;
+		for (int f = 0; f < 600 && GameManager.sRNo[0] == GameManager.eRNO.MOVE; f++)
 		{
-			FightTests.Start();
-			UnityEngine.Random.seed = n * 7 + 3;
-			FightTests.Fight(SysManager.eGAMEMODE.SINGLE, (SysManager.ePlID)0, (SysManager.ePlID)(new int[]{14,15,19,0})[n % 4]);
-			for (int c = 0; c < 110 && SysManager.sRNo[0] == SysManager.eRNO.GAME; c++)
-			{
-				Touch("GameIO_MoveButton", 15, 40, 0);
-				for (int k = 0; k < 15; k++) Frame();
-				Touch("GameIO_MoveButton", 45, 0, -40);
-				for (int k = 0; k < 45; k++) { if (k % 10 == 0) { if (me == 0) Touch("Kick", 1, 0, 0); else GameIO.sGamePad_Press[0] |= 0; } Frame(); }
-			}
-			EngineLoop.RunUntil(() => SysManager.sRNo[0] != SysManager.eRNO.GAME, 3000);
-			if (SysManager.sResult == SysManager.eRESULT.WIN1P) wins++;
-			FightTests.Stop();
+			EngineLoop.Run(1);
+			buttons |= GameManager.soPlayer[1].mTrigger & 0xf0;
 		}
-		Console.WriteLine("hostlike " + me + ": " + wins + "/8");
+		Assert.NotEqual(0, buttons);
+		Assert.True(SysManager.sPlayer[0].miHP < 400, "the CPU never hit");
+		Assert.Equal(400, SysManager.sPlayer[1].miHP);
 	}
 }

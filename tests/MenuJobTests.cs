@@ -53,11 +53,26 @@ public class MenuJobTests : IDisposable
 		return EngineLoop.FindChildNoCreate(root.transform, path).gameObject;
 	}
 
-	// The NetScript (and the loading spinner) the windows talk to the server through, with the server
-	// stand-in started in this process.
-	static void StartServer()
+	// A person of the server stand-in's store, with a transfer code and item counts.
+	static Person AddPerson(PersonStore store, int id, string code)
 	{
-		int port = Program.Start(Path.Combine(TestEnv.Dir, "srv"));
+		Person p = new Person();
+		p.id = id;
+		p.secret_code = code;
+		store.persons[id] = p;
+		store.next_id = Math.Max(store.next_id, id + 1);
+		return p;
+	}
+
+	// The NetScript (and the loading spinner) the windows talk to the server through, with the server
+	// stand-in started in this process on the persons given.
+	static void StartServer(Action<PersonStore> persons)
+	{
+		string dir = Path.Combine(TestEnv.Dir, "srv");
+		PersonStore store = PersonStore.Load(dir);
+		persons(store);
+		store.Save();
+		int port = Program.Start(dir);
 		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
 		GameObject sys = new GameObject("net");
 		SysManager.sNet = sys.AddComponent<NetScript>();
@@ -148,6 +163,52 @@ public class MenuJobTests : IDisposable
 		SysManager.sActPointTimer = DateTime.Now.AddMinutes(-1);
 		check.Invoke(sys, null);
 		Assert.Equal(5, SysManager.sActPoint);
+	}
+
+	// J27: a wrong code gives the wrong-code message and keeps the typed text; the right code brings that
+	// person's items here and asks to reconnect.
+	[Fact]
+	public void TakeoverWithAWrongCodeThenTheRightOne()
+	{
+		StartServer(store =>
+		{
+			AddPerson(store, 1, "MINE2345");
+			AddPerson(store, 2, "THEIRS23").counts["heal_item"] = 3;
+		});
+		SysManager.sPersonID = 1;
+		SysManager.sSecretID = "MINE2345";
+		GameObject win = Open("OptionDataPrefab");
+		OptionData od = win.GetComponent<OptionData>();
+		Assert.True(Child(win, "Panel/bg/Menu").activeSelf);
+
+		od.PressDataInput();
+		EngineLoop.Run(3);
+		od.PressInputIDButton();
+		EngineLoop.Run(1);
+		Assert.True(TouchScreenKeyboard.Submit("2"));
+		EngineLoop.Run(2);
+		od.PressInputCodeButton();
+		EngineLoop.Run(1);
+		Assert.True(TouchScreenKeyboard.Submit("WRONG999"));
+		EngineLoop.Run(2);
+		od.PressInputOKButton();
+		EngineLoop.RunUntil(() => Child(win, "Panel/bg/disp").activeSelf, 3000);
+		Assert.Equal(Localization.Get("OP_DATA10_BAD"), Label(win, "Panel/bg/disp/Label").text);
+
+		od.PressDispOKButton();
+		EngineLoop.Run(2);
+		Assert.True(Child(win, "Panel/bg/input_q").activeSelf);
+		Assert.Equal("WRONG999", Label(win, "Panel/bg/input_q/code_input/str").text);
+		od.PressInputCodeButton();
+		EngineLoop.Run(1);
+		Assert.True(TouchScreenKeyboard.Submit("THEIRS23"));
+		EngineLoop.Run(2);
+		od.PressInputOKButton();
+		EngineLoop.RunUntil(() => Child(win, "Panel/bg/disp").activeSelf, 3000);
+		Assert.Equal(Localization.Get("OP_DATA10_OK"), Label(win, "Panel/bg/disp/Label").text);
+		Assert.Equal(3, SysManager.GetItems(SysManager.eITEMKIND.ITEM_LIFE__));
+		Assert.Equal("THEIRS23", SysManager.sSecretID);
+		Assert.Equal(1, win.GetComponent<WindowSimple>().mFree);
 	}
 }
 
