@@ -110,8 +110,9 @@ public class FightTests : IDisposable
 		EngineLoop.Run(1);
 	}
 
-	// A finger held for one frame on a fight button of Game_UI, as the host's touch puts it there.
-	static void Touch(string button)
+	// A finger held for one frame on a fight button of Game_UI, as the host's touch puts it there; returns what
+	// GameIO made of the pad that frame (the buttons update first, so a friend match sends this frame's press).
+	static int Touch(string button)
 	{
 		GameObject g = GameObject.Find(button);
 		Vector3 world = g.transform.position;
@@ -120,9 +121,11 @@ public class FightTests : IDisposable
 		Input.SetFinger(0, screen);
 		Physics.SetTarget(screen, g, world);
 		EngineLoop.Run(1);
+		int trigger = GameIO.sGamePad_Trigger[0];
 		Input.SetFinger(0, null);
 		EngineLoop.Run(1);
 		Physics.RemoveTarget(screen);
+		return trigger;
 	}
 
 	// The winner punches the loser, left with `hp`, standing in reach; returns once GameManager has the round.
@@ -149,7 +152,7 @@ public class FightTests : IDisposable
 		Assert.Equal(100, SysManager.sPlayer[0].miAT);
 
 		Stand(30f);
-		Touch("Punch");
+		Assert.Equal((int)GameIO.BUTTON.BUTTON_PUNCH, Touch("Punch"));
 		EngineLoop.Run(30);
 		Assert.Equal(400, SysManager.sPlayer[1].miHP);
 

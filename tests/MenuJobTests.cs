@@ -148,6 +148,11 @@ public class MenuJobTests : IDisposable
 	{
 		SysManager.SubActPoint(4);
 		Assert.Equal(1, SysManager.sActPoint);
+		GameObject vital = UnityEngine.Object.Instantiate(Resources.Load("Menu/Prefabs/VitalButtonPrefab")) as GameObject;
+		EngineLoop.Run(2);
+		Assert.Equal("1", Label(vital, "num").text);
+		Assert.Matches("^59:5[0-9]$", Label(vital, "time").text);
+		Assert.False(Label(vital, "max").enabled);
 		System.Reflection.MethodInfo check = typeof(SysManager).GetMethod("LifeRecoveryCheck",
 			System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 		SysManager sys = new GameObject("sys").AddComponent<SysManager>();
@@ -209,6 +214,182 @@ public class MenuJobTests : IDisposable
 		Assert.Equal(3, SysManager.GetItems(SysManager.eITEMKIND.ITEM_LIFE__));
 		Assert.Equal("THEIRS23", SysManager.sSecretID);
 		Assert.Equal(1, win.GetComponent<WindowSimple>().mFree);
+	}
+
+	static GameObject OpenShop(ShopMode.eKind kind, ShopMode.eSHOPITEMKIND goods)
+	{
+		GameObject win = Open("ShopContentsPrefab", g => g.GetComponent<ShopContents>().SetShopDispData(kind, ShopMode.eDISP.DISP_LIST, goods));
+		EngineLoop.RunUntil(() => Child(win, "Panel/bg/List/ScrollView/Grid").transform.childCount > 0, 3000);
+		EngineLoop.Run(40);
+		return win;
+	}
+
+	static string Listed(GameObject win)
+	{
+		string ids = string.Empty;
+		foreach (Transform t in Child(win, "Panel/bg/List/ScrollView/Grid").transform) ids += (ids.Length > 0 ? "," : "") + t.name;
+		return ids;
+	}
+
+	// J19: the items tab lists the goods of its kinds without the one-time goods already owned; the fighters
+	// tab lists only the fighters not owned yet.
+	[Fact]
+	public void ShopListsEachTabWithoutWhatIsOwned()
+	{
+		StartServer(store =>
+		{
+			Person me = AddPerson(store, 1, "MINE2345");
+			me.counts["advertise_flag"] = 1;
+			me.SetCharacter(1);
+		});
+		SysManager.sPersonID = 1;
+		GameObject items = OpenShop(ShopMode.eKind.KIND_ITEM, ShopMode.eSHOPITEMKIND.RECOVERY__ | ShopMode.eSHOPITEMKIND.DOPING____
+			| ShopMode.eSHOPITEMKIND.AREAUNLOCK | ShopMode.eSHOPITEMKIND.ETC_______);
+		Assert.Equal("2,3,4,5,6,203", Listed(items));
+		UnityEngine.Object.Destroy(items);
+		EngineLoop.Run(1);
+
+		GameObject recovery = OpenShop(ShopMode.eKind.KIND_ITEM, ShopMode.eSHOPITEMKIND.RECOVERY__);
+		Assert.Equal("3,203", Listed(recovery));
+		UnityEngine.Object.Destroy(recovery);
+		EngineLoop.Run(1);
+
+		GameObject fighters = OpenShop(ShopMode.eKind.KIND_CHAR, ShopMode.eSHOPITEMKIND.CHARACTER_);
+		Assert.Equal("1002,1005", Listed(fighters));
+	}
+
+	// J19: the first purchase asks the age question; the billing service answers unpaid, so the purchase ends
+	// in the error message and nothing is credited.
+	[Fact]
+	public void FirstPurchaseAsksTheAgeQuestionAndEndsUnpaid()
+	{
+		StartServer(store => AddPerson(store, 1, "MINE2345"));
+		SysManager.sPersonID = 1;
+		SysManager.sIAB = new GameObject("iab").AddComponent<IABScript>();
+		GameObject win = OpenShop(ShopMode.eKind.KIND_ITEM, ShopMode.eSHOPITEMKIND.RECOVERY__);
+		ShopContents shop = win.GetComponent<ShopContents>();
+
+		shop.IconTap(3);
+		EngineLoop.Run(3);
+		Assert.True(Child(win, "Panel/bg/One").activeSelf);
+		shop.PressBuyButton(Child(win, "Panel/bg/One/btn_buy"));
+		EngineLoop.Run(3);
+		Assert.Equal(Localization.Get("SHOP_OLD_Q"), Label(win, "Panel/bg/Question/str").text);
+		shop.PressYesNoButton(Child(win, "Panel/bg/Question/yes"));
+		EngineLoop.RunUntil(() => Child(win, "Panel/bg/Finished").activeSelf, 300);
+		Assert.Equal(1, SysManager.sBuyOldOk);
+		Assert.Equal(Localization.Get("BUY_ERROR"), Label(win, "Panel/bg/Finished/str").text);
+		Assert.Equal(0, SysManager.GetItems(SysManager.eITEMKIND.ITEM_LIFE__));
+	}
+
+	// J25: a button whose name holds "Eng" picks English; OK switches the language and the labels follow.
+	[Fact]
+	public void LanguageSwitchesAndTheLabelsFollow()
+	{
+		SysManager.SetNGUILanguage(0);
+		GameObject win = Open("OptionLanguagePrefab");
+		Assert.Equal("Bahasa", Label(win, "Panel/bg/title").text);
+		OptionLanguage ol = win.GetComponent<OptionLanguage>();
+		ol.PressButton(Child(win, "Panel/bg/English"));
+		ol.PressOKButton();
+		EngineLoop.Run(20);
+		Assert.Equal(1, SysManager.sLanguage);
+		Assert.Equal("English", Localization.language);
+		Assert.Equal("Language", Label(win, "Panel/bg/title").text);
+		Assert.True(win.GetComponent<WindowSimple>().IsDead());
+	}
+
+	// J24: the quality is taken only by OK; closing with the X keeps the old one.
+	[Fact]
+	public void QualityIsTakenOnlyByOk()
+	{
+		GameObject win = Open("OptionQualityPrefab");
+		win.GetComponent<OptionQuality>().PressQualityButton(Child(win, "Panel/bg/Low"));
+		win.GetComponent<WindowSimple>().WindowCanceled();
+		EngineLoop.Run(15);
+		Assert.Equal(0, SysManager.sQuality);
+
+		win = Open("OptionQualityPrefab");
+		win.GetComponent<OptionQuality>().PressQualityButton(Child(win, "Panel/bg/Low"));
+		win.GetComponent<OptionQuality>().PressQualityOKButton();
+		EngineLoop.Run(20);
+		Assert.Equal(1, SysManager.sQuality);
+		Assert.True(win.GetComponent<WindowSimple>().IsDead());
+	}
+
+	// J18: the ad, once closed, gives one Miracle item and shows it; the stamina window then closes itself.
+	[Fact]
+	public void WatchingTheAdGivesAMiracleItem()
+	{
+		StartServer(store => AddPerson(store, 1, "MINE2345"));
+		SysManager.sPersonID = 1;
+		GameObject win = Open("ActRecoveryPrefab", g => g.GetComponent<ActRecover>().SetRecoverKind(ActRecover.eKind.KIND_RCVR_Q__));
+		win.GetComponent<ActRecover>().PressAdmobButton();
+		GameObject prize = null;
+		EngineLoop.RunUntil(() => (prize = GameObject.Find("GetItemDispPrefab(Clone)")) != null, 300);
+		Assert.NotNull(prize);
+		Assert.Equal(1, SysManager.GetItems(SysManager.eITEMKIND.ITEM_LIFE_1));
+		EngineLoop.Run(60);
+		prize.GetComponent<WindowSimple>().WindowCanceled();
+		EngineLoop.Run(60);
+		Assert.True(win.GetComponent<WindowSimple>().IsDead());
+	}
+
+	// J31: offline, the shop offers to connect; yes restarts the game through the boot.
+	[Fact]
+	public void OfflineShopOffersToConnectAndYesReboots()
+	{
+		SysManager.sConnectOK = false;
+		SysManager.SetRNo(SysManager.eRNO.MENU, SysManager.eRNO.MOVE);
+		UnityEngine.Object.Instantiate(Resources.Load("Common/Prefabs/UI_FADE"));
+		GameObject shop = Open("ShopModePrefab");
+		GameObject ask = GameObject.Find("WindowLabelItemPrefab(Clone)");
+		Assert.Equal(Localization.Get("NET_ERR2"), Label(ask, "Panel/bg/ScrollView/Label").text);
+		Assert.Equal(Localization.Get("CONNECT"), Label(ask, "Panel/bg/item2/0/Label").text);
+
+		ask.GetComponent<WindowLabelItem>().PressItemButton(Child(ask, "Panel/bg/item2/0"));
+		EngineLoop.RunUntil(() => SysManager.sRNo[0] == SysManager.eRNO.BOOT, 200);
+		Assert.Equal(SysManager.eRNO.BOOT, SysManager.sRNo[0]);
+		Assert.True(shop == null);
+	}
+
+	// J31: offline, the data window asks to connect instead of showing its menu; yes closes it to reconnect.
+	[Fact]
+	public void OfflineDataWindowAsksToConnect()
+	{
+		SysManager.sConnectOK = false;
+		GameObject win = Open("OptionDataPrefab");
+		Assert.True(Child(win, "Panel/bg/connect_q").activeSelf);
+		Assert.False(Child(win, "Panel/bg/Menu").activeSelf);
+		win.GetComponent<OptionData>().PressConnectOKButton();
+		EngineLoop.Run(20);
+		Assert.True(win.GetComponent<WindowSimple>().IsDead());
+		Assert.Equal(1, win.GetComponent<WindowSimple>().mFree);
+	}
+
+	// D1: a tap left of a debug menu line's centre steps its value down, right of it up, within the limits.
+	[Fact]
+	public void DebugMenuStepsByTheSideTapped()
+	{
+		SysManager.sStageNo = 0;
+		DebugMenuManager.Create();
+		EngineLoop.Run(2);
+		GameObject root = GameObject.Find("DebugMenuRoot");
+		root.GetComponent<DebugMenuManager>().OnMenu00_01();
+		EngineLoop.Run(2);
+		GameObject line = Child(root, "Menu01_03");
+		Camera cam = NGUITools.FindCameraForLayer(LayerMask.NameToLayer("UI_MIDDLE"));
+		Vector3 centre = cam.WorldToScreenPoint(line.transform.parent.position);
+		foreach (float dx in new float[] { 50f, 50f, -50f, -50f, -50f })
+		{
+			Input.SetFinger(0, new Vector2(centre.x + dx, centre.y));
+			EngineLoop.Run(1);
+			Input.SetFinger(0, null);
+			EngineLoop.Run(1);
+			line.GetComponent<UIButton>().OnClick();
+		}
+		Assert.Equal(0, SysManager.sStageNo);
+		Assert.Equal("Stage - 1", line.GetComponent<UILabel>().text);
 	}
 }
 
