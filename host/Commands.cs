@@ -45,8 +45,10 @@ path may be the end of a longer one when that is unique (e.g. Title/OK).";
 		NGUITools.CreateUI(false, LayerMask.NameToLayer("UI_MIDDLE"));
 		GameObject root = EngineLoop.CreatePlaceholder("SysManager");
 		root.AddComponent<SysManager>();
-		if (start == "DEBUG") SysManager.SetRNo(SysManager.eRNO.DEBUG, SysManager.eRNO.INIT);
-		else if (start == "LOGIN") SysManager.SetRNo(SysManager.eRNO.LOGIN, SysManager.eRNO.INIT);
+		// The debug menu's fights read the downloads, which only boot loads: boot runs first, then the debug menu
+		// takes the place of the menus (AfterFrame).
+		mDebugAfterBoot = start == "DEBUG";
+		if (start == "LOGIN") SysManager.SetRNo(SysManager.eRNO.LOGIN, SysManager.eRNO.INIT);
 	}
 
 	// ---------------------------------------------------------------- frames
@@ -69,8 +71,15 @@ path may be the end of a longer one when that is unique (e.g. Title/OK).";
 		}
 	}
 
+	bool mDebugAfterBoot;
+
 	public void AfterFrame()
 	{
+		if (mDebugAfterBoot && SysManager.sRNo[0] == SysManager.eRNO.MENU)
+		{
+			mDebugAfterBoot = false;
+			SysManager.SetRNo(SysManager.eRNO.DEBUG, SysManager.eRNO.INIT);
+		}
 		foreach (Finger f in mFingers) if (!f.lifted) f.frames--;
 	}
 

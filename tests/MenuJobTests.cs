@@ -9,6 +9,8 @@ using Xunit;
 [Collection("engine")]
 public class MenuJobTests : IDisposable
 {
+	readonly string mOldResources = Environment.GetEnvironmentVariable("GAME_RESOURCES");
+
 	public MenuJobTests()
 	{
 		Environment.SetEnvironmentVariable("GAME_RESOURCES", ResourcesDir());
@@ -22,6 +24,7 @@ public class MenuJobTests : IDisposable
 	{
 		Program.Stop();
 		Environment.SetEnvironmentVariable("http_proxy", null);
+		Environment.SetEnvironmentVariable("GAME_RESOURCES", mOldResources);
 	}
 
 	static string ResourcesDir([CallerFilePath] string here = "")
@@ -392,4 +395,3 @@ public class MenuJobTests : IDisposable
 		Assert.Equal("Stage - 1", line.GetComponent<UILabel>().text);
 	}
 }
-
