@@ -6,7 +6,7 @@ using UnityEngine;
 //
 // Single play: the result and score, then the next ladder fight (MENU_VS_DISP__) until all
 // ciSINGLE_EM_MAX are beaten, then the congratulation and the staff roll; a lost fight asks to
-// continue. Versus: the result, then the versus menu or matching. Challenge: the result, then
+// continue. Versus: the result, then the versus menu. Challenge: the result, then
 // the map's post-battle demo (a win) or the map. Every finished play is counted for the server.
 //
 public class DemoGame : WindowBaseScript
@@ -152,14 +152,10 @@ public class DemoGame : WindowBaseScript
 			break;
 		case eRNo0.R0_WIN_TALK:
 			MenuManager.MenuSEDecide();
-			if(SysManager.sGameSubMode == SysManager.eGAMESUBMODE.VS_FRIEND)
-			{
-				gotoNext(MenuManager.eMENUUI.MENU_MATCHING_);
-			}
-			else
-			{
-				gotoNext(MenuManager.eMENUUI.MENU_MODE_SEL2);
-			}
+			// A friend match goes back to the versus menu too: Title's MENU_MATCHING_ entry starts
+			// at MATCH_00 without the INIT step that takes the Bluetooth manager and its events, and
+			// as a host on both sides; from the menu the players choose host or join again.
+			gotoNext(MenuManager.eMENUUI.MENU_MODE_SEL2);
 			break;
 		case eRNo0.R0_RESULT_C:
 			MenuManager.MenuSEDecide();
