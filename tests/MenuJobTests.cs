@@ -320,24 +320,6 @@ public class MenuJobTests : IDisposable
 		Assert.True(win.GetComponent<WindowSimple>().IsDead());
 	}
 
-	// J18: the ad, once closed, gives one Miracle item and shows it; the stamina window then closes itself.
-	[Fact]
-	public void WatchingTheAdGivesAMiracleItem()
-	{
-		StartServer(store => AddPerson(store, 1, "MINE2345"));
-		SysManager.sPersonID = 1;
-		GameObject win = Open("ActRecoveryPrefab", g => g.GetComponent<ActRecover>().SetRecoverKind(ActRecover.eKind.KIND_RCVR_Q__));
-		win.GetComponent<ActRecover>().PressAdmobButton();
-		GameObject prize = null;
-		EngineLoop.RunUntil(() => (prize = GameObject.Find("GetItemDispPrefab(Clone)")) != null, 300);
-		Assert.NotNull(prize);
-		Assert.Equal(1, SysManager.GetItems(SysManager.eITEMKIND.ITEM_LIFE_1));
-		EngineLoop.Run(60);
-		prize.GetComponent<WindowSimple>().WindowCanceled();
-		EngineLoop.Run(60);
-		Assert.True(win.GetComponent<WindowSimple>().IsDead());
-	}
-
 	// J31: offline, the shop offers to connect; yes restarts the game through the boot.
 	[Fact]
 	public void OfflineShopOffersToConnectAndYesReboots()

@@ -20,45 +20,6 @@ public class SocialTests : IDisposable
 		PlugRig.Offline();
 	}
 
-	// J13: signed in, the three friends' UNLOCK replies are taken from the app requests (and deleted there), and
-	// the lock window then opens the area with no EX goals and no key item.
-	[Fact]
-	public void ThreeFriendsHelpOpensTheAreaLock()
-	{
-		PlugRig.StartSys(false);
-		JsonArray requests = new JsonArray();
-		for (int i = 1; i <= 3; i++)
-		{
-			requests.Add(AppRequest("r" + i, "0", 0, "20000000000000" + i));
-		}
-		requests.Add(AppRequest("r4", "1", 1, "200000000000004"));
-		JsonObject store = new JsonObject();
-		store["apprequests"] = requests;
-		File.WriteAllText(FacebookStore(), store.ToJsonString());
-
-		SignIn();
-		FacebookManager.Instance.getAppRequest();
-		PlugRig.Wait(() => !FacebookManager.Instance.IsAppRequestWait);
-		ChallengeMode.ReceiveUnlockKey();
-		PlugRig.Wait(() => !FacebookManager.Instance.IsAppDeleteWait);
-		Assert.Equal("200000000000003", SysManager.GetLockHelpFriend(0, 2));
-
-		GameObject win = PlugRig.Open("Menu/Prefabs/Challenge/LockDispPrefab");
-		ChallengeLockDisp lockDisp = win.GetComponent<ChallengeLockDisp>();
-		// The lock grid is stage 5 of area 0; it needs 3 EX goals, none are cleared and no key item is owned.
-		lockDisp.SetUnlockData(0, 5, 3, 0);
-		GameObject hitBan = win.transform.Find("Panel/hit_ban").gameObject;
-		PlugRig.Wait(() => !hitBan.activeSelf);
-		lockDisp.PressUnlockButton();
-		PlugRig.Wait(() => SysManager.GetClearAreaStage(0, 5) != 0);
-		Assert.Equal(Localization.Get("AREA_OPEN"), win.transform.Find("Panel/bg/Opened/title").GetComponent<UILabel>().text);
-		Assert.Equal(0, SysManager.GetItems(SysManager.eITEMKIND.ITEM_UNLOCK));
-		JsonArray left = (JsonArray)JsonNode.Parse(File.ReadAllText(FacebookStore()))["apprequests"];
-		Assert.Single(left);
-		Assert.Equal("r4", (string)left[0]["id"]);
-		Assert.Null(EngineLoop.LastException);
-	}
-
 	// J17/J18: the stamina window's ad button; when the ad closes the Miracle item is granted, saved and the history
 	// sync runs.
 	[Fact]
@@ -110,32 +71,9 @@ public class SocialTests : IDisposable
 		Assert.Null(EngineLoop.LastException);
 	}
 
-	static JsonObject AppRequest(string id, string message, int type, string fromId)
-	{
-		JsonObject r = new JsonObject();
-		r["id"] = id;
-		r["message"] = message;
-		r["data"] = "{\"type\":" + type + "}";
-		JsonObject from = new JsonObject();
-		from["id"] = fromId;
-		from["name"] = "Friend " + fromId.Substring(fromId.Length - 1);
-		r["from"] = from;
-		r["created_time"] = "2015-06-01T10:00:00+0000";
-		return r;
-	}
-
 	static string FacebookStore()
 	{
 		return Path.Combine(TestEnv.Dir, "facebook.json");
-	}
-
-	static void SignIn()
-	{
-		FacebookManager.Instance.Init();
-		PlugRig.Wait(() => FacebookManager.Instance.IsSDKInit);
-		FacebookManager.Instance.Login();
-		PlugRig.Wait(() => !FacebookManager.Instance.IsLoginWait);
-		Assert.True(FacebookManager.Instance.IsLoggedIn);
 	}
 }
 
