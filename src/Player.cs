@@ -493,7 +493,6 @@ public class Player : MonoBehaviour
 		update_old_prs();
 
 		mAttackFlag = is_attack_status() && mAttackData.IsAttack();
-		if (System.Environment.GetEnvironmentVariable("FIGHT_TRACE") != null) System.Console.Error.WriteLine("TR f" + Time.frameCount + " p" + mPlID + " " + mMoveStatus + " t" + mTimer + " x" + mPos.x.ToString("0.0") + " y" + mPos.y.ToString("0.0") + " prs" + mPress + " trg" + mTrigger + " hp" + SysManager.sPlayer[mPlID].miHP + " hs" + mHitStop + " mu" + mMutekiTimer);
 		sync_transform();
 		mWeapon.MoveWeapon();
 	}
