@@ -50,11 +50,6 @@ public class UITweener : MonoBehaviour
 		}
 	}
 
-	public void PlayForward()
-	{
-		Play(true);
-	}
-
 	public void PlayReverse()
 	{
 		Play(false);

@@ -13,39 +13,8 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 		public static int targetFrameRate { get { return sTargetFrameRate; } set { sTargetFrameRate = value; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android; } }
-		public static bool runInBackground { get; set; }
-		public static string version { get { return "1.1.0"; } }
-		public static string unityVersion { get { return "4.6.0f3"; } }
-		public static string loadedLevelName { get { return "Main"; } }
-		public static int loadedLevel { get { return 0; } }
 		/// <summary>The last URL given to OpenURL (also printed as "OPEN URL url").</summary>
 		public static string lastOpenedURL { get; private set; }
-
-		public static string persistentDataPath
-		{
-			get
-			{
-				string p = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
-				if (string.IsNullOrEmpty(p)) p = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".fightgame", "data");
-				Directory.CreateDirectory(p);
-				return p;
-			}
-		}
-
-		public static string temporaryCachePath
-		{
-			get
-			{
-				string p = Path.Combine(persistentDataPath, "cache");
-				Directory.CreateDirectory(p);
-				return p;
-			}
-		}
-
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
-		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 
 		public static void OpenURL(string url)
 		{
@@ -73,28 +42,17 @@ namespace UnityEngine
 	{
 		public static int width { get; set; } = 1280;
 		public static int height { get; set; } = 720;
-		public static float dpi { get; set; } = 320f;
-		public static int sleepTimeout { get; set; }
-		public static bool fullScreen { get; set; } = true;
 
 		internal static void Reset()
 		{
 			width = 1280;
 			height = 720;
-			dpi = 320f;
 		}
 	}
 
 	public sealed class SystemInfo
 	{
 		public static int systemMemorySize { get { return 2048; } }
-		public static int graphicsMemorySize { get { return 512; } }
-		public static string deviceUniqueIdentifier
-		{
-			get { string s = Environment.GetEnvironmentVariable("DEVICE_ID"); return string.IsNullOrEmpty(s) ? "headless-device-0001" : s; }
-		}
-		public static string deviceModel { get { return "Headless"; } }
-		public static string operatingSystem { get { return "Android OS (headless stand-in)"; } }
 	}
 
 	public sealed class Handheld
@@ -104,7 +62,6 @@ namespace UnityEngine
 		public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) { }
 		public static void StartActivityIndicator() { activityIndicatorShown = true; }
 		public static void StopActivityIndicator() { activityIndicatorShown = false; }
-		public static void Vibrate() { }
 	}
 
 	public class TouchScreenKeyboard
@@ -125,7 +82,6 @@ namespace UnityEngine
 		public static TouchScreenKeyboard Open(string text) { return Open(text, TouchScreenKeyboardType.Default); }
 
 		public static bool visible { get { return sCurrent != null && !sCurrent.mDone; } }
-		public static bool hideInput { get; set; }
 		public bool active { get { return this == sCurrent && !mDone; } set { if (!value) mDone = true; } }
 		public bool done { get { return mDone; } }
 		public bool wasCanceled { get { return mCanceled; } }
@@ -136,15 +92,6 @@ namespace UnityEngine
 		{
 			if (sCurrent == null || sCurrent.mDone) return false;
 			sCurrent.mText = text ?? string.Empty;
-			sCurrent.mDone = true;
-			return true;
-		}
-
-		/// <summary>Host: the person closed the open keyboard with the back key.</summary>
-		public static bool Cancel()
-		{
-			if (sCurrent == null || sCurrent.mDone) return false;
-			sCurrent.mCanceled = true;
 			sCurrent.mDone = true;
 			return true;
 		}
@@ -170,6 +117,5 @@ namespace UnityEngine
 	public sealed class RenderSettings
 	{
 		public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
-		public static bool fog { get; set; }
 	}
 }

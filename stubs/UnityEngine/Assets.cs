@@ -14,7 +14,6 @@ namespace UnityEngine
 
 		public int width { get { return mWidth; } set { mWidth = value; } }
 		public int height { get { return mHeight; } set { mHeight = value; } }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 		public TextureWrapMode wrapMode { get; set; }
 		public int anisoLevel { get; set; } = 1;
 	}
@@ -49,12 +48,8 @@ namespace UnityEngine
 			Pixels()[y * mWidth + x] = color;
 		}
 
-		public Color[] GetPixels() { return (Color[])Pixels().Clone(); }
-		public void SetPixels(Color[] colors) { if (colors != null && colors.Length == mWidth * mHeight) mPixels = (Color[])colors.Clone(); }
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
-		public bool Resize(int width, int height) { mWidth = width; mHeight = height; mPixels = null; return true; }
-		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
 	}
 
 	public class RenderTexture : Texture
@@ -74,7 +69,6 @@ namespace UnityEngine
 		public int antiAliasing { get; set; } = 1;
 		public bool Create() { return true; }
 		public void Release() { }
-		public bool IsCreated() { return true; }
 	}
 
 	public class Shader : Object
@@ -101,21 +95,14 @@ namespace UnityEngine
 
 		[field: SerializeField] public Shader shader { get; set; }
 		[field: SerializeField] public Texture mainTexture { get; set; }
-		public int renderQueue { get; set; } = 2000;
 		public Color color { get { return mColor; } set { mColor = value; } }
 
-		public void SetColor(string propertyName, Color color) { if (propertyName == "_Color") mColor = color; else mColors[propertyName] = color; }
-		public Color GetColor(string propertyName) { Color c; return propertyName == "_Color" ? mColor : (mColors.TryGetValue(propertyName, out c) ? c : Color.clear); }
-		public void SetTexture(string propertyName, Texture t) { if (propertyName == "_MainTex") mainTexture = t; else mTextures[propertyName] = t; }
-		public Texture GetTexture(string propertyName) { Texture t; return propertyName == "_MainTex" ? mainTexture : (mTextures.TryGetValue(propertyName, out t) ? t : null); }
 		public void SetFloat(string propertyName, float value) { }
-		public bool HasProperty(string propertyName) { return propertyName == "_Color" || propertyName == "_MainTex"; }
 	}
 
 	public class Font : Object
 	{
 		public Material material { get; set; }
-		public bool dynamic { get { return true; } }
 	}
 
 	public class Mesh : Object
@@ -123,12 +110,9 @@ namespace UnityEngine
 		int[] mIndices = new int[0];
 
 		public Vector3[] vertices { get; set; } = new Vector3[0];
-		public Vector3[] normals { get; set; } = new Vector3[0];
-		public Vector2[] uv { get; set; } = new Vector2[0];
 		public Color[] colors { get; set; } = new Color[0];
 		public int[] triangles { get { return mIndices; } set { mIndices = value ?? new int[0]; } }
 		public Bounds bounds { get; set; }
-		public int vertexCount { get { return vertices.Length; } }
 		public MeshTopology topology { get; private set; }
 
 		public void SetIndices(int[] indices, MeshTopology topology, int submesh)
@@ -138,8 +122,6 @@ namespace UnityEngine
 		}
 
 		public void Clear() { vertices = new Vector3[0]; mIndices = new int[0]; }
-		public void RecalculateBounds() { }
-		public void RecalculateNormals() { }
 	}
 
 	/// <summary>Blank sound: no samples, 0 seconds long unless set.</summary>
@@ -149,8 +131,6 @@ namespace UnityEngine
 		public float length { get { return mLength; } }
 		public int samples { get { return (int)(mLength * frequency); } }
 		public int frequency { get { return 44100; } }
-		public int channels { get { return 2; } }
-		public bool isReadyToPlay { get { return true; } }
 	}
 
 	/// <summary>A clip made at run time keeps its curves; its length is the last key's time.</summary>
@@ -161,8 +141,6 @@ namespace UnityEngine
 
 		public float length { get { return mLength; } }
 		public WrapMode wrapMode { get; set; }
-		public bool legacy { get; set; } = true;
-		public float frameRate { get; set; } = 60f;
 
 		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
 		{
@@ -170,8 +148,6 @@ namespace UnityEngine
 			if (curve != null)
 				foreach (Keyframe k in curve.keys) if (k.time > mLength) mLength = k.time;
 		}
-
-		public void ClearCurves() { mCurves.Clear(); mLength = 0f; }
 	}
 
 	[Serializable]
@@ -203,8 +179,6 @@ namespace UnityEngine
 		public Keyframe[] keys { get { return (Keyframe[])mKeys.Clone(); } set { mKeys = value != null ? (Keyframe[])value.Clone() : new Keyframe[0]; Array.Sort(mKeys, (a, b) => a.time.CompareTo(b.time)); } }
 		public int length { get { return mKeys.Length; } }
 		public Keyframe this[int index] { get { return mKeys[index]; } }
-		public WrapMode preWrapMode { get; set; }
-		public WrapMode postWrapMode { get; set; }
 
 		public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
 
@@ -220,11 +194,6 @@ namespace UnityEngine
 		{
 			float t = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, t), new Keyframe(timeEnd, valueEnd, t, 0f));
-		}
-
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
 		}
 
 		public float Evaluate(float time)

@@ -77,18 +77,12 @@ namespace UnityEngine
 				EngineLoop.EnabledChanged(this);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return mEnabled && mGameObject != null && mGameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
 		internal readonly List<Coroutine> mCoroutines = new List<Coroutine>();
 		internal readonly List<EngineLoop.InvokeEntry> mInvokes = new List<EngineLoop.InvokeEntry>();
-
-		public bool useGUILayout { get; set; }
-
-		public static void print(object message) { Debug.Log(message); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine, null); }
 
@@ -104,27 +98,7 @@ namespace UnityEngine
 			return EngineLoop.StartCoroutine(this, e, methodName);
 		}
 
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
-
-		public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutines(this, c => c.mRoot == routine); }
-
-		public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutines(this, c => c == routine); }
-
-		public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, c => c.mMethodName == methodName); }
-
-		public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, c => true); }
-
 		public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.AddInvoke(this, methodName, time, repeatRate); }
-
-		public void CancelInvoke() { mInvokes.Clear(); }
-
-		public void CancelInvoke(string methodName) { mInvokes.RemoveAll(i => i.mMethod == methodName); }
-
-		public bool IsInvoking(string methodName) { return mInvokes.Exists(i => i.mMethod == methodName); }
-
-		public bool IsInvoking() { return mInvokes.Count > 0; }
 	}
 
 	public class ScriptableObject : Object

@@ -18,7 +18,6 @@ namespace UnityEngine
 		[field: SerializeField] public float orthographicSize { get; set; } = 5f;
 		[field: SerializeField] public int cullingMask { get; set; } = -1;
 		[field: SerializeField] public float nearClipPlane { get; set; } = 0.3f;
-		[field: SerializeField] public float farClipPlane { get; set; } = 1000f;
 		[field: SerializeField] public RenderTexture targetTexture { get; set; }
 		[SerializeField] float mAspect = -1f;
 
@@ -27,8 +26,6 @@ namespace UnityEngine
 			get { return mAspect > 0f ? mAspect : (pixelHeight > 0f ? pixelWidth / pixelHeight : 1f); }
 			set { mAspect = value; }
 		}
-
-		public void ResetAspect() { mAspect = -1f; }
 
 		public Rect pixelRect
 		{
@@ -52,20 +49,6 @@ namespace UnityEngine
 		}
 
 		public static Camera current { get { return null; } }
-
-		public static Camera[] allCameras
-		{
-			get
-			{
-				List<Camera> l = new List<Camera>();
-				foreach (Object o in EngineLoop.FindSceneObjects(typeof(Camera), false)) if (((Camera)o).enabled) l.Add((Camera)o);
-				return l.ToArray();
-			}
-		}
-
-		public static int allCamerasCount { get { return allCameras.Length; } }
-
-		public void Render() { }
 
 		// Camera-space half extents of the view at distance z.
 		void HalfExtents(float z, out float hw, out float hh)
@@ -118,8 +101,6 @@ namespace UnityEngine
 			r.mFromScreen = true;
 			return r;
 		}
-
-		public Ray ViewportPointToRay(Vector3 position) { return ScreenPointToRay(ViewportToScreenPoint(position)); }
 	}
 
 	public class Light : Behaviour
@@ -149,7 +130,6 @@ namespace UnityEngine
 		public float time { get { return mTime; } set { mTime = value; } }
 		public float weight { get { return mWeight; } set { mWeight = value; } }
 		public float length { get { return mClip != null ? mClip.length : 0f; } }
-		public float normalizedTime { get { float l = length; return l > 0f ? mTime / l : 0f; } set { mTime = value * length; } }
 		public int layer { get; set; }
 	}
 
@@ -159,7 +139,6 @@ namespace UnityEngine
 	{
 		[SerializeField] List<AnimationState> mStates = new List<AnimationState>();
 		[field: SerializeField] public AnimationClip clip { get; set; }
-		[field: SerializeField] public bool playAutomatically { get; set; } = true;
 		[field: SerializeField] public WrapMode wrapMode { get; set; }
 
 		AnimationState Get(string name, bool make)
@@ -186,18 +165,12 @@ namespace UnityEngine
 
 		public IEnumerator GetEnumerator() { return new List<AnimationState>(mStates).GetEnumerator(); }
 
-		public int GetClipCount() { return mStates.Count; }
-
-		public AnimationClip GetClip(string name) { AnimationState s = Get(name, false); return s != null ? s.mClip : null; }
-
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			AnimationState s = Get(newName, false);
 			if (s != null) { s.mClip = clip; return; }
 			AddState(clip, newName);
 		}
-
-		public void RemoveClip(string clipName) { mStates.RemoveAll(s => s.mName == clipName); }
 
 		public bool Play() { return clip != null ? Play(clip.name) : (mStates.Count > 0 && Play(mStates[0].mName)); }
 
@@ -225,8 +198,6 @@ namespace UnityEngine
 
 		public bool isPlaying { get { foreach (AnimationState s in mStates) if (s.mEnabled) return true; return false; } }
 
-		public bool IsPlaying(string name) { AnimationState s = Get(name, false); return s != null && s.mEnabled; }
-
 		internal void Advance(float dt)
 		{
 			foreach (AnimationState s in mStates)
@@ -248,9 +219,6 @@ namespace UnityEngine
 		[field: SerializeField] public float speed { get; set; } = 1f;
 		public void Play(string stateName) { }
 		public void Play(string stateName, int layer) { }
-		public void SetTrigger(string name) { }
-		public void SetBool(string name, bool value) { }
-		public void SetInteger(string name, int value) { }
 		public void SetFloat(string name, float value) { }
 	}
 
@@ -261,7 +229,6 @@ namespace UnityEngine
 		[field: SerializeField] public bool loop { get; set; }
 		[field: SerializeField] public float pitch { get; set; } = 1f;
 		[field: SerializeField] public float volume { get; set; } = 1f;
-		[field: SerializeField] public bool mute { get; set; }
 		[field: SerializeField] public bool playOnAwake { get; set; } = true;
 		[field: SerializeField] public int priority { get; set; } = 128;
 		bool mPlaying;
@@ -275,7 +242,6 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 		public void Stop() { mPlaying = false; }
 		public void Pause() { mPaused = true; }
-		public void UnPause() { mPaused = false; }
 		public float time { get { return mPlaying ? Math.Max(0f, Time.time - mStart) : 0f; } set { mStart = Time.time - value; } }
 
 		public bool isPlaying
@@ -307,8 +273,6 @@ namespace UnityEngine
 		[SerializeField] Material[] mMaterials;
 
 		public bool enabled { get { return mEnabled; } set { mEnabled = value; } }
-		public bool isVisible { get { return mEnabled && gameObject.activeInHierarchy; } }
-		public int sortingOrder { get; set; }
 
 		public Material material
 		{
@@ -316,15 +280,11 @@ namespace UnityEngine
 			set { mMaterials = new Material[] { value }; }
 		}
 
-		public Material sharedMaterial { get { return material; } set { material = value; } }
-
 		public Material[] materials
 		{
 			get { if (mMaterials == null || mMaterials.Length == 0) mMaterials = new Material[] { new Material((Shader)null) }; return mMaterials; }
 			set { mMaterials = value; }
 		}
-
-		public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
 
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
@@ -340,10 +300,7 @@ namespace UnityEngine
 	{
 		[SerializeField] internal Color mStartColor = Color.white;
 		[SerializeField] internal Color mEndColor = Color.white;
-		public bool useWorldSpace { get; set; } = true;
 		public void SetColors(Color start, Color end) { mStartColor = start; mEndColor = end; }
-		public void SetWidth(float start, float end) { }
-		public void SetVertexCount(int count) { }
 		public void SetPosition(int index, Vector3 position) { }
 	}
 
@@ -351,7 +308,6 @@ namespace UnityEngine
 	{
 		[SerializeField] bool mEnabled = true;
 		public bool enabled { get { return mEnabled; } set { mEnabled = value; } }
-		public bool isTrigger { get; set; }
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 
@@ -385,7 +341,6 @@ namespace UnityEngine
 		float mStart;
 
 		public bool isPlaying { get { return mPlaying && !mPaused && (loop || Time.time < mStart + duration); } }
-		public bool isPaused { get { return mPaused; } }
 		public void Play() { mPlaying = true; mPaused = false; mStart = Time.time; }
 		public void Play(bool withChildren) { Play(); }
 		public void Pause() { mPaused = true; }
@@ -399,6 +354,5 @@ namespace UnityEngine
 
 	public class ParticleAnimator : Component
 	{
-		[field: SerializeField] public bool autodestruct { get; set; }
 	}
 }

@@ -27,8 +27,6 @@ namespace UnityEngine
 		static readonly List<Type> sFilling = new List<Type>();
 		static bool sCompactNeeded;
 
-		/// <summary>Number of exceptions thrown by scripts and caught by the engine (logged to stderr, as Unity does).</summary>
-		public static int ExceptionCount { get; private set; }
 		/// <summary>The last exception caught by the engine.</summary>
 		public static Exception LastException { get; private set; }
 		/// <summary>Set by Application.Quit; the host exits when it sees it.</summary>
@@ -102,17 +100,9 @@ namespace UnityEngine
 			Screen.Reset();
 			TouchScreenKeyboard.Reset();
 			QuitRequested = false;
-			ExceptionCount = 0;
 			LastException = null;
 			sLastLogged = null;
 			sRepeats = 0;
-		}
-
-		/// <summary>Sends OnApplicationPause(paused) to every live script.</summary>
-		public static void SendApplicationPause(bool paused)
-		{
-			foreach (Behaviour b in sBehaviours.ToArray())
-				if (!b.mDestroyed && b.mAwoken && b.mGameObject.activeInHierarchy) CallMessage(b, "OnApplicationPause", paused);
 		}
 
 		/// <summary>Every live GameObject of the scene, in creation order.</summary>
@@ -132,11 +122,10 @@ namespace UnityEngine
 			return g;
 		}
 
-		/// <summary>Logs an exception thrown by a script (stderr) and counts it.</summary>
+		/// <summary>Logs an exception thrown by a script (stderr) and keeps it as LastException.</summary>
 		public static void LogException(Exception e)
 		{
 			while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
-			ExceptionCount++;
 			LastException = e;
 			StringBuilder sb = new StringBuilder(e.GetType().Name + ": " + e.Message);
 			foreach (string line in (e.StackTrace ?? string.Empty).Split('\n'))

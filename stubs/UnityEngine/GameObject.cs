@@ -69,7 +69,6 @@ namespace UnityEngine
 		public string tag { get { return mTag; } set { mTag = value ?? "Untagged"; } }
 		public bool CompareTag(string t) { return mTag == t; }
 		public int layer { get { return mLayer; } set { mLayer = value; } }
-		public bool isStatic { get; set; }
 
 		// ---- components ----
 
@@ -185,45 +184,13 @@ namespace UnityEngine
 		public void BroadcastMessage(string methodName, object parameter) { EngineLoop.BroadcastMessage(this, methodName, parameter, true, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { EngineLoop.BroadcastMessage(this, methodName, parameter, true, options); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { EngineLoop.BroadcastMessage(this, methodName, null, false, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			for (Transform t = mTransform; t != null; t = t.mParent)
-				EngineLoop.SendMessage(t.mGameObject, methodName, value, value != null, SendMessageOptions.DontRequireReceiver);
-		}
 
 		// ---- static look-ups ----
 
 		/// <summary>An active scene object by name, or by path ("a/b", "/root/child").</summary>
 		public static GameObject Find(string name) { return EngineLoop.FindByName(name); }
-
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject g in EngineLoop.SceneObjects())
-				if (g.activeInHierarchy && g.tag == tag) return g;
-			return null;
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> l = new List<GameObject>();
-			foreach (GameObject g in EngineLoop.SceneObjects())
-				if (g.activeInHierarchy && g.tag == tag) l.Add(g);
-			return l.ToArray();
-		}
-
-		public static GameObject CreatePrimitive(PrimitiveType type)
-		{
-			GameObject g = new GameObject(type.ToString());
-			g.AddComponent<MeshFilter>();
-			g.AddComponent<MeshRenderer>();
-			if (type == PrimitiveType.Sphere) g.AddComponent<SphereCollider>(); else g.AddComponent<BoxCollider>();
-			return g;
-		}
 	}
 
-	public enum PrimitiveType { Sphere = 0, Capsule = 1, Cylinder = 2, Cube = 3, Plane = 4, Quad = 5 }
 
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 }

@@ -40,9 +40,6 @@ namespace UnityEngine
 			else sFingers.Remove(fingerId);
 		}
 
-		/// <summary>Lifts every finger.</summary>
-		public static void ClearFingers() { sFingers.Clear(); }
-
 		/// <summary>A key press and release: down at the next frame, up at the frame after. Names as Unity's
 		/// (KeyCode names or "escape", "return", "a" ...), case-insensitive.</summary>
 		public static void PressKey(string name) { sKeyQueue.Enqueue(Norm(name)); }
@@ -132,25 +129,11 @@ namespace UnityEngine
 
 		public static Touch[] touches { get { return (Touch[])sTouches.Clone(); } }
 		public static int touchCount { get { return sTouches.Length; } }
-		public static Touch GetTouch(int index) { return sTouches[index]; }
-		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool touchSupported { get { return true; } }
-		public static bool mousePresent { get { return false; } }
 
 		public static Vector3 mousePosition { get { return sMouse; } }
 		public static bool GetMouseButton(int button) { return button == 0 && sMouseHeld; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && sMouseDown; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && sMouseUp; }
 
-		public static bool GetKey(KeyCode key) { return sHeld.Contains(Norm(key)); }
-		public static bool GetKeyDown(KeyCode key) { return sDown.Contains(Norm(key)); }
 		public static bool GetKeyUp(KeyCode key) { return sUp.Contains(Norm(key)); }
-		public static bool GetKey(string name) { return sHeld.Contains(Norm(name)); }
-		public static bool GetKeyDown(string name) { return sDown.Contains(Norm(name)); }
 		public static bool GetKeyUp(string name) { return sUp.Contains(Norm(name)); }
-		public static bool anyKey { get { return sHeld.Count > 0 || sMouseHeld; } }
-		public static bool anyKeyDown { get { return sDown.Count > 0 || sMouseDown; } }
-		public static string inputString { get { return string.Empty; } }
-		public static float GetAxis(string axisName) { return 0f; }
 	}
 }

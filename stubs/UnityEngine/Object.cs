@@ -27,8 +27,6 @@ namespace UnityEngine
 			set { mName = value; }
 		}
 
-		public int GetInstanceID() { return mInstanceId; }
-
 		/// <summary>A shallow copy with a new identity (Instantiate of an asset such as a Material).</summary>
 		internal Object CloneShallow()
 		{
@@ -80,8 +78,6 @@ namespace UnityEngine
 		public static void DestroyImmediate(Object obj) { EngineLoop.DestroyNow(obj); }
 
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { EngineLoop.DestroyNow(obj); }
-
-		public static void DestroyObject(Object obj) { EngineLoop.QueueDestroy(obj, 0f); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{

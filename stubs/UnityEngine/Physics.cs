@@ -56,13 +56,5 @@ namespace UnityEngine
 		}
 
 		public static bool Raycast(Ray ray) { RaycastHit h; return Raycast(ray, out h); }
-
-		public static RaycastHit[] RaycastAll(Ray ray)
-		{
-			RaycastHit h;
-			return Raycast(ray, out h) ? new RaycastHit[] { h } : new RaycastHit[0];
-		}
-
-		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask) { return RaycastAll(ray); }
 	}
 }

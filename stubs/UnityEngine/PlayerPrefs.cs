@@ -84,7 +84,6 @@ namespace UnityEngine
 			sStrings.Remove(key);
 		}
 
-		public static void SetInt(string key, int value) { Ensure(); Remove(key); sInts[key] = value; Save(); }
 		public static void SetFloat(string key, float value) { Ensure(); Remove(key); sFloats[key] = value; Save(); }
 		public static void SetString(string key, string value) { Ensure(); Remove(key); sStrings[key] = value ?? string.Empty; Save(); }
 
@@ -94,9 +93,5 @@ namespace UnityEngine
 		public static float GetFloat(string key, float defaultValue) { Ensure(); float v; return sFloats.TryGetValue(key, out v) ? v : defaultValue; }
 		public static string GetString(string key) { return GetString(key, string.Empty); }
 		public static string GetString(string key, string defaultValue) { Ensure(); string v; return sStrings.TryGetValue(key, out v) ? v : defaultValue; }
-
-		public static bool HasKey(string key) { Ensure(); return sInts.ContainsKey(key) || sFloats.ContainsKey(key) || sStrings.ContainsKey(key); }
-		public static void DeleteKey(string key) { Ensure(); Remove(key); Save(); }
-		public static void DeleteAll() { Ensure(); sInts.Clear(); sFloats.Clear(); sStrings.Clear(); Save(); }
 	}
 }

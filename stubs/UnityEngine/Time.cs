@@ -19,13 +19,7 @@ namespace UnityEngine
 		}
 
 		public static float deltaTime { get { return unscaledDeltaTime * sTimeScale; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float time { get { return sTime; } }
-		public static float timeSinceLevelLoad { get { return sTime; } }
-		public static float unscaledTime { get { return sUnscaledTime; } }
-		/// <summary>Frame-loop time without time scale (the loop is paced in real time by the host).</summary>
-		public static float realtimeSinceStartup { get { return sUnscaledTime; } }
 		public static int frameCount { get { return sFrameCount; } }
 		public static float timeScale { get { return sTimeScale; } set { sTimeScale = value < 0f ? 0f : value; } }
 		public static float maximumDeltaTime { get; set; } = 0.3333333f;

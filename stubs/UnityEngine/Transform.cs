@@ -61,7 +61,6 @@ namespace UnityEngine
 		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 		public void Translate(Vector3 translation, Space relativeTo)
@@ -141,30 +140,6 @@ namespace UnityEngine
 		public Transform GetChild(int index) { return mChildren[index]; }
 
 		public IEnumerator GetEnumerator() { return new List<Transform>(mChildren).GetEnumerator(); }
-
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.mParent) if (t == p) return true;
-			return false;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform c in new List<Transform>(mChildren)) c.SetParent(null, true);
-		}
-
-		public int GetSiblingIndex() { return mParent == null ? 0 : mParent.mChildren.IndexOf(this); }
-
-		public void SetSiblingIndex(int index)
-		{
-			if (mParent == null) return;
-			List<Transform> l = mParent.mChildren;
-			l.Remove(this);
-			l.Insert(Math.Max(0, Math.Min(index, l.Count)), this);
-		}
-
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { if (mParent != null) SetSiblingIndex(mParent.mChildren.Count); }
 
 		/// <summary>A child by name or by "a/b/c" path (inactive children too). On a placeholder (an object built
 		/// from the prefab table) a child that does not exist yet is made blank.</summary>
