@@ -3,8 +3,8 @@
 # with this script's arguments and standard input, and stops the server when the host ends.
 #   ./play.sh [--start DEBUG|LOGIN] [--fast]        (NO_BUILD=1 skips the build)
 # Environment: GAME_SERVER_PORT (default 18080), GAME_SERVER_DATA (default ~/.fightgame/server),
-#              PLAYERPREFS_PATH (default ~/.fightgame/playerprefs.json), GAME_DATA_PATH (persistentDataPath,
-#              default ~/.fightgame/data), GAME_RESOURCES (default: the Resources folder here).
+#              PLAYERPREFS_PATH (default ~/.fightgame/playerprefs.json), GAME_RESOURCES (default: the Resources
+#              folder here), GAME_ARTIFACTS (build output folder).
 set -u
 cd "$(dirname "$0")"
 

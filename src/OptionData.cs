@@ -435,7 +435,7 @@ public class OptionData : MonoBehaviour
 			mHitBan.SetActive(true);
 			break;
 		case eConnectQR1.R1_CNTQ_INIT_1__:	// ウインドウ起動完了
-			// Input is unblocked only after the window's own opening has reached NORMAL.
+			// Input is unblocked only after the window's own opening has reached its normal (MOVE) step.
 			if((int)mWindowSimple.mBaseRNo0 >= (int)WindowSimple.eRNo0.WINDOW_R0_MOVE)
 			{
 				mRNo1 = (int)eConnectQR1.R1_CNTQ_SELECT__;

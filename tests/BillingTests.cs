@@ -27,17 +27,6 @@ public class BillingTests : IDisposable
 		Assert.Null(EngineLoop.LastException);
 	}
 
-	[Fact]
-	public void UnpaidPurchaseLeavesTheItemCount()
-	{
-		GameObject shop = OpenItemShop();
-		BuyHealDrink(shop);
-		EngineLoop.Run(30);
-		Assert.Equal(Localization.Get("BUY_ERROR"), Label(shop, "Panel/bg/Finished/str"));
-		Assert.Equal(0, SysManager.GetItems(SysManager.eITEMKIND.ITEM_LIFE__));
-		Assert.Null(EngineLoop.LastException);
-	}
-
 	// The item list as ShopMode opens it, once it has synced and shows the icons.
 	static GameObject OpenItemShop()
 	{

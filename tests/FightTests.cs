@@ -33,7 +33,6 @@ public class FightTests : IDisposable
 		Environment.SetEnvironmentVariable("GAME_RESOURCES", Path.GetFullPath(Path.Combine(Here(), "..", "Resources")));
 		Environment.SetEnvironmentVariable("GAME_CONTENT", Path.GetFullPath(Path.Combine(Here(), "..", "content")));
 		TestEnv.Fresh();
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(TestEnv.Dir, "data"));
 		int port = Program.Start(Path.Combine(TestEnv.Dir, "srv"));
 		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
 		UnityEngine.Random.seed = 1;
@@ -63,7 +62,6 @@ public class FightTests : IDisposable
 		Time.timeScale = 1f;
 		Program.Stop();
 		Environment.SetEnvironmentVariable("http_proxy", null);
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", null);
 	}
 
 	// SysManager goes to the fight as MenuManager.GotoGame sends it; returns once the first round is under way.

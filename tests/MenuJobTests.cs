@@ -82,11 +82,6 @@ public class MenuJobTests : IDisposable
 		SysManager.sLoadIndicator = sys.AddComponent<LoadIndicator>();
 	}
 
-	static void RunUntilDone()
-	{
-		EngineLoop.RunUntil(() => SysManager.sNet.GetSendStatus() == NetScript.eSTATUS.DONE, 3000);
-	}
-
 	// J23: a slider moves the volume, and the volume comes back from the save after a restart.
 	[Fact]
 	public void SoundVolumeFromTheSliderIsKeptInTheSave()

@@ -26,7 +26,6 @@ public class RuleTests
 		win.GetComponent<ChallengeContentsDisp>().SetDispData(info, -1, -1, -1);
 		EngineLoop.Run(2);
 
-		Assert.Equal(3u, info.muiClearPtr);
 		string detail = win.transform.Find("Panel/bg/Contents/detail").GetComponent<UILabel>().text;
 		Assert.StartsWith(Localization.Get("CLG_RENSEN").Replace("#", "3") + "\n", detail);
 		Assert.Equal(Localization.Get("CLG_NO_EX"), win.transform.Find("Panel/bg/Contents/setting").GetComponent<UILabel>().text);

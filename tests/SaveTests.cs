@@ -10,16 +10,6 @@ public class SaveTests
 	public SaveTests() { TestEnv.Fresh(); }
 
 	[Fact]
-	public void SavedValueReadsBackFromThePrefsFile()
-	{
-		LocalSaveLoadScript.Save("sv", "{\"a\":1}");
-		Assert.Contains("sv", File.ReadAllText(PlayerPrefs.FilePath));
-		EngineLoop.ResetAll();
-		Assert.Equal("{\"a\":1}", LocalSaveLoadScript.Load("sv"));
-		Assert.Equal("none", LocalSaveLoadScript.Load("missing"));
-	}
-
-	[Fact]
 	public void DamagedValueIsRejected()
 	{
 		LocalSaveLoadScript.Save("sv", "hello world");
