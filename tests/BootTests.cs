@@ -46,7 +46,7 @@ public class BootTests : IDisposable
 
 	// Runs the boot until the title waits for input, closing each window that opens on the way (the daily
 	// news, the new-version quality window) with its X as a player would.
-	static Title BootToTitle()
+	internal static Title BootToTitle()
 	{
 		Title title = null;
 		bool idle = EngineLoop.RunUntil(() =>
@@ -216,7 +216,7 @@ public class BootTests : IDisposable
 	}
 
 	// The question window the title opens, answered with its button 0 (yes) or 1 (no).
-	static void Answer(int button)
+	internal static void Answer(int button)
 	{
 		WindowLabelItem item = null;
 		Assert.True(EngineLoop.RunUntil(() =>
@@ -227,7 +227,7 @@ public class BootTests : IDisposable
 		item.PressItemButton(Part(item, "Panel/bg/item2/" + button));
 	}
 
-	static string Question()
+	internal static string Question()
 	{
 		WindowLabelItem item = UnityEngine.Object.FindObjectOfType(typeof(WindowLabelItem)) as WindowLabelItem;
 		return item == null ? null : Part(item, "Panel/bg/ScrollView/Label").GetComponent<UILabel>().text;

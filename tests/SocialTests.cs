@@ -71,7 +71,7 @@ public class SocialTests : IDisposable
 		Assert.Null(EngineLoop.LastException);
 	}
 
-	static string FacebookStore()
+	internal static string FacebookStore()
 	{
 		return Path.Combine(TestEnv.Dir, "facebook.json");
 	}
