@@ -30,15 +30,21 @@ public class BluetoothTests : IDisposable
 	public void Dispose()
 	{
 		if (mPeer != null) mPeer.Close();
+		Unplug();
+		PlugRig.Offline();
+	}
+
+	// The link down and the stand-in's settings gone; a Title that never left keeps its handlers on the static
+	// events, so they go too and the next test's game starts clean.
+	internal static void Unplug()
+	{
 		BluetoothManager.Instance.terminate();
-		// A Title that never left keeps its handlers on the static events; the next test's game starts clean.
 		foreach (FieldInfo f in typeof(BluetoothManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
 		{
 			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
 		}
 		Environment.SetEnvironmentVariable("BT_DIR", null);
 		Environment.SetEnvironmentVariable("BT_NAME", null);
-		PlugRig.Offline();
 	}
 
 	// Title hosts: it announces itself, the peer joins, Title offers with its version and the peer accepts; Title
@@ -98,7 +104,7 @@ public class BluetoothTests : IDisposable
 	}
 
 	// "Friend", then the host/join chooser's button.
-	static void ChooseFriendMatch(Title title, string button)
+	internal static void ChooseFriendMatch(Title title, string button)
 	{
 		title.PressSubModeSelectButton(new GameObject("vsfriend"));
 		Assert.True(HitBan(title).activeSelf);
@@ -109,7 +115,7 @@ public class BluetoothTests : IDisposable
 	}
 
 	// The object Title's buttons check before they act.
-	static GameObject HitBan(Title title)
+	internal static GameObject HitBan(Title title)
 	{
 		return (GameObject)typeof(Title).GetField("mHitBan", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(title);
 	}
@@ -129,7 +135,7 @@ public class BluetoothTests : IDisposable
 	}
 
 	// The other device: lines over loopback TCP, read on a thread.
-	sealed class LinePeer
+	internal sealed class LinePeer
 	{
 		readonly string mName;
 		TcpListener mListener;
@@ -142,12 +148,18 @@ public class BluetoothTests : IDisposable
 		// Announces itself in the registry folder as a host does, and takes the first joiner.
 		public static LinePeer Host(string dir, string name)
 		{
+			LinePeer p = Listen(name);
+			Directory.CreateDirectory(dir);
+			File.WriteAllText(Path.Combine(dir, p.Port + ".dev"), Environment.ProcessId + "\n" + name + "\n");
+			return p;
+		}
+
+		// Takes the first joiner on a loopback port, unannounced.
+		public static LinePeer Listen(string name)
+		{
 			LinePeer p = new LinePeer(name);
 			p.mListener = new TcpListener(IPAddress.Loopback, 0);
 			p.mListener.Start(1);
-			int port = ((IPEndPoint)p.mListener.LocalEndpoint).Port;
-			Directory.CreateDirectory(dir);
-			File.WriteAllText(Path.Combine(dir, port + ".dev"), Environment.ProcessId + "\n" + name + "\n");
 			TcpListener listener = p.mListener;
 			Thread t = new Thread(() =>
 			{
@@ -162,6 +174,11 @@ public class BluetoothTests : IDisposable
 			t.IsBackground = true;
 			t.Start();
 			return p;
+		}
+
+		public int Port
+		{
+			get { return ((IPEndPoint)mListener.LocalEndpoint).Port; }
 		}
 
 		public static LinePeer Join(int port, string name)

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -9,16 +8,11 @@ using Xunit;
 [Collection("engine")]
 public class BootTests : IDisposable
 {
-	static readonly string sRepo = Path.GetDirectoryName(Path.GetDirectoryName(Here()));
-
 	public BootTests()
 	{
 		TestEnv.Fresh();
-		Environment.SetEnvironmentVariable("GAME_RESOURCES", Path.Combine(sRepo, "Resources"));
-		Environment.SetEnvironmentVariable("GAME_CONTENT", Path.Combine(sRepo, "content"));
-		EngineLoop.ResetAll();
-		int port = Program.Start(Path.Combine(TestEnv.Dir, "srv"));
-		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+		TestEnv.UseRepo();
+		TestEnv.Serve();
 	}
 
 	public void Dispose()
@@ -26,12 +20,7 @@ public class BootTests : IDisposable
 		Program.Stop();
 		Settings.Version = "1.1.0";
 		Environment.SetEnvironmentVariable("http_proxy", null);
-		Environment.SetEnvironmentVariable("GAME_CONTENT", Path.Combine(sRepo, "content"));
-	}
-
-	static string Here([CallerFilePath] string path = "")
-	{
-		return path;
+		Environment.SetEnvironmentVariable("GAME_CONTENT", Path.Combine(TestEnv.Repo, "content"));
 	}
 
 	// The first scene as the start builds it: a UI camera and the object carrying SysManager, at BOOT.
@@ -88,7 +77,7 @@ public class BootTests : IDisposable
 			EngineLoop.FindChildNoCreate(title.transform, "Title/userid/id").GetComponent<UILabel>().text);
 		// Every listed bundle was downloaded.
 		int keys = 0;
-		foreach (string g in Directory.GetDirectories(Path.Combine(sRepo, "content"))) keys += Directory.GetDirectories(g).Length;
+		foreach (string g in Directory.GetDirectories(Path.Combine(TestEnv.Repo, "content"))) keys += Directory.GetDirectories(g).Length;
 		Assert.Equal(keys, DLManager.sDLList.Count);
 		foreach (DLList d in DLManager.sDLList.Values) Assert.Equal(DLSTAT.LOADED, d.stat);
 		Assert.Equal(DLManager.sDLVer, LocalSaveLoadScript.Load("dlver"));
@@ -106,11 +95,11 @@ public class BootTests : IDisposable
 	public void AListWithoutTheIconAtlasStopsTheMenuLoad()
 	{
 		string copy = Path.Combine(TestEnv.Dir, "content");
-		foreach (string dir in Directory.GetDirectories(Path.Combine(sRepo, "content"), "*", SearchOption.AllDirectories))
+		foreach (string dir in Directory.GetDirectories(Path.Combine(TestEnv.Repo, "content"), "*", SearchOption.AllDirectories))
 		{
 			if (dir.Contains("PlIconAtlas")) continue;
-			Directory.CreateDirectory(dir.Replace(Path.Combine(sRepo, "content"), copy));
-			foreach (string f in Directory.GetFiles(dir)) File.Copy(f, Path.Combine(dir.Replace(Path.Combine(sRepo, "content"), copy), Path.GetFileName(f)));
+			Directory.CreateDirectory(dir.Replace(Path.Combine(TestEnv.Repo, "content"), copy));
+			foreach (string f in Directory.GetFiles(dir)) File.Copy(f, Path.Combine(dir.Replace(Path.Combine(TestEnv.Repo, "content"), copy), Path.GetFileName(f)));
 		}
 		Environment.SetEnvironmentVariable("GAME_CONTENT", copy);
 		Launch();

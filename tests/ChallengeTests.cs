@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -14,16 +13,11 @@ using Xunit;
 [Collection("engine")]
 public class ChallengeTests : IDisposable
 {
-	static readonly string sRepo = Path.GetDirectoryName(Path.GetDirectoryName(Here()));
-
 	public ChallengeTests()
 	{
 		TestEnv.Fresh();
-		Environment.SetEnvironmentVariable("GAME_RESOURCES", Path.Combine(sRepo, "Resources"));
-		Environment.SetEnvironmentVariable("GAME_CONTENT", Path.Combine(sRepo, "content"));
-		EngineLoop.ResetAll();
-		int port = Program.Start(Path.Combine(TestEnv.Dir, "srv"));
-		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+		TestEnv.UseRepo();
+		TestEnv.Serve();
 	}
 
 	public void Dispose()
@@ -31,11 +25,6 @@ public class ChallengeTests : IDisposable
 		FB.Logout();
 		Program.Stop();
 		Environment.SetEnvironmentVariable("http_proxy", null);
-	}
-
-	static string Here([CallerFilePath] string path = "")
-	{
-		return path;
 	}
 
 	static T Find<T>() where T : UnityEngine.Object

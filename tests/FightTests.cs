@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -21,20 +20,13 @@ public class FightTests : IDisposable
 		Stop();
 	}
 
-	static string Here([CallerFilePath] string here = "")
-	{
-		return Path.GetDirectoryName(here);
-	}
-
 	// A fresh scene, the server stand-in and the object carrying SysManager, with the download list read as the
 	// boot reads it; no screen runs yet.
 	internal static void Start()
 	{
-		Environment.SetEnvironmentVariable("GAME_RESOURCES", Path.GetFullPath(Path.Combine(Here(), "..", "Resources")));
-		Environment.SetEnvironmentVariable("GAME_CONTENT", Path.GetFullPath(Path.Combine(Here(), "..", "content")));
+		TestEnv.UseRepo();
 		TestEnv.Fresh();
-		int port = Program.Start(Path.Combine(TestEnv.Dir, "srv"));
-		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+		int port = TestEnv.Serve();
 		UnityEngine.Random.seed = 1;
 
 		byte[] list;
@@ -138,7 +130,7 @@ public class FightTests : IDisposable
 
 	static int PunchPower(int id)
 	{
-		string file = Path.Combine(Here(), "..", "content", "Game", string.Format("PA{0:D4}", id), "TextAsset", string.Format("PL_{0:D4}.hit", id));
+		string file = Path.Combine(TestEnv.Repo, "content", "Game", string.Format("PA{0:D4}", id), "TextAsset", string.Format("PL_{0:D4}.hit", id));
 		return PlayerData.Json2PLATTACK_DATA(File.ReadAllText(file))[0].mAttackPow;
 	}
 

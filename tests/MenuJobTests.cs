@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -13,7 +12,7 @@ public class MenuJobTests : IDisposable
 
 	public MenuJobTests()
 	{
-		Environment.SetEnvironmentVariable("GAME_RESOURCES", ResourcesDir());
+		Environment.SetEnvironmentVariable("GAME_RESOURCES", Path.Combine(TestEnv.Repo, "Resources"));
 		TestEnv.Fresh();
 		SysManager.InitVar();
 		SysManager.sConnectOK = true;
@@ -25,11 +24,6 @@ public class MenuJobTests : IDisposable
 		Program.Stop();
 		Environment.SetEnvironmentVariable("http_proxy", null);
 		Environment.SetEnvironmentVariable("GAME_RESOURCES", mOldResources);
-	}
-
-	static string ResourcesDir([CallerFilePath] string here = "")
-	{
-		return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "..", "Resources"));
 	}
 
 	static GameObject Open(string prefab)
@@ -75,8 +69,7 @@ public class MenuJobTests : IDisposable
 		PersonStore store = PersonStore.Load(dir);
 		persons(store);
 		store.Save();
-		int port = Program.Start(dir);
-		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+		TestEnv.Serve();
 		GameObject sys = new GameObject("net");
 		SysManager.sNet = sys.AddComponent<NetScript>();
 		SysManager.sLoadIndicator = sys.AddComponent<LoadIndicator>();

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
@@ -88,15 +87,8 @@ internal static class PlugRig
 
 	public static void StartSys(bool online)
 	{
-		// The repository's Resources and download content, wherever the tests were built to.
-		string repo = Path.GetDirectoryName(Path.GetDirectoryName(SourceFile()));
-		Environment.SetEnvironmentVariable("GAME_RESOURCES", Path.Combine(repo, "Resources"));
-		Environment.SetEnvironmentVariable("GAME_CONTENT", Path.Combine(repo, "content"));
-		if (online)
-		{
-			sPort = Program.Start(Path.Combine(TestEnv.Dir, "srv"));
-			Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + sPort);
-		}
+		TestEnv.UseRepo();
+		if (online) sPort = TestEnv.Serve();
 		NGUITools.CreateUI(false, LayerMask.NameToLayer("UI_MIDDLE"));
 		GameObject root = EngineLoop.CreatePlaceholder("SysManager");
 		root.AddComponent<SysManager>();
@@ -104,11 +96,6 @@ internal static class PlugRig
 		EngineLoop.Tick();
 		// Boot's version check reached the server (or not).
 		SysManager.sConnectOK = online;
-	}
-
-	static string SourceFile([CallerFilePath] string path = "")
-	{
-		return path;
 	}
 
 	public static void Offline()

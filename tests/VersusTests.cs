@@ -1,22 +1,14 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
-using System.Text;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
 // Issue 11 (J9) after the handshake: the fighter pick crossing the link in CharSel, and the way back from a friend
-// match's result. The other device is a raw loopback peer speaking the Bluetooth stand-in's line protocol.
+// match's result. The other device is BluetoothTests' loopback peer.
 [Collection("engine")]
 public class VersusTests : IDisposable
 {
-	TcpListener mListener;
-	TcpClient mPeer;
-	readonly List<string> mLines = new List<string>();
+	BluetoothTests.LinePeer mPeer;
 
 	public VersusTests()
 	{
@@ -30,14 +22,7 @@ public class VersusTests : IDisposable
 	public void Dispose()
 	{
 		if (mPeer != null) mPeer.Close();
-		if (mListener != null) mListener.Stop();
-		BluetoothManager.Instance.terminate();
-		foreach (FieldInfo f in typeof(BluetoothManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-		{
-			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
-		}
-		Environment.SetEnvironmentVariable("BT_DIR", null);
-		Environment.SetEnvironmentVariable("BT_NAME", null);
+		BluetoothTests.Unplug();
 		FightTests.Stop();
 	}
 
@@ -49,8 +34,8 @@ public class VersusTests : IDisposable
 		JoinPeer();
 		CharSel sel = Open<CharSel>(MenuManager.eMENUUI.MENU_CHAR_SEL_, "Panel/Sel");
 		sel.PressCharButton(new GameObject(((int)SysManager.ePlID.ID_BACHYURA___).ToString()));
-		PlugRig.Wait(() => Has("C,SEL," + (int)SysManager.ePlID.ID_BACHYURA___));
-		Send("C,SEL," + (int)SysManager.ePlID.ID_AZELLOT____);
+		PlugRig.Wait(() => mPeer.Has("C,SEL," + (int)SysManager.ePlID.ID_BACHYURA___));
+		mPeer.Send("C,SEL," + (int)SysManager.ePlID.ID_AZELLOT____);
 		PlugRig.Wait(() => EngineLoop.FindChildNoCreate(sel.transform, "Panel/Vs").gameObject.activeSelf);
 
 		Assert.Equal(SysManager.ePlID.ID_AZELLOT____, SysManager.sPlayer[0].miPlID);
@@ -70,14 +55,9 @@ public class VersusTests : IDisposable
 		demo.PressOkButton();
 
 		Title title = null;
-		PlugRig.Wait(() => (title = UnityEngine.Object.FindObjectOfType<Title>()) != null
-			&& !((GameObject)typeof(Title).GetField("mHitBan", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(title)).activeSelf);
+		PlugRig.Wait(() => (title = UnityEngine.Object.FindObjectOfType<Title>()) != null && !BluetoothTests.HitBan(title).activeSelf);
 		Assert.Equal(MenuManager.eMENUUI.MENU_MODE_SEL2, SysManager.sUINo);
-		title.PressSubModeSelectButton(new GameObject("vsfriend"));
-		VSQuickMatchAndroid chooser = null;
-		PlugRig.Wait(() => (chooser = UnityEngine.Object.FindObjectOfType<VSQuickMatchAndroid>()) != null
-			&& chooser.GetComponent<WindowSimple>().GetEnable());
-		chooser.PressButton(new GameObject("host"));
+		BluetoothTests.ChooseFriendMatch(title, "host");
 		string bt = Environment.GetEnvironmentVariable("BT_DIR");
 		PlugRig.Wait(() => Directory.Exists(bt) && Directory.GetFiles(bt, "*.dev").Length == 1);
 		Assert.Null(EngineLoop.LastException);
@@ -98,42 +78,10 @@ public class VersusTests : IDisposable
 	// The peer listens; the game connects to it as a joiner does after discovery.
 	void JoinPeer()
 	{
-		mListener = new TcpListener(IPAddress.Loopback, 0);
-		mListener.Start(1);
+		mPeer = BluetoothTests.LinePeer.Listen("PeerSide");
 		BluetoothManager bm = BluetoothManager.Instance;
-		bm.connect(mListener.LocalEndpoint.ToString());
-		mPeer = mListener.AcceptTcpClient();
-		Send("PeerSide," + mPeer.Client.LocalEndPoint);
-		NetworkStream s = mPeer.GetStream();
-		Thread t = new Thread(() =>
-		{
-			try
-			{
-				StreamReader r = new StreamReader(s, new UTF8Encoding(false));
-				string line;
-				while ((line = r.ReadLine()) != null)
-				{
-					lock (mLines) mLines.Add(line);
-				}
-			}
-			catch (Exception)
-			{
-			}
-		});
-		t.IsBackground = true;
-		t.Start();
+		bm.connect("127.0.0.1:" + mPeer.Port);
 		PlugRig.Wait(() => bm.isConnected());
 		Assert.False(bm.isServer());
-	}
-
-	void Send(string line)
-	{
-		byte[] b = Encoding.UTF8.GetBytes(line + "\n");
-		mPeer.GetStream().Write(b, 0, b.Length);
-	}
-
-	bool Has(string line)
-	{
-		lock (mLines) return mLines.Contains(line);
 	}
 }
