@@ -8,6 +8,4 @@ public enum HMK_KIND
 	HMK_NONE = 0,	// 標準
 	HMK_S,			// 小
 	HMK_L,			// 大
-
-	HMK_MAX
 }

@@ -41,10 +41,6 @@ public class IABScript : MonoBehaviour
 	Action<bool> mOnSuccess;
 	Action mOnFailed;
 
-	void Start()
-	{
-	}
-
 	void Update()
 	{
 		switch (mRNo)

@@ -106,12 +106,6 @@ public class Player : MonoBehaviour
 	//------------------------------------------------------------
 	// テーブル
 	//------------------------------------------------------------
-	// モーションの読み込み先(-1:Game/PACOM 共有, 0:Game/PMnnnn キャラクター別)
-	static int[] sMotionResType = {
-		-1, -1, -1, -1, -1, -1, -1, -1, -1, -1, -1, -1, -1, -1, -1, -1, -1,	// NORMAL..ATEMI
-		 0,  0,  0,  0,  0,  0,  0,											// APPEAR..EXSP
-	};
-
 	// キャラクター別エフェクト(Game/EFnnnn の pef_{id:D2}{mNo:D2}); Weapon が光玉を呼び出す
 	static EFFECT_LIFETIME_TBL[][] sEffectLifetimeTbl = create_effect_lifetime_tbl();
 
@@ -168,7 +162,6 @@ public class Player : MonoBehaviour
 
 	private PlayerEnemy		mEnemy;			// 敵思考
 	private bool			mInit;
-	private int				mPrevPress;		// 前フレームのパッド
 	private int				mTapTimer;		// 方向入力の継続フレーム
 	private int				mTimer;			// 状態のフレーム
 	private int				mHitStop;		// ヒットストップ
@@ -194,8 +187,9 @@ public class Player : MonoBehaviour
 		return (int)PLAYER_MOTION.PLMOTION_MAX;
 	}
 
+	// モーションの読み込み先(-1:Game/PACOM 共有, 0:Game/PMnnnn キャラクター別)
 	public static int GetMotionResourceType(int i) {
-		return sMotionResType[i];
+		return (i < (int)PLAYER_MOTION.PLMOTION_APPEAR) ? -1 : 0;
 	}
 
 	/// <summary>
@@ -278,7 +272,7 @@ public class Player : MonoBehaviour
 		mAttackData.mOldPushPos = mPos;
 		mDir = mDirNow = (mPlID == 0) ? 0 : 1;
 		mVel = Vector3.zero;
-		mPress = mTrigger = mPrevPress = 0;
+		mPress = mTrigger = 0;
 		mOldPrs[0] = mOldPrs[1] = 0;
 		mTapTimer = mHitStop = mPushTimer = mMutekiTimer = 0;
 		mGuardCount = mGuardTimer = 0;
@@ -414,7 +408,7 @@ public class Player : MonoBehaviour
 	public void CallSound(int no) {
 		string key = string.Format("Voice/Battle/PL{0:D4}/pl{0:D4}_v{1:D2}", (int)mPlType, no);
 		if (SoundManager.sSEList.ContainsKey(key)) {
-			SoundManager.CallSe(key);
+			SoundManager.CallVoice(key);
 		}
 	}
 
@@ -498,16 +492,14 @@ public class Player : MonoBehaviour
 	}
 
 	private void read_input() {
-		int pad = GameIO.sGamePad_Press[mPlID];
 		if (mEnemyFlag) {
 			mEnemy.ThinkEnemy();
 		} else if (GameManager.sRNo[0] == GameManager.eRNO.MOVE) {
-			mPress	 = pad;
-			mTrigger = GameIO.sGamePad_Trigger[mPlID] | (pad & ~mPrevPress);
+			mPress	 = GameIO.sGamePad_Press[mPlID];
+			mTrigger = GameIO.sGamePad_Trigger[mPlID];
 		} else {
 			mPress = mTrigger = 0;
 		}
-		mPrevPress = pad;
 	}
 
 	// 方向入力履歴(二度押し判定用). An old direction is forgotten after cTAP_TIME frames.

@@ -15,7 +15,6 @@ public class PlayerAttackWork
 
 	public Vector3		mOldPushPos;	// 押し合い判定前の位置
 	public int			mPiyoGauge;		// ピヨりゲージ
-	public bool			mHitFlag;		// 実行中の技が当たった
 
 	private Transform		mRoot;
 	private Transform[]		mBone;
@@ -25,10 +24,11 @@ public class PlayerAttackWork
 	private List<bool>		mStepHit = new List<bool>();
 	private float			mTime;
 	private float			mLength;
+	private bool			mHitFlag;		// 実行中の技が当たった
 
 	/// <summary>
 	/// Takes the tables and looks up the bones under root by the names of PLATTACK_COLL_BONE_NAME.
-	/// A null root (a shell) places every sphere at the position passed to FindHit.
+	/// A null root (a shell) or a missing bone places the sphere at the position passed to FindHit.
 	/// </summary>
 	public void LoadAttackCollision(Transform root, PLATTACK_SEQ[] seq, PLATTACK_DATA[] hit) {
 		mRoot = root;
@@ -38,9 +38,6 @@ public class PlayerAttackWork
 		if (root != null) {
 			for (int i = 0; i < mBone.Length; i++) {
 				mBone[i] = find_bone(root, PLATTACK_COLL_BONE_NAME.name[i]);
-				if (mBone[i] == null) {
-					mBone[i] = root.Find(PLATTACK_COLL_BONE_NAME.name[i]);
-				}
 			}
 		}
 		StopAttack();

@@ -2166,7 +2166,6 @@ public class SysManager : MonoBehaviour
 
 		public enum ePlNO
 		{
-			NO_1P	= 0,
 			NO_2P	= 1,
 		}
 

@@ -93,7 +93,7 @@ public class BluetoothTests : IDisposable
 		DLManager.sDLList.Clear();
 		DLManager.sDLAsset.Clear();
 		SoundManager.sSEList.Clear();
-		DLManager.sServer = "http://127.0.0.1:" + PlugRig.Port + "/dl/";
+		DLManager.sServer = "http://127.0.0.1:" + Settings.Port + "/dl/";
 		DLManager.MakeDLList("Sound/btl_se,1,0\nSound/sys_se,1,0\nMenu/PlIconAtlas,1,0\n"
 			+ "Menu/BG_TitleAtlas,1,0\nMenu/LogoAtlas,1,0\nMenu/BG2_ModeSelAtlas,1,0\n");
 		SysManager.sUINo = MenuManager.eMENUUI.MENU_MODE_SEL2;

@@ -133,10 +133,11 @@ public class MenuJobTests : IDisposable
 		Assert.True(win.GetComponent<WindowSimple>().IsDead());
 	}
 
-	// J17: points come back by themselves, one an hour, counted from the refill clock.
+	// J17: points come back by themselves while a menu is up, one an hour, counted from the refill clock.
 	[Fact]
 	public void StaminaRefillsOnePointAnHour()
 	{
+		PlugRig.StartSys(false);
 		SysManager.SubActPoint(4);
 		Assert.Equal(1, SysManager.sActPoint);
 		GameObject vital = UnityEngine.Object.Instantiate(Resources.Load("Menu/Prefabs/VitalButtonPrefab")) as GameObject;
@@ -144,20 +145,16 @@ public class MenuJobTests : IDisposable
 		Assert.Equal("1", Label(vital, "num").text);
 		Assert.Matches("^59:5[0-9]$", Label(vital, "time").text);
 		Assert.False(Label(vital, "max").enabled);
-		System.Reflection.MethodInfo check = typeof(SysManager).GetMethod("LifeRecoveryCheck",
-			System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		SysManager sys = new GameObject("sys").AddComponent<SysManager>();
-		check.Invoke(sys, null);
 		Assert.Equal(1, SysManager.sActPoint);
 
 		// An hour and a minute later: one point back.
 		SysManager.sActPointTimer = SysManager.sActPointTimer.AddMinutes(-61);
-		check.Invoke(sys, null);
+		EngineLoop.Run(1);
 		Assert.Equal(2, SysManager.sActPoint);
 
 		// Past the full-refill moment: all five.
 		SysManager.sActPointTimer = DateTime.Now.AddMinutes(-1);
-		check.Invoke(sys, null);
+		EngineLoop.Run(1);
 		Assert.Equal(5, SysManager.sActPoint);
 	}
 

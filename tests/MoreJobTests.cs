@@ -11,6 +11,8 @@ using Xunit;
 [Collection("engine")]
 public class MoreJobTests : IDisposable
 {
+	public MoreJobTests() { TestEnv.Fresh(); }
+
 	public void Dispose()
 	{
 		FightTests.Stop();

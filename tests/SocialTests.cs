@@ -81,14 +81,10 @@ public class SocialTests : IDisposable
 // started in this process for the test (Offline stops it).
 internal static class PlugRig
 {
-	static int sPort;
-
-	public static int Port { get { return sPort; } }
-
 	public static void StartSys(bool online)
 	{
 		TestEnv.UseRepo();
-		if (online) sPort = TestEnv.Serve();
+		if (online) TestEnv.Serve();
 		NGUITools.CreateUI(false, LayerMask.NameToLayer("UI_MIDDLE"));
 		GameObject root = EngineLoop.CreatePlaceholder("SysManager");
 		root.AddComponent<SysManager>();
@@ -100,11 +96,7 @@ internal static class PlugRig
 
 	public static void Offline()
 	{
-		if (sPort != 0)
-		{
-			Program.Stop();
-			sPort = 0;
-		}
+		Program.Stop();
 		Environment.SetEnvironmentVariable("http_proxy", null);
 	}
 

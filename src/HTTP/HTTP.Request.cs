@@ -15,9 +15,6 @@ namespace HTTP
         // 行末
         public static byte[] EOL = { (byte)'\r', (byte)'\n' };
 
-        // 301/302/307 を追いかける回数
-        private const int MAX_REDIRECTS = 8;
-
         private string method = "GET";
         private Uri uri;
         private byte[] bytes;
@@ -101,21 +98,7 @@ namespace HTTP
         {
             try
             {
-                Uri target = uri;
-                int redirects = 0;
-                while (true)
-                {
-                    Response r = SendOnce(target);
-                    if ((r.status == 301 || r.status == 302 || r.status == 307)
-                        && r.Headers.Contains("Location") && redirects < MAX_REDIRECTS)
-                    {
-                        target = new Uri(target, r.Headers.Get("Location"));
-                        redirects++;
-                        continue;
-                    }
-                    reply = r;
-                    break;
-                }
+                reply = Exchange();
             }
             catch (Exception e)
             {
@@ -125,17 +108,17 @@ namespace HTTP
             doneEvent.Set();
         }
 
-        // 1回分の送受信
-        private Response SendOnce(Uri target)
+        // 送受信
+        private Response Exchange()
         {
-            if (target.Scheme != "http")
+            if (uri.Scheme != "http")
             {
-                throw new HTTPException("Unsupported scheme: " + target.Scheme);
+                throw new HTTPException("Unsupported scheme: " + uri.Scheme);
             }
             // http_proxy があればプロキシへ絶対URLで送る
-            Uri proxy = GetProxy(target);
-            string host = (proxy != null) ? proxy.Host : target.Host;
-            int port = (proxy != null) ? proxy.Port : target.Port;
+            Uri proxy = GetProxy();
+            string host = (proxy != null) ? proxy.Host : uri.Host;
+            int port = (proxy != null) ? proxy.Port : uri.Port;
             int ms = (timeout > 0) ? (int)(timeout * 1000) : Timeout.Infinite;
 
             using (TcpClient client = new TcpClient())
@@ -147,8 +130,7 @@ namespace HTTP
                 client.SendTimeout = (ms == Timeout.Infinite) ? 0 : ms;
                 client.ReceiveTimeout = (ms == Timeout.Infinite) ? 0 : ms;
 
-                headers.Set("Host", target.Authority);
-                headers.Set("Accept-Encoding", "gzip");
+                headers.Set("Host", uri.Authority);
                 headers.Set("Connection", "close");
                 if (bytes != null)
                 {
@@ -157,7 +139,7 @@ namespace HTTP
 
                 MemoryStream buf = new MemoryStream();
                 BinaryWriter w = new BinaryWriter(buf);
-                string target_str = (proxy != null) ? target.AbsoluteUri : target.PathAndQuery;
+                string target_str = (proxy != null) ? uri.AbsoluteUri : uri.PathAndQuery;
                 w.Write(Encoding.ASCII.GetBytes(method.ToUpper() + " " + target_str + " HTTP/1.1"));
                 w.Write(EOL);
                 headers.Write(w);
@@ -173,58 +155,20 @@ namespace HTTP
                 stream.Flush();
 
                 Response r = new Response();
-                r.ReadFromStream(new BufferedStream(stream), method);
+                r.ReadFromStream(new BufferedStream(stream));
                 return r;
             }
         }
 
-        /// <summary>
-        /// The proxy from http_proxy (or HTTP_PROXY), unless no_proxy (or NO_PROXY) names the host
-        /// or is "*".
-        /// </summary>
-        private static Uri GetProxy(Uri target)
+        // http_proxy のプロキシ (なければ null)
+        private static Uri GetProxy()
         {
             string p = Environment.GetEnvironmentVariable("http_proxy");
             if (string.IsNullOrEmpty(p))
             {
-                p = Environment.GetEnvironmentVariable("HTTP_PROXY");
-            }
-            if (string.IsNullOrEmpty(p))
-            {
                 return null;
             }
-            string np = Environment.GetEnvironmentVariable("no_proxy");
-            if (string.IsNullOrEmpty(np))
-            {
-                np = Environment.GetEnvironmentVariable("NO_PROXY");
-            }
-            if (!string.IsNullOrEmpty(np))
-            {
-                string h = target.Host.ToLower();
-                foreach (string e in np.Split(','))
-                {
-                    string n = e.Trim().ToLower();
-                    if (n == "*")
-                    {
-                        return null;
-                    }
-                    int colon = n.LastIndexOf(':');
-                    if (colon > 0 && n.IndexOf(']') < colon)
-                    {
-                        n = n.Substring(0, colon);
-                    }
-                    n = n.TrimStart('.');
-                    if (n.Length > 0 && (h == n || h.EndsWith("." + n)))
-                    {
-                        return null;
-                    }
-                }
-            }
-            if (p.IndexOf("://") < 0)
-            {
-                p = "http://" + p;
-            }
-            return new Uri(p);
+            return new Uri((p.IndexOf("://") < 0) ? "http://" + p : p);
         }
     }
 }

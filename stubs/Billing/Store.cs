@@ -9,8 +9,6 @@ namespace Billing
 	public class Purchase
 	{
 		public string ProductId;
-		public string OrderId;
-		public bool Consumable;
 		/// <summary>The purchase data, JSON without '&amp;', '=', '+' or spaces.</summary>
 		public string Receipt;
 		public string Signature;
@@ -49,9 +47,7 @@ namespace Billing
 			sOrderNo++;
 			purchase = new Purchase();
 			purchase.ProductId = productId;
-			purchase.OrderId = "STANDIN." + sOrderNo.ToString("D4");
-			purchase.Consumable = consumable;
-			purchase.Receipt = "{\"orderId\":\"" + purchase.OrderId + "\",\"productId\":\"" + productId
+			purchase.Receipt = "{\"orderId\":\"STANDIN." + sOrderNo.ToString("D4") + "\",\"productId\":\"" + productId
 				+ "\",\"purchaseState\":0,\"consumable\":" + (consumable ? "true" : "false") + "}";
 			purchase.Signature = "standin";
 			sPending.Add(purchase);

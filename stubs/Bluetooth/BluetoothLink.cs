@@ -223,7 +223,7 @@ internal class BluetoothLink
 		}
 	}
 
-	private static void Add(List<Event> events, Kind kind, string text)
+	public static void Add(List<Event> events, Kind kind, string text)
 	{
 		Event e;
 		e.mKind = kind;

@@ -94,10 +94,7 @@ public class BluetoothManager : MonoBehaviour
 		if (mListenFailed)
 		{
 			mListenFailed = false;
-			BluetoothLink.Event e;
-			e.mKind = BluetoothLink.Kind.ListeningCanceled;
-			e.mText = null;
-			mEvents.Add(e);
+			BluetoothLink.Add(mEvents, BluetoothLink.Kind.ListeningCanceled, null);
 		}
 		mLink.Pump(Time.deltaTime, mEvents);
 		foreach (BluetoothLink.Event e in mEvents)

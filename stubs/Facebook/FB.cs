@@ -47,7 +47,6 @@ public static class FB
 			JsonObject r = new JsonObject();
 			r["is_logged_in"] = true;
 			r["user_id"] = sUserId;
-			r["access_token"] = "stand-in-token";
 			return r;
 		});
 	}
@@ -197,7 +196,6 @@ public static class FB
 			}
 			JsonObject d = new JsonObject();
 			d["url"] = url;
-			d["is_silhouette"] = false;
 			r["data"] = d;
 			return r;
 		}

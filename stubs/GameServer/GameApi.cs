@@ -1,6 +1,6 @@
 // Stand-in for the game server (part of the game server stand-in): the requests of the game's
-// NetScript, routed by path (version/, time/, event/, person/, bonus/, message/, item/, payment/,
-// maintenance/) and mode, answered as NetScript reads them. Not the real server.
+// NetScript, routed by path (version/, time/, event/, person/, bonus/, message/, item/, payment/)
+// and mode, answered as NetScript reads them. Not the real server.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -12,7 +12,7 @@ public static class GameApi
 	// Item and play-counter keys of add_count/sub_count and person_data.
 	static readonly string[] sItemKeys = { "lock_item", "heal_item", "attack_item", "muteki_item", "time_item" };
 	static readonly string[] sCountKeys = { "single_count", "vs_count", "challenge_count", "onedari_count", "vs_win_count" };
-	static readonly string[] sNames = { "version", "time", "event", "person", "bonus", "message", "item", "payment", "maintenance" };
+	static readonly string[] sNames = { "version", "time", "event", "person", "bonus", "message", "item", "payment" };
 
 	static readonly object sLock = new object();
 	static PersonStore sStore;
@@ -54,7 +54,6 @@ public static class GameApi
 				break;
 			case "item": ok = ItemList(r); break;
 			case "payment": ok = Payment(q); break;
-			case "maintenance": ok = true; break;
 			}
 			r["result"] = ok;
 			return r.ToJsonString();
@@ -301,14 +300,15 @@ public static class GameApi
 		return true;
 	}
 
-	// The event file, $GAME_SERVER_DATA/event.json, or null when there is none.
+	// The event file, $GAME_SERVER_DATA/event.json, or null when there is none:
+	// {"Event_List":[...], "Mass_Detail":{"<mass_id>":{...}}, "Character_Detail":{"<mass_id>":{...}}}.
 	static JsonObject EventFile()
 	{
 		string path = Path.Combine(Settings.DataDir, "event.json");
 		return File.Exists(path) ? JsonNode.Parse(File.ReadAllText(path)) as JsonObject : null;
 	}
 
-	// event/: list, mass_detail, battle_start, battle_win.
+	// event/: list, mass_detail, battle_start.
 	static bool Event(Dictionary<string, string> q, JsonObject r)
 	{
 		JsonObject ev = EventFile();
@@ -334,7 +334,13 @@ public static class GameApi
 			return false;
 		}
 		if (mode == "mass_detail" || mode == "battle_start") {
+			// A mass the event file lists; the keys its entry leaves out take these defaults.
 			int mass = IntArg(q, "mass_id");
+			string key = (mode == "mass_detail") ? "Mass_Detail" : "Character_Detail";
+			JsonObject given = (ev[key] as JsonObject)?[mass.ToString()] as JsonObject;
+			if (given == null) {
+				return false;
+			}
 			JsonObject d = new JsonObject();
 			if (mode == "mass_detail") {
 				d["mass_id"] = mass;
@@ -353,32 +359,8 @@ public static class GameApi
 				d["character_speed"] = 100;
 				d["character_difficulty"] = 2;
 			}
-			string key = (mode == "mass_detail") ? "Mass_Detail" : "Character_Detail";
-			JsonObject given = (ev[key] as JsonObject)?[mass.ToString()] as JsonObject;
-			if (given != null) {
-				foreach (KeyValuePair<string, JsonNode> g in given) d[g.Key] = g.Value?.DeepClone();
-			}
+			foreach (KeyValuePair<string, JsonNode> g in given) d[g.Key] = g.Value?.DeepClone();
 			r[key] = d;
-			return true;
-		}
-		if (mode == "battle_win") {
-			Person p = sStore.Find(Arg(q, "person_id"));
-			if (p == null) {
-				return false;
-			}
-			int chara = IntArg(q, "character_id");
-			if (!p.event_wins.Contains(chara)) p.event_wins.Add(chara);
-			JsonObject item = (ev["Item_Detail"] as JsonObject)?[chara.ToString()] as JsonObject;
-			if (item == null) {
-				r["Item_Detail"] = false;
-			} else {
-				r["Item_Detail"] = item.DeepClone();
-				foreach (string k in sItemKeys) {
-					if (item[k] != null) p.Add(k, (int)item[k]);
-				}
-				if (item["character_item"] != null) p.SetCharacter((int)item["character_item"]);
-			}
-			sStore.Save();
 			return true;
 		}
 		return false;

@@ -29,8 +29,6 @@ public class Person
 	public string last_login = string.Empty;
 	// Shop product_id whose receipt passed payment/ and whose goods are not yet credited.
 	public string pending_product = string.Empty;
-	// Event fighters beaten (battle_win).
-	public List<int> event_wins = new List<int>();
 
 	public int Get(string key)
 	{

@@ -52,19 +52,12 @@ public static class Program
 	const int cMAX_HEAD = 64 * 1024;
 	const int cMAX_BODY = 4 * 1024 * 1024;
 
-	public static int Main(string[] args)
+	public static void Main()
 	{
 		Settings.Load();
-		Directory.CreateDirectory(Settings.DataDir);
-		GameApi.Init();
-		TcpListener listener = new TcpListener(IPAddress.Loopback, Settings.Port);
-		listener.Start();
-		Settings.Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		TcpListener listener = Listen(Settings.DataDir, Settings.Port);
 		Console.WriteLine("game server listening on " + Settings.Url("") + " (state in " + Settings.DataDir + ")");
-		while (true) {
-			TcpClient client = listener.AcceptTcpClient();
-			ThreadPool.QueueUserWorkItem(_ => Serve(client));
-		}
+		Accept(listener);
 	}
 
 
@@ -76,21 +69,10 @@ public static class Program
 	/// </summary>
 	public static int Start(string dataDir)
 	{
-		Stop();
-		Settings.DataDir = dataDir;
-		Settings.Port = 0;
-		Directory.CreateDirectory(dataDir);
-		GameApi.Init();
-		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		Settings.Port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		sListener = listener;
+		TcpListener listener = Listen(dataDir, 0);
 		Thread t = new Thread(() => {
 			try {
-				while (true) {
-					TcpClient client = listener.AcceptTcpClient();
-					ThreadPool.QueueUserWorkItem(_ => Serve(client));
-				}
+				Accept(listener);
 			} catch (SocketException) {
 			} catch (ObjectDisposedException) {
 			}
@@ -98,6 +80,28 @@ public static class Program
 		t.IsBackground = true;
 		t.Start();
 		return Settings.Port;
+	}
+
+	// Listens on 127.0.0.1:port (0 picks a free one; Settings.Port holds it) with the state in dataDir.
+	static TcpListener Listen(string dataDir, int port)
+	{
+		Stop();
+		Settings.DataDir = dataDir;
+		Directory.CreateDirectory(dataDir);
+		GameApi.Init();
+		TcpListener listener = new TcpListener(IPAddress.Loopback, port);
+		listener.Start();
+		Settings.Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		sListener = listener;
+		return listener;
+	}
+
+	static void Accept(TcpListener listener)
+	{
+		while (true) {
+			TcpClient client = listener.AcceptTcpClient();
+			ThreadPool.QueueUserWorkItem(_ => Serve(client));
+		}
 	}
 
 	public static void Stop()

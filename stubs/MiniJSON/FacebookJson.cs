@@ -1,5 +1,5 @@
 // Stand-in for the copy of MiniJSON the Facebook SDK for Unity carries (Facebook.MiniJSON): the
-// same parser and serializer as the MiniJSON stand-in. Not the SDK's own.
+// same parser as the MiniJSON stand-in. Not the SDK's own.
 namespace Facebook.MiniJSON
 {
 	public static class Json
@@ -7,11 +7,6 @@ namespace Facebook.MiniJSON
 		public static object Deserialize(string json)
 		{
 			return global::MiniJSON.Json.Deserialize(json);
-		}
-
-		public static string Serialize(object obj)
-		{
-			return global::MiniJSON.Json.Serialize(obj);
 		}
 	}
 }

@@ -1,19 +1,18 @@
 // Stand-in for the NGUI UI library: UIEventTrigger, which runs delegate lists when its object is pressed,
-// released, clicked or dragged (the host's `press`, `release`, `tap`). Not the real library.
+// clicked or dragged (the host's `press`, `tap`). Not the real library.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIEventTrigger : MonoBehaviour
 {
 	public List<EventDelegate> onPress = new List<EventDelegate>();
-	public List<EventDelegate> onRelease = new List<EventDelegate>();
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 	public List<EventDelegate> onDrag = new List<EventDelegate>();
 
 	public void OnPress(bool pressed)
 	{
-		if (Blocked()) return;
-		EventDelegate.Execute(pressed ? onPress : onRelease);
+		if (!pressed || Blocked()) return;
+		EventDelegate.Execute(onPress);
 	}
 
 	public void OnClick()

@@ -2,7 +2,7 @@
 // library; the atlas art is absent.
 using UnityEngine;
 
-public class UISprite : UIBasicSprite
+public class UISprite : UIWidget
 {
 	[SerializeField] UIAtlas mAtlas;
 	[SerializeField] string mSpriteName = "";

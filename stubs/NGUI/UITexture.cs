@@ -1,5 +1,5 @@
 // Stand-in for the NGUI UI library: UITexture, a widget showing a whole texture (kept in mainTexture).
 // Not the real library.
-public class UITexture : UIBasicSprite
+public class UITexture : UIWidget
 {
 }

@@ -1,9 +1,7 @@
 // Stand-in for the NGUI UI library: UITweener, a value that runs from 0 to 1 (or back) over `duration`
 // seconds of Time.deltaTime after `delay`, applies itself to the object each frame and, when it ends,
 // runs its onFinished delegates. Not the real library.
-using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 public class UITweener : MonoBehaviour
@@ -22,9 +20,8 @@ public class UITweener : MonoBehaviour
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	/// <summary>
-	/// The finish call a prefab's inspector would have bound, for the prefab table: "Class.Method" (the nearest
-	/// live Class above this object, else anywhere) or "Method" (the first script above this object that has it).
-	/// A GameObject parameter receives this tween's object.
+	/// Stands in for an onFinished entry a missing prefab set in the editor: "Class.Method" or "Method", the first
+	/// such script at or above this object (EventDelegate.Bound); a GameObject parameter gets this tween's object.
 	/// </summary>
 	public string callWhenFinished;
 
@@ -122,41 +119,7 @@ public class UITweener : MonoBehaviour
 	void CallWhenFinished()
 	{
 		if (string.IsNullOrEmpty(callWhenFinished)) return;
-		int dot = callWhenFinished.LastIndexOf('.');
-		string cls = dot >= 0 ? callWhenFinished.Substring(0, dot) : null;
-		string method = callWhenFinished.Substring(dot + 1);
-		MonoBehaviour target = null;
-		for (Transform t = transform; t != null && target == null; t = t.parent)
-		{
-			foreach (Component c in t.GetComponents(typeof(MonoBehaviour)))
-			{
-				if (Fits(c as MonoBehaviour, cls, method)) { target = (MonoBehaviour)c; break; }
-			}
-		}
-		if (target == null && cls != null)
-		{
-			foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
-			{
-				if (Fits(o as MonoBehaviour, cls, method)) { target = (MonoBehaviour)o; break; }
-			}
-		}
-		if (target == null)
-		{
-			Debug.LogError("UITweener: no live script for " + callWhenFinished);
-			return;
-		}
-		EventDelegate del = new EventDelegate(target, method);
-		for (int i = 0; i < del.parameters.Length; i++)
-		{
-			if (del.parameters[i].expectedType == typeof(GameObject)) del.parameters[i].value = gameObject;
-		}
-		del.Execute();
-	}
-
-	static bool Fits(MonoBehaviour mb, string cls, string method)
-	{
-		if (mb == null) return false;
-		if (cls != null && mb.GetType().Name != cls) return false;
-		return mb.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null;
+		EventDelegate del = EventDelegate.Bound(this, callWhenFinished);
+		if (del != null) del.Execute();
 	}
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 		/// <summary>The device the game believes it runs on (Android: Escape is the back key).</summary>
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 		public static int targetFrameRate { get { return sTargetFrameRate; } set { sTargetFrameRate = value; } }
-		public static bool isPlaying { get { return true; } }
 		/// <summary>The last URL given to OpenURL (also printed as "OPEN URL url").</summary>
 		public static string lastOpenedURL { get; private set; }
 
@@ -57,11 +56,9 @@ namespace UnityEngine
 
 	public sealed class Handheld
 	{
-		/// <summary>Whether the activity indicator (spinner) is shown.</summary>
-		public static bool activityIndicatorShown { get; private set; }
 		public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) { }
-		public static void StartActivityIndicator() { activityIndicatorShown = true; }
-		public static void StopActivityIndicator() { activityIndicatorShown = false; }
+		public static void StartActivityIndicator() { }
+		public static void StopActivityIndicator() { }
 	}
 
 	public class TouchScreenKeyboard

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): the asset types (textures, materials, shaders, fonts, meshes,
+// Stand-in for the Unity engine (UnityEngine): the asset types (textures, materials, fonts, meshes,
 // audio and animation clips, curves, text assets). The art is absent, so these are blank holders.
 // Not the real engine.
 using System;
@@ -14,7 +14,6 @@ namespace UnityEngine
 
 		public int width { get { return mWidth; } set { mWidth = value; } }
 		public int height { get { return mHeight; } set { mHeight = value; } }
-		public TextureWrapMode wrapMode { get; set; }
 		public int anisoLevel { get; set; } = 1;
 	}
 
@@ -22,11 +21,8 @@ namespace UnityEngine
 	{
 		Color[] mPixels;
 
-		public Texture2D(int width, int height) { mWidth = width; mHeight = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 		internal Texture2D() { }
 
-		public TextureFormat format { get { return TextureFormat.RGBA32; } }
 
 		Color[] Pixels()
 		{
@@ -49,7 +45,6 @@ namespace UnityEngine
 		}
 
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
 	}
 
 	public class RenderTexture : Texture
@@ -58,46 +53,22 @@ namespace UnityEngine
 		{
 			mWidth = width;
 			mHeight = height;
-			this.depth = depth;
-			this.format = format;
 		}
 
-		public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
 
-		public int depth { get; set; }
-		public RenderTextureFormat format { get; set; }
 		public int antiAliasing { get; set; } = 1;
 		public bool Create() { return true; }
-		public void Release() { }
-	}
-
-	public class Shader : Object
-	{
-		public static Shader Find(string name) { Shader s = new Shader(); s.mName = name; return s; }
 	}
 
 	public class Material : Object
 	{
 		[SerializeField] Color mColor = Color.white;
-		readonly Dictionary<string, Color> mColors = new Dictionary<string, Color>();
-		readonly Dictionary<string, Texture> mTextures = new Dictionary<string, Texture>();
 
-		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source)
-		{
-			if ((object)source == null) return;
-			shader = source.shader;
-			mColor = source.mColor;
-			mainTexture = source.mainTexture;
-			mName = source.mName;
-		}
 		internal Material() { }
 
-		[field: SerializeField] public Shader shader { get; set; }
 		[field: SerializeField] public Texture mainTexture { get; set; }
 		public Color color { get { return mColor; } set { mColor = value; } }
 
-		public void SetFloat(string propertyName, float value) { }
 	}
 
 	public class Font : Object
@@ -109,19 +80,9 @@ namespace UnityEngine
 	{
 		int[] mIndices = new int[0];
 
-		public Vector3[] vertices { get; set; } = new Vector3[0];
-		public Color[] colors { get; set; } = new Color[0];
 		public int[] triangles { get { return mIndices; } set { mIndices = value ?? new int[0]; } }
-		public Bounds bounds { get; set; }
-		public MeshTopology topology { get; private set; }
 
-		public void SetIndices(int[] indices, MeshTopology topology, int submesh)
-		{
-			mIndices = indices ?? new int[0];
-			this.topology = topology;
-		}
-
-		public void Clear() { vertices = new Vector3[0]; mIndices = new int[0]; }
+		public void SetIndices(int[] indices, MeshTopology topology, int submesh) { mIndices = indices ?? new int[0]; }
 	}
 
 	/// <summary>Blank sound: no samples, 0 seconds long unless set.</summary>
@@ -129,8 +90,7 @@ namespace UnityEngine
 	{
 		[SerializeField] internal float mLength;
 		public float length { get { return mLength; } }
-		public int samples { get { return (int)(mLength * frequency); } }
-		public int frequency { get { return 44100; } }
+		public int samples { get { return (int)(mLength * 44100); } }
 	}
 
 	/// <summary>A clip made at run time keeps its curves; its length is the last key's time.</summary>
@@ -178,17 +138,8 @@ namespace UnityEngine
 
 		public Keyframe[] keys { get { return (Keyframe[])mKeys.Clone(); } set { mKeys = value != null ? (Keyframe[])value.Clone() : new Keyframe[0]; Array.Sort(mKeys, (a, b) => a.time.CompareTo(b.time)); } }
 		public int length { get { return mKeys.Length; } }
-		public Keyframe this[int index] { get { return mKeys[index]; } }
 
-		public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
 
-		public int AddKey(Keyframe key)
-		{
-			List<Keyframe> l = new List<Keyframe>(mKeys);
-			l.Add(key);
-			keys = l.ToArray();
-			return Array.IndexOf(mKeys, key);
-		}
 
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
 		{

@@ -46,7 +46,6 @@ namespace UnityEngine
 		public Camera camera { get { return mGameObject.camera; } }
 		public Renderer renderer { get { return mGameObject.renderer; } }
 		public Collider collider { get { return mGameObject.collider; } }
-		public Light light { get { return mGameObject.light; } }
 
 		public void SendMessage(string methodName) { mGameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { mGameObject.SendMessage(methodName, value); }

@@ -48,7 +48,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static Camera current { get { return null; } }
 
 		// Camera-space half extents of the view at distance z.
 		void HalfExtents(float z, out float hw, out float hh)
@@ -108,7 +107,6 @@ namespace UnityEngine
 		[field: SerializeField] public Color color { get; set; } = Color.white;
 		[field: SerializeField] public LightType type { get; set; } = LightType.Point;
 		[field: SerializeField] public float intensity { get; set; } = 1f;
-		[field: SerializeField] public float range { get; set; } = 10f;
 	}
 
 	[Serializable]
@@ -174,9 +172,7 @@ namespace UnityEngine
 
 		public bool Play() { return clip != null ? Play(clip.name) : (mStates.Count > 0 && Play(mStates[0].mName)); }
 
-		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
-
-		public bool Play(string animation, PlayMode mode)
+		public bool Play(string animation)
 		{
 			AnimationState s = Get(animation, true);
 			if (s == null) return false;
@@ -187,8 +183,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void CrossFade(string animation) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength) { Play(animation); }
 
 		public void Stop() { foreach (AnimationState s in mStates) { s.mEnabled = false; s.mTime = 0f; } }
 
@@ -229,8 +223,6 @@ namespace UnityEngine
 		[field: SerializeField] public bool loop { get; set; }
 		[field: SerializeField] public float pitch { get; set; } = 1f;
 		[field: SerializeField] public float volume { get; set; } = 1f;
-		[field: SerializeField] public bool playOnAwake { get; set; } = true;
-		[field: SerializeField] public int priority { get; set; } = 128;
 		bool mPlaying;
 		float mStart;
 		bool mPaused;
@@ -282,18 +274,16 @@ namespace UnityEngine
 
 		public Material[] materials
 		{
-			get { if (mMaterials == null || mMaterials.Length == 0) mMaterials = new Material[] { new Material((Shader)null) }; return mMaterials; }
+			get { if (mMaterials == null || mMaterials.Length == 0) mMaterials = new Material[] { new Material() }; return mMaterials; }
 			set { mMaterials = value; }
 		}
 
-		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 
 	public class MeshRenderer : Renderer { }
 
 	public class SkinnedMeshRenderer : Renderer
 	{
-		[field: SerializeField] public Mesh sharedMesh { get; set; }
 	}
 
 	public class LineRenderer : Renderer
@@ -308,7 +298,6 @@ namespace UnityEngine
 	{
 		[SerializeField] bool mEnabled = true;
 		public bool enabled { get { return mEnabled; } set { mEnabled = value; } }
-		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 	}
 
 	public class BoxCollider : Collider
@@ -319,7 +308,6 @@ namespace UnityEngine
 
 	public class SphereCollider : Collider
 	{
-		[field: SerializeField] public float radius { get; set; } = 0.5f;
 		[field: SerializeField] public Vector3 center { get; set; }
 	}
 
@@ -327,7 +315,6 @@ namespace UnityEngine
 	{
 		[SerializeField] Mesh mMesh;
 		public Mesh mesh { get { if (mMesh == null) mMesh = new Mesh(); return mMesh; } set { mMesh = value; } }
-		public Mesh sharedMesh { get { return mesh; } set { mMesh = value; } }
 	}
 
 	/// <summary>Particles are not simulated: a playing system is alive for its duration.</summary>
@@ -335,7 +322,6 @@ namespace UnityEngine
 	{
 		[field: SerializeField] public float duration { get; set; }
 		[field: SerializeField] public bool loop { get; set; }
-		[field: SerializeField] public bool playOnAwake { get; set; } = true;
 		bool mPlaying;
 		bool mPaused;
 		float mStart;

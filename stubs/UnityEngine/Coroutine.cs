@@ -9,8 +9,6 @@ namespace UnityEngine
 
 	public sealed class Coroutine : YieldInstruction
 	{
-		internal MonoBehaviour mOwner;
-		internal IEnumerator mRoot;
 		internal string mMethodName;
 		internal readonly Stack<IEnumerator> mStack = new Stack<IEnumerator>();
 		internal object mWait;
@@ -34,7 +32,5 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
-		public int priority { get; set; }
 	}
 }

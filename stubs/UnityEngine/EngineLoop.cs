@@ -58,7 +58,6 @@ namespace UnityEngine
 				if (Ready(b)) CallMessage(b, "LateUpdate");
 			ProcessDestroyQueue();
 			Compact();
-			Input.EndFrame();
 		}
 
 		/// <summary>Runs the given number of frames (not paced; the host paces in real time).</summary>
@@ -275,7 +274,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		/// <summary>A child by "a/b/c" path without making blanks (for the host).</summary>
+		/// <summary>A child by "a/b/c" path without making blanks.</summary>
 		public static Transform FindChildNoCreate(Transform t, string path)
 		{
 			foreach (string part in path.Split('/'))
@@ -678,8 +677,6 @@ namespace UnityEngine
 		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string methodName)
 		{
 			Coroutine co = new Coroutine();
-			co.mOwner = mb;
-			co.mRoot = routine;
 			co.mMethodName = methodName;
 			if (routine == null) { co.mDone = true; return co; }
 			if (mb.mDestroyed || mb.mGameObject == null || !mb.mGameObject.activeInHierarchy)

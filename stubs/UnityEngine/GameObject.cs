@@ -172,7 +172,6 @@ namespace UnityEngine
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Renderer renderer { get { return EngineLoop.GetExisting(this, typeof(Renderer)) as Renderer; } }
 		public Collider collider { get { return EngineLoop.GetExisting(this, typeof(Collider)) as Collider; } }
-		public Light light { get { return GetComponent<Light>(); } }
 
 		// ---- messages ----
 

@@ -13,7 +13,6 @@ namespace UnityEngine
 
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 
-		public Vector2 center { get { return new Vector2(x + width * 0.5f, y + height * 0.5f); } }
 		public Vector2 size { get { return new Vector2(width, height); } }
 
 		public bool Contains(Vector2 p) { return p.x >= x && p.x < x + width && p.y >= y && p.y < y + height; }
@@ -38,9 +37,6 @@ namespace UnityEngine
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
 
-		public void SetMinMax(Vector3 min, Vector3 max) { extents = (max - min) * 0.5f; center = min + extents; }
-		public void Encapsulate(Vector3 p) { SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p)); }
-		public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
 		public bool Contains(Vector3 p)
 		{
 			Vector3 lo = min, hi = max;
@@ -61,7 +57,6 @@ namespace UnityEngine
 		public Ray(Vector3 origin, Vector3 direction) { mOrigin = origin; mDirection = direction.normalized; mScreenPoint = Vector2.zero; mFromScreen = false; }
 
 		public Vector3 origin { get { return mOrigin; } set { mOrigin = value; } }
-		public Vector3 direction { get { return mDirection; } set { mDirection = value.normalized; } }
 	}
 
 	public struct RaycastHit
@@ -72,7 +67,6 @@ namespace UnityEngine
 
 		public Collider collider { get { return mCollider; } }
 		public Vector3 point { get { return mPoint; } set { mPoint = value; } }
-		public float distance { get { return mDistance; } set { mDistance = value; } }
 		public Transform transform { get { return mCollider != null ? mCollider.transform : null; } }
 	}
 }

@@ -8,12 +8,9 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 rawPosition { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -66,12 +63,9 @@ namespace UnityEngine
 				Vector2 prev;
 				bool had = sPrevFingers.TryGetValue(f.Key, out prev);
 				Touch t = new Touch();
-				t.fingerId = f.Key;
 				t.position = f.Value;
-				t.rawPosition = f.Value;
 				t.deltaPosition = had ? f.Value - prev : Vector2.zero;
 				t.deltaTime = Time.unscaledDeltaTime;
-				t.tapCount = 1;
 				t.phase = !had ? TouchPhase.Began : (t.deltaPosition.sqrMagnitude > 0f ? TouchPhase.Moved : TouchPhase.Stationary);
 				l.Add(t);
 			}
@@ -79,11 +73,8 @@ namespace UnityEngine
 			{
 				if (sFingers.ContainsKey(p.Key)) continue;
 				Touch t = new Touch();
-				t.fingerId = p.Key;
 				t.position = p.Value;
-				t.rawPosition = p.Value;
 				t.deltaTime = Time.unscaledDeltaTime;
-				t.tapCount = 1;
 				t.phase = TouchPhase.Ended;
 				l.Add(t);
 			}
@@ -98,7 +89,6 @@ namespace UnityEngine
 			if (held) foreach (Vector2 v in sFingers.Values) { sMouse = v; break; }
 		}
 
-		internal static void EndFrame() { }
 
 		internal static void Reset()
 		{

@@ -60,25 +60,8 @@ namespace UnityEngine
 		public Vector3 TransformPoint(Vector3 p) { return localToWorldMatrix.MultiplyPoint3x4(p); }
 		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 p) { return worldToLocalMatrix.MultiplyPoint3x4(p); }
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			if (relativeTo == Space.World) position = position + translation;
-			else position = position + TransformDirection(translation);
-		}
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 
-		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
-		public void Rotate(Vector3 eulerAngles, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(eulerAngles);
-			if (relativeTo == Space.Self) mLocalRotation = mLocalRotation * q;
-			else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 axis, float angle) { mLocalRotation = mLocalRotation * Quaternion.AngleAxis(angle, axis); }
 
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -96,7 +79,6 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform p) { SetParent(p, true); }
 
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
@@ -130,10 +112,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Transform root
-		{
-			get { Transform t = this; while (t.mParent != null) t = t.mParent; return t; }
-		}
 
 		public int childCount { get { return mChildren.Count; } }
 
@@ -150,10 +128,7 @@ namespace UnityEngine
 			foreach (string part in name.Split('/'))
 			{
 				if (part.Length == 0) continue;
-				Transform next = null;
-				foreach (Transform c in t.mChildren)
-					if (!c.mDestroyed && c.mGameObject.name == part) { next = c; break; }
-				if (next == null) next = EngineLoop.MakeOnDemandChild(t, part);
+				Transform next = EngineLoop.FindChildNoCreate(t, part) ?? EngineLoop.MakeOnDemandChild(t, part);
 				if (next == null) return null;
 				t = next;
 			}
@@ -163,5 +138,4 @@ namespace UnityEngine
 		public Transform FindChild(string name) { return Find(name); }
 	}
 
-	public enum Space { World = 0, Self = 1 }
 }

@@ -5,13 +5,9 @@ using UnityEngine;
 
 public class WebViewObject : MonoBehaviour
 {
-	private Action<string> mCallback;
-	private bool mVisible;
-
 	/// <summary>The callback would get messages from the page's script; this stand-in runs no page.</summary>
 	public void Init(Action<string> cb = null)
 	{
-		mCallback = cb;
 	}
 
 	public void LoadURL(string url)
@@ -25,6 +21,5 @@ public class WebViewObject : MonoBehaviour
 
 	public void SetVisibility(bool v)
 	{
-		mVisible = v;
 	}
 }
