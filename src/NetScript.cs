@@ -941,6 +941,7 @@ public class NetScript : MonoBehaviour {
 		// 完了
 		SysManager.InitAddItems();
 		SysManager.sNetAction &= ~4u;
+		SysManager.SaveVar();
 	}
 
 
@@ -1008,6 +1009,7 @@ public class NetScript : MonoBehaviour {
 		// 完了
 		SysManager.InitSubItems();
 		SysManager.sNetAction &= ~4u;
+		SysManager.SaveVar();
 	}
 		
 	

@@ -117,21 +117,25 @@ public class BootTests : IDisposable
 		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(Title)));
 	}
 
-	// Item deltas go up with the history sync and are cleared; a later sync brings the server's count back
-	// (and does not send them twice).
+	// Item deltas go up with the history sync and are cleared in the save too; after a restart's LoadVar a
+	// later sync brings the server's count back (and does not send them twice).
 	[Fact]
 	public void HistorySendsItemDeltasThatALaterSyncReturns()
 	{
 		Launch();
 		SysManager.SetRNo(SysManager.eRNO.BOOT, SysManager.eRNO.MENU);
 		EngineLoop.Tick();
-		SysManager.AddItems(SysManager.eITEMKIND.ITEM_LIFE__, 2);
+		SysManager.AddItems(SysManager.eITEMKIND.ITEM_LIFE__, 3);
+		SysManager.SubItems(SysManager.eITEMKIND.ITEM_LIFE__, 1);
+		SysManager.SaveVar();
 
 		SysManager.sNet.HistoryClear();
 		Assert.True(EngineLoop.RunUntil(() => SysManager.sNet.HistoryProc(), 600));
 		Assert.Equal(NetScript.eERROR.NONE, SysManager.sNet.GetErrorCode());
 		Assert.True(SysManager.sPersonID > 0);
+		SysManager.LoadVar();
 		Assert.Equal(0, SysManager.sAddItems[(int)SysManager.eITEMKIND.ITEM_LIFE__]);
+		Assert.Equal(0, SysManager.sSubItems[(int)SysManager.eITEMKIND.ITEM_LIFE__]);
 
 		SysManager.sItems[(int)SysManager.eITEMKIND.ITEM_LIFE__] = 0;
 		SysManager.sNet.HistoryClear();
