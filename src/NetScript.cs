@@ -528,6 +528,7 @@ public class NetScript : MonoBehaviour {
 	public void SendVersion() {
 		mComId = COM_VER_REQ;
 		string aJstr = "?mode=check&platform=google&version=1.1.0";
+		if(LoginMenuManager.FirstURLName != "default") firstutl = LoginMenuManager.FirstURLName;
 		string url = firstutl + "version/";
 		SendPostString(aJstr, url);
 	}
@@ -542,12 +543,14 @@ public class NetScript : MonoBehaviour {
 			System.Collections.Generic.Dictionary<string, object>  aList
 										= mJsonText["Application"] as System.Collections.Generic.Dictionary<string, object>;
 			baseutl = aList["BASE_URL"] as string;
+			if(LoginMenuManager.BaseServerName != "default") baseutl = LoginMenuManager.BaseServerName;
 			
 			// パッチ更新確認
 			aList = mJsonText["Patch"] as System.Collections.Generic.Dictionary<string, object>;
 			if(aList.ContainsKey("DL_URL")) {
 				DLManager.sServer = aList["DL_URL"] as string;
 			}
+			if(LoginMenuManager.DlServerName != "default") DLManager.sServer = LoginMenuManager.DlServerName;
 			DLManager.sDLVer = aList["version"] as string;
 			return 0;
 		}

@@ -89,6 +89,38 @@ public class BootTests : IDisposable
 		Assert.Equal(person, SysManager.sPersonID);
 	}
 
+	// D2: the selector's First URL, Server and DL Server choices carry the boot's requests (version, person/, the
+	// download list) to those URLs, and the boot reaches the title.
+	[Fact]
+	public void LoginServerChoicesCarryTheBootsRequests()
+	{
+		TextWriter console = Console.Out;
+		StringWriter seen = new StringWriter();
+		Console.SetOut(TextWriter.Synchronized(seen));
+		try
+		{
+			Launch();
+			SysManager.SetRNo(SysManager.eRNO.LOGIN, SysManager.eRNO.INIT);
+			EngineLoop.Run(2);
+			LoginMenuManager menu = UnityEngine.Object.FindObjectOfType(typeof(LoginMenuManager)) as LoginMenuManager;
+			// A finger right of the labels' centre: each click steps its choice on by one.
+			Input.SetFinger(0, new Vector2(Screen.width - 1, Screen.height / 2));
+			EngineLoop.Tick();
+			Input.SetFinger(0, null);
+			foreach (string n in new string[] { "Menu00_01", "Menu00_02", "Menu00_02", "Menu00_03", "Menu00_03", "Menu00_00" })
+				Part(menu, n).GetComponent<UIButton>().OnClick();
+			BootToTitle();
+		}
+		finally
+		{
+			Console.SetOut(console);
+			LoginMenuManager.FirstURLName = LoginMenuManager.BaseServerName = LoginMenuManager.DlServerName = "default";
+		}
+		Assert.Contains("POST http://app.service.example/version/ ", seen.ToString());
+		Assert.Contains("POST http://stage.service.example/person/ ", seen.ToString());
+		Assert.Contains("GET http://stage.service.example/Develop/DLList0a.txt" + Environment.NewLine, seen.ToString());
+	}
+
 	// A list that lacks a bundle the menu opens: boot loads what is listed, then the menu's asset load fails
 	// (ResourcesOpen gives ERROR) and no screen is built.
 	[Fact]

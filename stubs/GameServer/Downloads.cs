@@ -9,11 +9,10 @@ using System.Text;
 
 public static class Downloads
 {
-	const string cDIR    = "/dl/";
 	const string cLIST   = "DLList0a.txt";
 	const string cBUNDLE = "a.unity3d";
 
-	// path: the request path, e.g. "/dl/DLList0a.txt" or "/dl/Game/PA0005a.unity3d".
+	// path: the request path, under any folder, e.g. "/dl/DLList0a.txt" or "/Develop/Game/PA0005a.unity3d".
 	public static bool TryServe(string path, out byte[] body)
 	{
 		body = null;
@@ -25,16 +24,12 @@ public static class Downloads
 			path = path.Substring(0, q);
 		}
 		path = Uri.UnescapeDataString(path);
-		if (!path.StartsWith(cDIR, StringComparison.Ordinal)) {
-			return false;
-		}
-		string rest = path.Substring(cDIR.Length);
 		string root = ContentDir();
 		if (root == null) {
 			return false;
 		}
 		List<string> keys = Keys(root);
-		if (rest == cLIST) {
+		if (path.EndsWith("/" + cLIST, StringComparison.Ordinal)) {
 			StringBuilder sb = new StringBuilder();
 			foreach (string key in keys) {
 				sb.Append(key).Append(",1,0\n");
@@ -42,11 +37,8 @@ public static class Downloads
 			body = Encode(Encoding.UTF8.GetBytes(sb.ToString()));
 			return true;
 		}
-		if (!rest.EndsWith(cBUNDLE, StringComparison.Ordinal)) {
-			return false;
-		}
-		string name = rest.Substring(0, rest.Length - cBUNDLE.Length);
-		if (!keys.Contains(name)) {
+		string name = keys.Find(k => path.EndsWith("/" + k + cBUNDLE, StringComparison.Ordinal));
+		if (name == null) {
 			return false;
 		}
 		body = MakeBundle(Path.Combine(root, name), name);

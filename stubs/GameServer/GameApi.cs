@@ -22,13 +22,11 @@ public static class GameApi
 		sStore = PersonStore.Load(Settings.DataDir);
 	}
 
-	/// <summary>The request name for a path ("/version/", "/api/person/", ...), else null.</summary>
+	/// <summary>The request name for a path, its last folder under any other ("/version/", "/api/person/", ...), else null.</summary>
 	public static string NameOf(string path)
 	{
 		string p = path.Trim('/');
-		if (p.StartsWith("api/", StringComparison.Ordinal)) {
-			p = p.Substring(4);
-		}
+		p = p.Substring(p.LastIndexOf('/') + 1);
 		return (Array.IndexOf(sNames, p) >= 0) ? p : null;
 	}
 

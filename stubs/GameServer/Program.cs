@@ -1,7 +1,7 @@
 // Stand-in for the game server: a small HTTP/1.1 program on 127.0.0.1 (a TcpListener loop, one
 // request per connection). It takes direct and proxied requests (an absolute URL in the request
-// line is routed by its path only): the game's requests (GameApi), the notice page, and any other
-// GET through Downloads. Not the real server.
+// line is routed by its path only, whatever its host; the log shows the URL): the game's requests
+// (GameApi), the notice page, and any other GET through Downloads. Not the real server.
 //
 // Settings (environment):
 //   GAME_SERVER_PORT         port (default 18080; 0 picks a free one, printed at start)
@@ -155,7 +155,7 @@ public static class Program
 				int status;
 				string type;
 				byte[] reply;
-				Dispatch(parts[0].ToUpperInvariant(), PathOf(parts[1]), body, out status, out type, out reply);
+				Dispatch(parts[0].ToUpperInvariant(), parts[1], body, out status, out type, out reply);
 				Reply(ns, status, type, reply);
 			}
 		} catch (Exception e) {
@@ -177,21 +177,22 @@ public static class Program
 		return (q >= 0) ? target.Substring(0, q) : target;
 	}
 
-	static void Dispatch(string method, string path, byte[] body, out int status, out string type, out byte[] reply)
+	static void Dispatch(string method, string target, byte[] body, out int status, out string type, out byte[] reply)
 	{
+		string path = PathOf(target);
 		string name = GameApi.NameOf(path);
 		if (name != null) {
 			Dictionary<string, string> form = Codec.ParseForm(Encoding.ASCII.GetString(body));
 			string dt2;
 			string q = form.TryGetValue("dt2", out dt2) ? Codec.DecodeDt2(dt2) : null;
 			if (q == null) {
-				Console.WriteLine(method + " " + path + " (bad dt2)");
+				Console.WriteLine(method + " " + target + " (bad dt2)");
 				status = 400;
 				type = "text/plain";
 				reply = Encoding.ASCII.GetBytes("bad dt2");
 				return;
 			}
-			Console.WriteLine(method + " " + path + " " + q);
+			Console.WriteLine(method + " " + target + " " + q);
 			string json = GameApi.Handle(name, Codec.ParseQuery(q));
 			status = 200;
 			type = "text/plain";
@@ -206,12 +207,13 @@ public static class Program
 		}
 		byte[] file;
 		if (method == "GET" && Downloads.TryServe(path, out file)) {
+			Console.WriteLine(method + " " + target);
 			status = 200;
 			type = "application/octet-stream";
 			reply = file;
 			return;
 		}
-		Console.WriteLine(method + " " + path + " (not found)");
+		Console.WriteLine(method + " " + target + " (not found)");
 		status = 404;
 		type = "text/plain";
 		reply = Encoding.ASCII.GetBytes("not found");
