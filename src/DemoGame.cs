@@ -7,7 +7,8 @@ using UnityEngine;
 // Single play: the result and score, then the next ladder fight (MENU_VS_DISP__) until all
 // ciSINGLE_EM_MAX are beaten, then the congratulation and the staff roll; a lost fight asks to
 // continue. Versus: the result, then the versus menu. Challenge: the result, then
-// the map's post-battle demo (a win) or the map. Every finished play is counted for the server.
+// the map's post-battle demo (a win) or the map; an event win is first reported to the server,
+// and the prize its reply gives is shown. Every finished play is counted for the server.
 //
 public class DemoGame : WindowBaseScript
 {
@@ -24,6 +25,7 @@ public class DemoGame : WindowBaseScript
 		R0_STAFF___,	// スタッフロール
 		R0_WIN_TALK,	// 対戦リザルト
 		R0_RESULT_C,	// チャレンジリザルト
+		R0_EVENTWIN,	// イベント勝利の通知
 		R0_TERM____,	// 次の画面へ
 		R0_DEADWAIT,
 	}
@@ -100,6 +102,9 @@ public class DemoGame : WindowBaseScript
 			break;
 		case eRNo0.R0_STAFF___:
 			staffRoll();
+			break;
+		case eRNo0.R0_EVENTWIN:
+			eventWin();
 			break;
 		case eRNo0.R0_TERM____:
 			termMove();
@@ -297,6 +302,59 @@ public class DemoGame : WindowBaseScript
 		mResultScore.text = string.Empty;
 		mResultDetail.text = ChallengeMode.GetClearRuleStr(SysManager.sChallengeInfo.muiClear, SysManager.sChallengeInfo.muiPlSet0, SysManager.sChallengeInfo.muiPlSet1);
 		mRNo0 = eRNo0.R0_RESULT_C;
+		if(mbWin && SysManager.sGameSubMode == SysManager.eGAMESUBMODE.CHALLENGE_EVENT)
+		{
+			// OK waits for the reply, which adds the event's prize.
+			mHitBan.SetActive(true);
+			SysManager.sNet.Clear();
+			SysManager.sNet.SendEventBattleWin(SysManager.sEventEnemyInfo.mId);
+			SysManager.sLoadIndicator.SetLoadingIndicator();
+			mRNo0 = eRNo0.R0_EVENTWIN;
+			mRNo1 = 0;
+		}
+	}
+
+	// イベント勝利: 返事を待ち、賞品があれば表示
+	void eventWin()
+	{
+		switch(mRNo1)
+		{
+		case 0:
+			if(SysManager.sNet.GetSendStatus() != NetScript.eSTATUS.DONE) break;
+			SysManager.sLoadIndicator.StopLoadingIndicator();
+			mRNo1 = 2;
+			// A network error leaves the result as it is.
+			if(SysManager.sNet.GetErrorCode() != NetScript.eERROR.NONE) break;
+			SysManager.SaveVar();
+			// The item slots; slot 5 is a fighter, not an item icon.
+			for(int i = 0; i < 5; i++)
+			{
+				if(SysManager.sEventItemInfo.mKind[i] == -1) continue;
+				if(mWindowObject == null)
+				{
+					mWindowObject = Instantiate(Resources.Load("Menu/Prefabs/Challenge/GetItemDispPrefab")) as GameObject;
+					mWindowBaseScript = mWindowObject.GetComponent<WindowBaseScript>();
+					mRNo1 = 1;
+				}
+				ChallengeMode.PRIZEINFO info = new ChallengeMode.PRIZEINFO();
+				info.mKind = 1;
+				info.mPtr = SysManager.sEventItemInfo.mKind[i];
+				info.mNum = SysManager.sEventItemInfo.mCount[i];
+				mWindowObject.GetComponent<ChallengeGetItemDisp>().GetItemListAdd(i, info);
+			}
+			break;
+		case 1:
+			if(mWindowBaseScript.IsDead())
+			{
+				mRNo1++;
+			}
+			break;
+		case 2:
+			term();
+			mHitBan.SetActive(false);
+			mRNo0 = eRNo0.R0_RESULT_C;
+			break;
+		}
 	}
 
 	void continueMove()

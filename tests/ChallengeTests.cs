@@ -141,13 +141,14 @@ public class ChallengeTests : IDisposable
 
 	// The fight ends with `result` (seconds left on the clock): the fight's RESULT step runs
 	// GameChallengeResult and leaves for DemoGame's challenge result.
-	static DemoGame EndFight(SysManager.eRESULT result, int secondsLeft)
+	static DemoGame EndFight(SysManager.eRESULT result, int secondsLeft, Action prize = null)
 	{
 		SysManager.sResult = result;
 		GameManager.sWinLose = (result == SysManager.eRESULT.WIN1P) ? GameManager.eWINLOSE.WIN1P : GameManager.eWINLOSE.WIN2P;
 		GameManager.sClrHit = 0;
 		SysManager.sGameTime = secondsLeft * 30;
 		GameManager.SetRNo(GameManager.eRNO.RESULT, GameManager.eRNO.INIT);
+		prize?.Invoke();
 		DemoGame demo = null;
 		Until(() => (demo = Find<DemoGame>()) != null && !Child(demo, "Panel/hit_ban").activeSelf, "no result screen");
 		Assert.Equal(MenuManager.eMENUUI.MENU_RESULT_C_, SysManager.sUINo);
@@ -388,16 +389,15 @@ public class ChallengeTests : IDisposable
 		Assert.Null(Find<ChallengeLockDisp>());
 	}
 
-	// J16: with a running event in the server's event file the Event button shows; its map (Event2/a1) asks the
-	// server for a stage's rule, time and cost, and the fight is against the event's fighter.
-	[Fact]
-	public void RunningEventShowsItsMapServerDetailsAndFight()
+	// A running event in the server's event file, stage 1 against the enemy entry `enemy`; the Event button, its
+	// notice and its map (Event2/a1), idle.
+	static ChallengeMode ToEventMap(string enemy)
 	{
 		File.WriteAllText(Path.Combine(TestEnv.Dir, "srv", "event.json"),
 			"{\"Event_List\":[{\"event_id\":1,\"event_type\":1,\"event_start_time\":\"2020-01-01 00:00:00\","
 			+ "\"event_end_time\":\"2099-12-31 23:59:59\",\"event_title\":\"Cup\",\"event_body\":\"Beat them all.\"}],"
 			+ "\"Mass_Detail\":{\"1\":{\"use_action_point\":2,\"clear_conditions\":16414,\"clear_parameters\":30,\"time_limit\":60}},"
-			+ "\"Character_Detail\":{\"1\":{\"character_type\":15}}}");
+			+ "\"Character_Detail\":{\"1\":" + enemy + "}}");
 		BootToModeSelect();
 		Title title = Find<Title>();
 		Until(() => Child(title, "ModeSel/Main/event").activeSelf, "no event button");
@@ -419,6 +419,15 @@ public class ChallengeTests : IDisposable
 		Child(sel, "Panel/bg/ScrollView/Grid/0").GetComponent<UIEventTrigger>().OnClick();
 		ChallengeMode cm = Find<ChallengeMode>();
 		Until(() => MapIdle(cm, 0), "event map not idle");
+		return cm;
+	}
+
+	// J16: with a running event in the server's event file the Event button shows; its map asks the server for a
+	// stage's rule, time and cost, and the fight is against the event's fighter.
+	[Fact]
+	public void RunningEventShowsItsMapServerDetailsAndFight()
+	{
+		ChallengeMode cm = ToEventMap("{\"character_type\":15}");
 		Assert.Equal("Cup", Text(cm, "Camera/Challenge/event_info/title"));
 
 		ChallengeContentsDisp d = Details(cm, 1);
@@ -428,5 +437,30 @@ public class ChallengeTests : IDisposable
 		StartFight(d);
 		Assert.Equal((SysManager.ePlID)15, SysManager.sPlayer[1].miPlID);
 		Assert.Equal(3, SysManager.sActPoint);
+	}
+
+	// J16: a won event fight is reported to the server, whose reply gives the prize the enemy's entry names: it is
+	// shown, counted and kept by the server (the history sync after the map's rewards reads it back); a lost fight
+	// reports nothing.
+	[Fact]
+	public void EventWinBringsTheEnemysPrize()
+	{
+		ChallengeMode cm = ToEventMap("{\"character_type\":15,\"Item_Detail\":{\"heal_item\":2}}");
+		StartFight(Details(cm, 1));
+		EndFight(SysManager.eRESULT.WIN2P, 0).PressOkButton();
+		Until(() => MapIdle(Find<ChallengeMode>(), 0), "not back on the map");
+		Assert.Equal(0, SysManager.GetItems(SysManager.eITEMKIND.ITEM_LIFE__));
+
+		StartFight(Details(Find<ChallengeMode>(), 1));
+		EndFight(SysManager.eRESULT.WIN1P, 40, () =>
+		{
+			ChallengeGetItemDisp got = null;
+			Until(() => (got = Find<ChallengeGetItemDisp>()) != null && got.GetComponent<WindowSimple>().GetEnable(), "no prize window");
+			Assert.Equal("x 2", Text(got, "Panel/bg/ScrollView/Grid/0/str"));
+			got.GetComponent<WindowSimple>().WindowCanceled();
+		}).PressOkButton();
+		Assert.Equal(2, SysManager.GetItems(SysManager.eITEMKIND.ITEM_LIFE__));
+		Until(() => MapIdle(Find<ChallengeMode>(), 0) && Find<ChallengeExClearDisp>() == null, "map not usable after the win");
+		Assert.Equal(2, SysManager.GetItems(SysManager.eITEMKIND.ITEM_LIFE__));
 	}
 }

@@ -308,7 +308,7 @@ public static class GameApi
 		return File.Exists(path) ? JsonNode.Parse(File.ReadAllText(path)) as JsonObject : null;
 	}
 
-	// event/: list, mass_detail, battle_start.
+	// event/: list, mass_detail, battle_start, battle_win.
 	static bool Event(Dictionary<string, string> q, JsonObject r)
 	{
 		JsonObject ev = EventFile();
@@ -361,6 +361,29 @@ public static class GameApi
 			}
 			foreach (KeyValuePair<string, JsonNode> g in given) d[g.Key] = g.Value?.DeepClone();
 			r[key] = d;
+			return true;
+		}
+		if (mode == "battle_win") {
+			// The event enemy by its character_id (the mass id unless its entry gives one); the prize its
+			// entry names in Item_Detail (the item keys, character_item) goes to the person.
+			Person p = sStore.Find(Arg(q, "person_id"));
+			if (p == null) {
+				return false;
+			}
+			JsonObject prize = null;
+			foreach (KeyValuePair<string, JsonNode> c in (ev["Character_Detail"] as JsonObject) ?? new JsonObject()) {
+				if (((int?)c.Value["character_id"] ?? int.Parse(c.Key)) == IntArg(q, "character_id")) {
+					prize = c.Value["Item_Detail"] as JsonObject;
+				}
+			}
+			if (prize != null) {
+				foreach (string k in sItemKeys) {
+					if (prize[k] != null) p.Add(k, (int)prize[k]);
+				}
+				if (prize["character_item"] != null) p.SetCharacter((int)prize["character_item"]);
+				sStore.Save();
+			}
+			r["Item_Detail"] = (prize != null) ? prize.DeepClone() : (JsonNode)false;
 			return true;
 		}
 		return false;
