@@ -88,11 +88,6 @@ public static class NGUITools
 		return null;
 	}
 
-	public static void SetActive(GameObject go, bool state)
-	{
-		if (go != null) go.SetActive(state);
-	}
-
 	static void Attach(GameObject parent, GameObject go)
 	{
 		if (parent == null) return;

@@ -1,5 +1,5 @@
-// Stand-in for the NGUI UI library: UIEventTrigger, which runs delegate lists when its object is pressed,
-// clicked or dragged (the host's `press`, `tap`). Not the real library.
+// Stand-in for the NGUI UI library: UIEventTrigger, which runs delegate lists when its object is pressed
+// or clicked (the host's `press`, `tap`). Not the real library.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -19,12 +19,6 @@ public class UIEventTrigger : MonoBehaviour
 	{
 		if (Blocked()) return;
 		EventDelegate.Execute(onClick);
-	}
-
-	public void OnDrag(Vector2 delta)
-	{
-		if (Blocked()) return;
-		EventDelegate.Execute(onDrag);
 	}
 
 	/// <summary>As in NGUI, an object whose collider is off (a disabled UIButton turns it off) gets no events.</summary>

@@ -71,11 +71,6 @@ namespace UnityEngine
 
 	}
 
-	public class Font : Object
-	{
-		public Material material { get; set; }
-	}
-
 	public class Mesh : Object
 	{
 		int[] mIndices = new int[0];

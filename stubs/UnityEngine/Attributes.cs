@@ -6,9 +6,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
 
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute { }
-
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class AddComponentMenu : Attribute
 	{
@@ -29,25 +26,4 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ExecuteInEditMode : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class RangeAttribute : Attribute
-	{
-		public readonly float min;
-		public readonly float max;
-		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class TooltipAttribute : Attribute
-	{
-		public readonly string tooltip;
-		public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
-	}
-
-	[AttributeUsage(AttributeTargets.Method)]
-	public sealed class ContextMenu : Attribute
-	{
-		public ContextMenu(string name) { }
-	}
 }

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine): Component, Behaviour and MonoBehaviour (coroutines, Invoke,
-// messages). Not the real engine.
+// Stand-in for the Unity engine (UnityEngine): Component, Behaviour and MonoBehaviour (coroutines). Not
+// the real engine.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,20 +23,12 @@ namespace UnityEngine
 			set { if (mGameObject != null) mGameObject.name = value; else base.name = value; }
 		}
 
-		public string tag { get { return mGameObject.tag; } set { mGameObject.tag = value; } }
-		public bool CompareTag(string t) { return mGameObject.tag == t; }
-
-		public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return mGameObject.GetComponent<T>(); }
-		public Component GetComponent(string type) { return mGameObject.GetComponent(type); }
 		public Component[] GetComponents(Type type) { return mGameObject.GetComponents(type); }
 		public T[] GetComponents<T>() where T : Component { return mGameObject.GetComponents<T>(); }
-		public Component GetComponentInChildren(Type type) { return mGameObject.GetComponentInChildren(type); }
 		public T GetComponentInChildren<T>() where T : Component { return mGameObject.GetComponentInChildren<T>(); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return mGameObject.GetComponentsInChildren(type, includeInactive); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return mGameObject.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
-		public Component GetComponentInParent(Type type) { return mGameObject.GetComponentInParent(type); }
 		public T GetComponentInParent<T>() where T : Component { return mGameObject.GetComponentInParent<T>(); }
 		public T[] GetComponentsInParent<T>(bool includeInactive = false) where T : Component { return mGameObject.GetComponentsInParent<T>(includeInactive); }
 
@@ -46,15 +38,6 @@ namespace UnityEngine
 		public Camera camera { get { return mGameObject.camera; } }
 		public Renderer renderer { get { return mGameObject.renderer; } }
 		public Collider collider { get { return mGameObject.collider; } }
-
-		public void SendMessage(string methodName) { mGameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { mGameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { mGameObject.SendMessage(methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { mGameObject.SendMessage(methodName, options); }
-		public void BroadcastMessage(string methodName) { mGameObject.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { mGameObject.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { mGameObject.BroadcastMessage(methodName, parameter, options); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { mGameObject.BroadcastMessage(methodName, options); }
 	}
 
 	public class Behaviour : Component
@@ -81,11 +64,8 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal readonly List<Coroutine> mCoroutines = new List<Coroutine>();
-		internal readonly List<EngineLoop.InvokeEntry> mInvokes = new List<EngineLoop.InvokeEntry>();
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine, null); }
-
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
@@ -96,8 +76,6 @@ namespace UnityEngine
 			IEnumerator e = m.Invoke(this, args) as IEnumerator;
 			return EngineLoop.StartCoroutine(this, e, methodName);
 		}
-
-		public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
 	}
 
 	public class ScriptableObject : Object

@@ -170,8 +170,6 @@ namespace UnityEngine
 			AddState(clip, newName);
 		}
 
-		public bool Play() { return clip != null ? Play(clip.name) : (mStates.Count > 0 && Play(mStates[0].mName)); }
-
 		public bool Play(string animation)
 		{
 			AnimationState s = Get(animation, true);
@@ -211,52 +209,24 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		[field: SerializeField] public float speed { get; set; } = 1f;
-		public void Play(string stateName) { }
-		public void Play(string stateName, int layer) { }
-		public void SetFloat(string name, float value) { }
 	}
 
-	/// <summary>Plays nothing; remembers what is set. isPlaying lasts the clip's length (a looped clip until Stop).</summary>
+	/// <summary>Plays nothing; remembers what is set.</summary>
 	public class AudioSource : Behaviour
 	{
 		[field: SerializeField] public AudioClip clip { get; set; }
 		[field: SerializeField] public bool loop { get; set; }
 		[field: SerializeField] public float pitch { get; set; } = 1f;
 		[field: SerializeField] public float volume { get; set; } = 1f;
-		bool mPlaying;
-		float mStart;
-		bool mPaused;
 
-		public void Play() { mPlaying = true; mPaused = false; mStart = Time.time; }
-		public void Play(ulong delay) { Play(); }
-		public void PlayDelayed(float delay) { mPlaying = true; mPaused = false; mStart = Time.time + delay; }
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
-		public void Stop() { mPlaying = false; }
-		public void Pause() { mPaused = true; }
-		public float time { get { return mPlaying ? Math.Max(0f, Time.time - mStart) : 0f; } set { mStart = Time.time - value; } }
-
-		public bool isPlaying
-		{
-			get
-			{
-				if (!mPlaying || mPaused) return false;
-				if (loop) return true;
-				float len = clip != null ? clip.length : 0f;
-				return Time.time < mStart + len;
-			}
-		}
+		public void Play() { }
+		public void PlayDelayed(float delay) { }
+		public void Stop() { }
 	}
 
 	public class AudioReverbFilter : Behaviour
 	{
 		[field: SerializeField] public AudioReverbPreset reverbPreset { get; set; }
-	}
-
-	public class AudioListener : Behaviour
-	{
-		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
 	}
 
 	public abstract class Renderer : Component
@@ -328,12 +298,8 @@ namespace UnityEngine
 
 		public bool isPlaying { get { return mPlaying && !mPaused && (loop || Time.time < mStart + duration); } }
 		public void Play() { mPlaying = true; mPaused = false; mStart = Time.time; }
-		public void Play(bool withChildren) { Play(); }
 		public void Pause() { mPaused = true; }
-		public void Pause(bool withChildren) { Pause(); }
 		public void Stop() { mPlaying = false; }
-		public void Stop(bool withChildren) { Stop(); }
-		public void Clear() { }
 		public bool IsAlive() { return IsAlive(true); }
 		public bool IsAlive(bool withChildren) { return mPaused || isPlaying; }
 	}

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): the frame loop and the object lifecycle (Awake/OnEnable/Start/
-// Update/LateUpdate/OnDisable/OnDestroy), coroutines, Invoke, messages, Instantiate and Destroy. Not the real engine.
+// Update/LateUpdate/OnDisable/OnDestroy), coroutines, messages, Instantiate and Destroy. Not the real engine.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,7 +11,7 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// The engine's frame loop, for the host and the tests. One Tick is one frame: Start for newly enabled scripts,
-	/// Update, coroutines, Invoke, LateUpdate, then the end-of-frame destroys (Start, Update and LateUpdate in the
+	/// Update, coroutines, LateUpdate, then the end-of-frame destroys (Start, Update and LateUpdate in the
 	/// project's script execution order, see ExecutionOrder).
 	/// </summary>
 	public static class EngineLoop
@@ -47,7 +47,6 @@ namespace UnityEngine
 			foreach (Behaviour b in ExecutionOrder.Sort(sBehaviours.ToArray()))
 				if (Ready(b)) CallMessage(b, "Update");
 			StepCoroutines();
-			RunInvokes();
 			foreach (Behaviour b in sBehaviours.ToArray())
 			{
 				if (b.mDestroyed || !b.mLive) continue;
@@ -543,7 +542,7 @@ namespace UnityEngine
 					if (b.mLive) CallOnDisable(b);
 					if (b.mAwoken && !b.mDestroyed) CallMessage(b, "OnDestroy");
 					MonoBehaviour mb = b as MonoBehaviour;
-					if (mb != null) { StopCoroutines(mb, x => true); mb.mInvokes.Clear(); }
+					if (mb != null) StopCoroutines(mb, x => true);
 				}
 				if (c.mGameObject != null) c.mGameObject.mComponents.Remove(c);
 				c.mDestroyed = true;
@@ -575,7 +574,6 @@ namespace UnityEngine
 				{
 					foreach (Coroutine co in mb.mCoroutines) co.mDone = true;
 					mb.mCoroutines.Clear();
-					mb.mInvokes.Clear();
 				}
 			}
 			foreach (Transform t in g.mTransform.mChildren.ToArray()) MarkDestroyed(t.mGameObject);
@@ -783,39 +781,6 @@ namespace UnityEngine
 				co.mWait = cur;
 				if (cur is Coroutine) continue;
 				return;
-			}
-		}
-
-		// ------------------------------------------------------------------ Invoke
-
-		public sealed class InvokeEntry
-		{
-			internal string mMethod;
-			internal float mTime;
-			internal float mRepeat;
-		}
-
-		internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat)
-		{
-			InvokeEntry e = new InvokeEntry();
-			e.mMethod = method;
-			e.mTime = Time.time + time;
-			e.mRepeat = repeat;
-			mb.mInvokes.Add(e);
-		}
-
-		static void RunInvokes()
-		{
-			foreach (Behaviour b in sBehaviours.ToArray())
-			{
-				MonoBehaviour mb = b as MonoBehaviour;
-				if (mb == null || mb.mDestroyed || mb.mInvokes.Count == 0 || !mb.mGameObject.activeInHierarchy) continue;
-				foreach (InvokeEntry e in mb.mInvokes.ToArray())
-				{
-					if (Time.time + 1e-5f < e.mTime) continue;
-					if (e.mRepeat > 0f) e.mTime += e.mRepeat; else mb.mInvokes.Remove(e);
-					CallMessage(mb, e.mMethod);
-				}
 			}
 		}
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Rect, Bounds, Ray and RaycastHit. Not the real engine.
+// Stand-in for the Unity engine (UnityEngine): Rect, Ray and RaycastHit. Not the real engine.
 using System;
 
 namespace UnityEngine
@@ -23,27 +23,6 @@ namespace UnityEngine
 		public override bool Equals(object o) { return o is Rect && this == (Rect)o; }
 		public override int GetHashCode() { return x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1); }
 		public override string ToString() { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
-	}
-
-	[Serializable]
-	public struct Bounds
-	{
-		public Vector3 center;
-		public Vector3 extents;
-
-		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.extents = size * 0.5f; }
-
-		public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
-		public Vector3 min { get { return center - extents; } }
-		public Vector3 max { get { return center + extents; } }
-
-		public bool Contains(Vector3 p)
-		{
-			Vector3 lo = min, hi = max;
-			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
-		}
-
-		public override string ToString() { return string.Format("Center: {0}, Extents: {1}", center, extents); }
 	}
 
 	public struct Ray

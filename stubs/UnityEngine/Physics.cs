@@ -36,8 +36,6 @@ namespace UnityEngine
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity, -1); }
 
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, -1); }
-
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
 		{
 			hitInfo = new RaycastHit();
@@ -54,7 +52,5 @@ namespace UnityEngine
 			}
 			return false;
 		}
-
-		public static bool Raycast(Ray ray) { RaycastHit h; return Raycast(ray, out h); }
 	}
 }

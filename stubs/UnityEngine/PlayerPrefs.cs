@@ -84,13 +84,8 @@ namespace UnityEngine
 			sStrings.Remove(key);
 		}
 
-		public static void SetFloat(string key, float value) { Ensure(); Remove(key); sFloats[key] = value; Save(); }
 		public static void SetString(string key, string value) { Ensure(); Remove(key); sStrings[key] = value ?? string.Empty; Save(); }
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int defaultValue) { Ensure(); int v; return sInts.TryGetValue(key, out v) ? v : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { Ensure(); float v; return sFloats.TryGetValue(key, out v) ? v : defaultValue; }
 		public static string GetString(string key) { return GetString(key, string.Empty); }
 		public static string GetString(string key, string defaultValue) { Ensure(); string v; return sStrings.TryGetValue(key, out v) ? v : defaultValue; }
 	}

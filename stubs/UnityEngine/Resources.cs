@@ -126,41 +126,6 @@ namespace UnityEngine
 			return hits[0];
 		}
 
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-
-		public static Object[] LoadAll(string path, Type systemTypeInstance)
-		{
-			List<Object> l = new List<Object>();
-			string dir = Path.Combine(RootPath, (path ?? string.Empty).Replace('/', Path.DirectorySeparatorChar));
-			string prefix = string.IsNullOrEmpty(path) ? string.Empty : path.Trim('/') + "/";
-			HashSet<string> seen = new HashSet<string>();
-			foreach (string p in PrefabTable.PathsUnder(prefix))
-			{
-				Object o = Load(p, systemTypeInstance);
-				if (o != null && seen.Add(p)) l.Add(o);
-			}
-			if (Directory.Exists(dir))
-			{
-				foreach (string f in Directory.GetFiles(dir))
-				{
-					if (f.EndsWith(".meta") || Path.GetFileName(f) == "prefabs.txt") continue;
-					string p = prefix + Path.GetFileNameWithoutExtension(f);
-					if (!seen.Add(p)) continue;
-					Object o = Load(p, systemTypeInstance);
-					if (o != null) l.Add(o);
-				}
-			}
-			return l.ToArray();
-		}
-
-		public static T[] LoadAll<T>(string path) where T : Object
-		{
-			Object[] a = LoadAll(path, typeof(T));
-			T[] r = new T[a.Length];
-			for (int i = 0; i < a.Length; i++) r[i] = (T)a[i];
-			return r;
-		}
-
 		/// <summary>Every object of the type, including inactive ones, templates and assets.</summary>
 		public static Object[] FindObjectsOfTypeAll(Type type)
 		{
@@ -176,14 +141,6 @@ namespace UnityEngine
 				return l.ToArray();
 			}
 			return EngineLoop.AllObjects(type).ToArray();
-		}
-
-		public static T[] FindObjectsOfTypeAll<T>() where T : Object
-		{
-			Object[] a = FindObjectsOfTypeAll(typeof(T));
-			T[] r = new T[a.Length];
-			for (int i = 0; i < a.Length; i++) r[i] = (T)a[i];
-			return r;
 		}
 
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
