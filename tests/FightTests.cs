@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -20,8 +19,8 @@ public class FightTests : IDisposable
 		Stop();
 	}
 
-	// A fresh scene, the server stand-in and the object carrying SysManager, with the download list read as the
-	// boot reads it; no screen runs yet.
+	// A fresh scene, the server stand-in and the object carrying SysManager, with the download list the server
+	// serves (its text before encoding); no screen runs yet.
 	internal static void Start()
 	{
 		TestEnv.UseRepo();
@@ -29,13 +28,9 @@ public class FightTests : IDisposable
 		int port = TestEnv.Serve();
 		UnityEngine.Random.seed = 1;
 
-		byte[] list;
-		Assert.True(Downloads.TryServe("/dl/DLList0a.txt", out list));
-		byte k = 0;
-		for (int i = 0; i < list.Length; i++) { k += 89; list[i] ^= k; }
 		DLManager.sDLList.Clear();
 		DLManager.sDLAsset.Clear();
-		DLManager.MakeDLList(Encoding.UTF8.GetString(list));
+		DLManager.MakeDLList(Downloads.List());
 		DLManager.sServer = "http://127.0.0.1:" + port + "/dl/";
 		SoundManager.sSEList.Clear();
 		SysManager.sManager = null;

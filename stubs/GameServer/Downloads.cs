@@ -35,11 +35,7 @@ public static class Downloads
 		}
 		List<string> keys = Keys(root);
 		if (rest == cLIST) {
-			StringBuilder sb = new StringBuilder();
-			foreach (string key in keys) {
-				sb.Append(key).Append(",1,0\n");
-			}
-			body = Encode(Encoding.UTF8.GetBytes(sb.ToString()));
+			body = Encode(Encoding.UTF8.GetBytes(List()));
 			return true;
 		}
 		if (!rest.EndsWith(cBUNDLE, StringComparison.Ordinal)) {
@@ -51,6 +47,16 @@ public static class Downloads
 		}
 		body = MakeBundle(Path.Combine(root, name), name);
 		return true;
+	}
+
+	// The download list before encoding: "key,1,0" a line for every key.
+	public static string List()
+	{
+		StringBuilder sb = new StringBuilder();
+		foreach (string key in Keys(ContentDir())) {
+			sb.Append(key).Append(",1,0\n");
+		}
+		return sb.ToString();
 	}
 
 	// The content folder: GAME_CONTENT, else the first "content" folder found walking up from
