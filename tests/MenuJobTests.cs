@@ -350,15 +350,17 @@ public class MenuJobTests : IDisposable
 		GameObject line = Child(root, "Menu01_03");
 		Camera cam = NGUITools.FindCameraForLayer(LayerMask.NameToLayer("UI_MIDDLE"));
 		Vector3 centre = cam.WorldToScreenPoint(line.transform.parent.position);
-		foreach (float dx in new float[] { 50f, 50f, -50f, -50f, -50f })
+		float[] dx = { 50f, 50f, -50f, -50f, -50f };
+		int[] stage = { 1, 2, 1, 0, 0 };
+		for (int i = 0; i < dx.Length; i++)
 		{
-			Input.SetFinger(0, new Vector2(centre.x + dx, centre.y));
+			Input.SetFinger(0, new Vector2(centre.x + dx[i], centre.y));
 			EngineLoop.Run(1);
 			Input.SetFinger(0, null);
 			EngineLoop.Run(1);
 			line.GetComponent<UIButton>().OnClick();
+			Assert.Equal(stage[i], SysManager.sStageNo);
 		}
-		Assert.Equal(0, SysManager.sStageNo);
 		Assert.Equal("Stage - 1", line.GetComponent<UILabel>().text);
 	}
 }
