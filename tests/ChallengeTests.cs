@@ -193,6 +193,7 @@ public class ChallengeTests : IDisposable
 		Until(() => (ex = Find<ChallengeExClearDisp>()) != null && ex.GetComponent<WindowSimple>().GetEnable(), "no EX clear list");
 		Assert.Equal(MenuManager.eMENUUI.MENU_CHLNG_NXT, Find<MenuManager>().GetNowMenuID());
 		Assert.Equal(2, Child(ex, "Panel/bg/ScrollView/Grid").transform.childCount);
+		Assert.Equal("cha_Lamp", Child(ex, "Panel/bg/ScrollView/Grid/0/ball").GetComponent<UISprite>().spriteName);
 		Assert.Equal(0xAu, SysManager.GetExAdvance(0));
 		ex.GetComponent<WindowSimple>().WindowCanceled();
 		cm = Find<ChallengeMode>();
