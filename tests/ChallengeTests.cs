@@ -285,15 +285,16 @@ public class ChallengeTests : IDisposable
 		AssertArea2Open();
 	}
 
-	// J13: with no EX goal and no help, Unlock only plays the no-good sound; with an Unlock item it asks, uses
-	// the item and opens the next area.
+	// J13: area 2's lock needs its 4 EX goals; with the one a first pass meets and no help, Unlock only plays the
+	// no-good sound; with an Unlock item it asks, uses the item and opens the next area.
 	[Fact]
 	public void LockOpensWithTheUnlockItemAndUsesIt()
 	{
 		BootToModeSelect();
-		Progress(4);
-		ChallengeMode cm = ToMap(0);
-		TapGrid(cm, 4);
+		Progress(4, 1);
+		SysManager.SetExAdvance(1, 1);
+		ChallengeMode cm = ToMap(1);
+		TapGrid(cm, 4, 1);
 		ChallengeLockDisp lk = null;
 		Until(() => (lk = Find<ChallengeLockDisp>()) != null && !Child(lk, "Panel/hit_ban").activeSelf, "no lock window");
 		lk.PressUnlockButton();
@@ -301,12 +302,12 @@ public class ChallengeTests : IDisposable
 		Assert.True(Child(lk, "Panel/bg/Contents").activeSelf);
 		Assert.False(Child(lk, "Panel/bg/Opened").activeSelf);
 		lk.GetComponent<WindowSimple>().WindowCanceled();
-		Until(() => MapIdle(cm, 0), "map not back");
-		Assert.Equal(0u, SysManager.GetAreaAdvance(1, 0));
+		Until(() => MapIdle(cm, 1), "map not back");
+		Assert.Equal(0u, SysManager.GetAreaAdvance(2, 0));
 
 		SysManager.AddItems(SysManager.eITEMKIND.ITEM_UNLOCK, 1);
-		OpenLock(cm, true);
-		AssertArea2Open();
+		OpenLock(cm, true, 1);
+		Assert.NotEqual(0u, SysManager.GetAreaAdvance(2, 0));
 		Assert.Equal(0, SysManager.GetItems(SysManager.eITEMKIND.ITEM_UNLOCK));
 	}
 
@@ -374,7 +375,7 @@ public class ChallengeTests : IDisposable
 	{
 		BootToModeSelect();
 		Progress(4, 13);
-		SysManager.SetExAdvance(13, 1);
+		for (uint i = 0; i < 4; i++) SysManager.SetExAdvance(13, i);
 		ChallengeMode cm = ToMap(13);
 		OpenLock(cm, false, 13, "AREA_OPEN_STOP");
 		Assert.NotEqual(0u, SysManager.GetClearAreaStage(13, 4));
