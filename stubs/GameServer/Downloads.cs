@@ -30,11 +30,7 @@ public static class Downloads
 		}
 		List<string> keys = Keys(root);
 		if (path.EndsWith("/" + cLIST, StringComparison.Ordinal)) {
-			StringBuilder sb = new StringBuilder();
-			foreach (string key in keys) {
-				sb.Append(key).Append(",1,0\n");
-			}
-			body = Encode(Encoding.UTF8.GetBytes(sb.ToString()));
+			body = Encode(Encoding.UTF8.GetBytes(List()));
 			return true;
 		}
 		string name = keys.Find(k => path.EndsWith("/" + k + cBUNDLE, StringComparison.Ordinal));
@@ -43,6 +39,16 @@ public static class Downloads
 		}
 		body = MakeBundle(Path.Combine(root, name), name);
 		return true;
+	}
+
+	// The download list before encoding: "key,1,0" a line for every key.
+	public static string List()
+	{
+		StringBuilder sb = new StringBuilder();
+		foreach (string key in Keys(ContentDir())) {
+			sb.Append(key).Append(",1,0\n");
+		}
+		return sb.ToString();
 	}
 
 	// The content folder: GAME_CONTENT, else the first "content" folder found walking up from
