@@ -273,12 +273,10 @@ namespace UnityEngine
 	public class BoxCollider : Collider
 	{
 		[field: SerializeField] public Vector3 size { get; set; } = Vector3.one;
-		[field: SerializeField] public Vector3 center { get; set; }
 	}
 
 	public class SphereCollider : Collider
 	{
-		[field: SerializeField] public Vector3 center { get; set; }
 	}
 
 	public class MeshFilter : Component

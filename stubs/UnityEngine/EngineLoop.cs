@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): the frame loop and the object lifecycle (Awake/OnEnable/Start/
-// Update/LateUpdate/OnDisable/OnDestroy), coroutines, messages, Instantiate and Destroy. Not the real engine.
+// Update/LateUpdate/OnDisable/OnDestroy), coroutines, Instantiate and Destroy. Not the real engine.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -650,24 +650,6 @@ namespace UnityEngine
 				return true;
 			}
 			return false;
-		}
-
-		internal static void SendMessage(GameObject g, string methodName, object value, bool hasValue, SendMessageOptions options)
-		{
-			if (g == null || g.mDestroyed) return;
-			bool any = false;
-			foreach (Component c in g.mComponents.ToArray())
-				if (SendTo(c, methodName, value, hasValue)) any = true;
-			if (!any && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver! (" + g.name + ")");
-		}
-
-		internal static void BroadcastMessage(GameObject g, string methodName, object value, bool hasValue, SendMessageOptions options)
-		{
-			if (g == null || g.mDestroyed || (g.mInScene && !g.activeInHierarchy)) return;
-			foreach (Component c in g.mComponents.ToArray()) SendTo(c, methodName, value, hasValue);
-			foreach (Transform t in g.mTransform.mChildren.ToArray())
-				BroadcastMessage(t.mGameObject, methodName, value, hasValue, SendMessageOptions.DontRequireReceiver);
 		}
 
 		// ------------------------------------------------------------------ coroutines

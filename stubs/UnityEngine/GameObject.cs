@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): GameObject (components, activation, tag, layer, messages). Not the real engine.
+// Stand-in for the Unity engine (UnityEngine): GameObject (components, activation, tag, layer). Not the real engine.
 using System;
 using System.Collections.Generic;
 
@@ -67,7 +67,6 @@ namespace UnityEngine
 		}
 
 		public string tag { get { return mTag; } set { mTag = value ?? "Untagged"; } }
-		public bool CompareTag(string t) { return mTag == t; }
 		public int layer { get { return mLayer; } set { mLayer = value; } }
 
 		// ---- components ----
@@ -173,23 +172,9 @@ namespace UnityEngine
 		public Renderer renderer { get { return EngineLoop.GetExisting(this, typeof(Renderer)) as Renderer; } }
 		public Collider collider { get { return EngineLoop.GetExisting(this, typeof(Collider)) as Collider; } }
 
-		// ---- messages ----
-
-		public void SendMessage(string methodName) { EngineLoop.SendMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { EngineLoop.SendMessage(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { EngineLoop.SendMessage(this, methodName, value, true, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { EngineLoop.SendMessage(this, methodName, null, false, options); }
-		public void BroadcastMessage(string methodName) { EngineLoop.BroadcastMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { EngineLoop.BroadcastMessage(this, methodName, parameter, true, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { EngineLoop.BroadcastMessage(this, methodName, parameter, true, options); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { EngineLoop.BroadcastMessage(this, methodName, null, false, options); }
-
 		// ---- static look-ups ----
 
 		/// <summary>An active scene object by name, or by path ("a/b", "/root/child").</summary>
 		public static GameObject Find(string name) { return EngineLoop.FindByName(name); }
 	}
-
-
-	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 }

@@ -10,8 +10,6 @@ namespace UnityEngine
 {
 	public sealed class PlayerPrefs
 	{
-		static Dictionary<string, int> sInts;
-		static Dictionary<string, float> sFloats;
 		static Dictionary<string, string> sStrings;
 		static string sLoadedFrom;
 
@@ -29,9 +27,7 @@ namespace UnityEngine
 		static void Ensure()
 		{
 			string path = FilePath;
-			if (sInts != null && sLoadedFrom == path) return;
-			sInts = new Dictionary<string, int>();
-			sFloats = new Dictionary<string, float>();
+			if (sStrings != null && sLoadedFrom == path) return;
 			sStrings = new Dictionary<string, string>();
 			sLoadedFrom = path;
 			if (!File.Exists(path)) return;
@@ -39,8 +35,6 @@ namespace UnityEngine
 			{
 				JsonObject root = JsonNode.Parse(File.ReadAllText(path)) as JsonObject;
 				if (root == null) return;
-				if (root["int"] is JsonObject io) foreach (KeyValuePair<string, JsonNode> kv in io) sInts[kv.Key] = kv.Value.GetValue<int>();
-				if (root["float"] is JsonObject fo) foreach (KeyValuePair<string, JsonNode> kv in fo) sFloats[kv.Key] = kv.Value.GetValue<float>();
 				if (root["string"] is JsonObject so) foreach (KeyValuePair<string, JsonNode> kv in so) sStrings[kv.Key] = kv.Value.GetValue<string>();
 			}
 			catch (Exception e)
@@ -53,12 +47,8 @@ namespace UnityEngine
 		{
 			Ensure();
 			JsonObject root = new JsonObject();
-			JsonObject io = new JsonObject(), fo = new JsonObject(), so = new JsonObject();
-			foreach (KeyValuePair<string, int> kv in sInts) io[kv.Key] = kv.Value;
-			foreach (KeyValuePair<string, float> kv in sFloats) fo[kv.Key] = kv.Value;
+			JsonObject so = new JsonObject();
 			foreach (KeyValuePair<string, string> kv in sStrings) so[kv.Key] = kv.Value;
-			root["int"] = io;
-			root["float"] = fo;
 			root["string"] = so;
 			string path = FilePath;
 			string dir = Path.GetDirectoryName(Path.GetFullPath(path));
@@ -71,20 +61,11 @@ namespace UnityEngine
 		/// <summary>Drops the in-memory copy; the next access reads the file again (tests).</summary>
 		internal static void ResetMemory()
 		{
-			sInts = null;
-			sFloats = null;
 			sStrings = null;
 			sLoadedFrom = null;
 		}
 
-		static void Remove(string key)
-		{
-			sInts.Remove(key);
-			sFloats.Remove(key);
-			sStrings.Remove(key);
-		}
-
-		public static void SetString(string key, string value) { Ensure(); Remove(key); sStrings[key] = value ?? string.Empty; Save(); }
+		public static void SetString(string key, string value) { Ensure(); sStrings[key] = value ?? string.Empty; Save(); }
 
 		public static string GetString(string key) { return GetString(key, string.Empty); }
 		public static string GetString(string key, string defaultValue) { Ensure(); string v; return sStrings.TryGetValue(key, out v) ? v : defaultValue; }
