@@ -805,10 +805,13 @@ public class ActRecover : MonoBehaviour
                 }
                 break;
             case (int)eR1Admob.R1_A_INIT1:              //admobデータロード後表示
-                // Waits, for as long as it takes, until the ad has loaded before showing it.
+                // Shows the ad if it has loaded; otherwise returns to the question so input is unblocked.
                 if ( mAdmobInterstitial.IsLoaded() ){
                     mRNo1   = (int)eR1Admob.R1_A_MOVE0;
                     mAdmobInterstitial.Show();
+                } else {
+                    mRNo0   = eRNo0.R0_QUESTION;        //クエスチョンへ戻る
+                    mRNo1   = 0;
                 }
                 break;
             case (int)eR1Admob.R1_A_MOVE0:
