@@ -129,6 +129,7 @@ public class ChallengeNewCharDisp : WindowBaseScript
 		{
 			DLManager.ResourcesClose(asset);
 			this.mbAssetError = true;
+			this.mRNo0 = ChallengeNewCharDisp.eRNo0.R0_TERM;
 			yield break;
 		}
 		GameObject _obj = null;
@@ -150,8 +151,8 @@ public class ChallengeNewCharDisp : WindowBaseScript
 		if (sta == DLSTAT.ERROR)
 		{
 			this.mbAssetError = true;
-			// On error the coroutine exits while the state is still WAIT, so nothing in this
-			// coroutine moves the state on.
+			// On error the coroutine moves the state to TERM and exits.
+			this.mRNo0 = ChallengeNewCharDisp.eRNo0.R0_TERM;
 			yield break;
 		}
 		if (_obj != null)
