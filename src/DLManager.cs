@@ -38,13 +38,16 @@ public class DLManager : MonoBehaviour
 			// アセット
 			System.Text.StringBuilder sb = new System.Text.StringBuilder(0, 256);
 			char c;
-			while((c = txt[i++]) != ','){
-				if (c == '\t' || c == '\r' || c == ' '){
+			while(i < len && (c = txt[i++]) != ','){
+				if (c == '\t' || c == '\r' || c == ' ' || c == '\n'){
 			    }else{
 				    sb.Append(c);
 				}
 			}
 			string  key  = sb.ToString();
+			if (key.Length == 0){
+				break;
+			}
 
 			// オブジェクトの保持
 			DLList  dll;
@@ -59,7 +62,7 @@ public class DLManager : MonoBehaviour
 
 			// バージョン
 			sb = new System.Text.StringBuilder(0, 256);
-			while((c = txt[i++]) != ','){
+			while(i < len && (c = txt[i++]) != ','){
 				if (c == '\t' || c == '\r' || c == ' '){
 			    }else{
 				    sb.Append(c);
@@ -69,7 +72,7 @@ public class DLManager : MonoBehaviour
 
 			// ＣＲＣ
 			sb = new System.Text.StringBuilder(0, 256);
-			while((c = txt[i++]) != '\n'){
+			while(i < len && (c = txt[i++]) != '\n'){
 				if (c == '\t' || c == '\r' || c == ' '){
 			    }else{
 				    sb.Append(c);
@@ -98,6 +101,7 @@ public class DLManager : MonoBehaviour
 	public static IEnumerator  AssetLoad(string asset, int ver, uint crc)
 	{
 		DLList dll = sDLList[asset];
+		dll.stat = DLSTAT.UNKNOWN;
 		string url = MakeURL(asset);
 		float  tout = 0;
 
