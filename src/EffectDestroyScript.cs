@@ -16,10 +16,11 @@ public class EffectDestroyScript : MonoBehaviour
 	void Update ()
 	{
 		bool bIsChildAlive = false;
-	        ParticleSystem pChild = gameObject.GetComponentInChildren<ParticleSystem>();
+	        foreach( ParticleSystem pChild in gameObject.GetComponentsInChildren<ParticleSystem>() ) {
 			if( pChild && pChild.IsAlive() ) {
 				bIsChildAlive = true;
 			}
+	        }
 		if( !bIsChildAlive ) {
 			// Objects using a ParticleAnimator are never destroyed here, even after their
 			// particles finish.
