@@ -1590,10 +1590,15 @@ public class EtcUtilScript : UnityEngine.MonoBehaviour
             return string.Empty;
         }
 
+        if (t == root)
+        {
+            return string.Empty;
+        }
+
         string path = t.name;
         UnityEngine.Transform parent = t.parent;
         // The path excludes root and joins names with '/' for SetCurve. Passing root itself yields
-        // just its own name.
+        // an empty path.
         while (parent && parent != root)
         {
             path = path.Insert(0, parent.name + "/");
