@@ -578,8 +578,11 @@ public class FacebookManager : MonoBehaviour
                                 string str = (string)d["data"];
                                 Dictionary<string, object> dataDic = Json.Deserialize(str) as Dictionary<string, object>;                    
                                 
-                                string dataType = dataDic["type"].ToString();
-                                appRequest._data = dataType;
+                                if (dataDic != null && dataDic.ContainsKey("type") && dataDic["type"] != null)
+                                {
+                                    string dataType = dataDic["type"].ToString();
+                                    appRequest._data = dataType;
+                                }
                             }
                             if (d.ContainsKey("from"))
                             {
