@@ -220,7 +220,7 @@ public class GameIO : MonoBehaviour
 										// The sender's own x position is sent so the other device
 										// can move this player's copy to match. A value of 0 is
 										// ignored on the receiving side.
-										strMessage += posx.ToString();
+										strMessage += posx.ToString(System.Globalization.CultureInfo.InvariantCulture);
 										
 										mBluetoothManager.sendMessage(strMessage);
 										
@@ -331,9 +331,9 @@ public class GameIO : MonoBehaviour
 				// 相手の位置を同期
 				if(subs.Length > 3)
 				{
-						// float.Parse uses the current culture, so this depends on both devices
-						// formatting decimals the same way.
-						float tarPosX = float.Parse(subs[3]);
+						// float.Parse uses the invariant culture, matching how the sender
+						// formats the position.
+						float tarPosX = float.Parse(subs[3], System.Globalization.CultureInfo.InvariantCulture);
 						if(GameManager.soPlayer != null && sNetworkPos_Syncronize)
 						{
 								Player player = GameManager.soPlayer[sEnemyPad_PadID];

@@ -2303,7 +2303,7 @@ public class GameManager : MonoBehaviour
 			// applies them to its enemy slot, so the two ends exchange mirror-image fields.
 			sendData += ("," + SysManager.sPlayer[GameIO.sGamePad_PadID].miSpGauge);
 			sendData += ("," + soPlayer[GameIO.sGamePad_PadID].mAttackData.mPiyoGauge);
-			sendData += ("," + soPlayer[GameIO.sGamePad_PadID].mPos.x);
+			sendData += ("," + soPlayer[GameIO.sGamePad_PadID].mPos.x.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			sBluetoothManager.sendMessage(sendData);
 
 			PositionCorrection localCorrection;
@@ -2392,7 +2392,7 @@ public class GameManager : MonoBehaviour
 				!int.TryParse(category[4], out serverHP2) ||
 				!int.TryParse(category[5], out serverSp) ||
 				!int.TryParse(category[6], out serverPiyo) ||
-				!float.TryParse(category[7], out serverPos)) {
+				!float.TryParse(category[7], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out serverPos)) {
 				return;
 			}
 
