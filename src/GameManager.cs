@@ -134,6 +134,9 @@ public class GameManager : MonoBehaviour
 
 	private GameObject mWindowObject;
 	private WindowBaseScript mWindowBaseScript;
+
+	private RenderTexture mRenderTex;
+	private GameObject mRenderTarget;
 	
 	/// <summary>
 	/// チャレンジミッション時のゲーム進行.
@@ -1309,6 +1312,7 @@ public class GameManager : MonoBehaviour
 			tex.antiAliasing		= 2;				// アンチエイリアス
 			tex.anisoLevel			= 1;				// 異方性フィルタリング
 			tex.Create();
+			mRenderTex				= tex;
 			camS.targetTexture		= tex;
 			// Slot 5 is the KO stage, so its KoCamera draws into the same texture as the main
 			// camera.
@@ -1322,6 +1326,7 @@ public class GameManager : MonoBehaviour
 			uits.leftAnchor.Set(transform, 0.0f, 0.0f);
 			uits.rightAnchor.Set(transform, 1.0f, 0.0f);
 			uits.mainTexture		= tex;
+			mRenderTarget			= uitg;
 		}
 		
 		// ステージによって変更
@@ -1406,6 +1411,15 @@ public class GameManager : MonoBehaviour
 		if (cBGM != null) {
 			cBGM.PlayStop();
 			cBGM = null;
+		}
+		if (mRenderTarget != null) {
+			Destroy(mRenderTarget);
+			mRenderTarget = null;
+		}
+		if (mRenderTex != null) {
+			mRenderTex.Release();
+			Destroy(mRenderTex);
+			mRenderTex = null;
 		}
 		// Ambient light is set back to a fixed grey, because the stage had changed RenderSettings
 		// globally.

@@ -58,6 +58,7 @@ namespace UnityEngine
 
 		public int antiAliasing { get; set; } = 1;
 		public bool Create() { return true; }
+		public void Release() { }
 	}
 
 	public class Material : Object
