@@ -77,9 +77,10 @@ namespace HTTP
         // データを削除する
         public void Pop(string name)
         {
-            if( headers.ContainsKey( name ) )
+            string match = headers.Keys.FirstOrDefault(k => string.Compare(name, k, true) == 0);
+            if( match != null )
             {
-                headers.Remove (name);
+                headers.Remove (match);
             }
         }
 
