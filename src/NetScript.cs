@@ -1157,7 +1157,7 @@ public class NetScript : MonoBehaviour {
 			if(mJsonText.Contains("time")) {
 				string aBuf = mJsonText["time"].ToString();
 				
-				mServerDateTime = System.DateTime.ParseExact(aBuf, "yyyy/MM/dd HH:mm:ss", null);
+				mServerDateTime = System.DateTime.ParseExact(aBuf, "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 			}
 			else {
 				mServerDateTime = new System.DateTime(2030,1,1,0,0,0,System.DateTimeKind.Utc);
@@ -1412,7 +1412,7 @@ public class NetScript : MonoBehaviour {
 						aBuf = int.Parse( aList["item_id"].ToString() );
 						if(aBuf != 0) {
 							// イベント固有ID
-							if(aBuf >= 200 && aBuf >= 999) {
+							if(aBuf >= 200 && aBuf <= 999) {
 								aBuf %= 100;
 							}
 							SysManager.sEventItemInfo.mId = aBuf;
