@@ -338,6 +338,8 @@ public class ShopMode : WindowBaseScript {
 
         if( DLManager.ResourcesOpen( asset ) != DLSTAT.OK ) {
             DLManager.ResourcesClose( asset );
+            SysManager.sLoadIndicator.StopLoadingIndicator();
+            mRNo1 = 2;
             yield break;
         }
         
@@ -356,6 +358,8 @@ public class ShopMode : WindowBaseScript {
         DLManager.ResourcesClose( asset );
 
         if( sta == DLSTAT.ERROR ) {
+            SysManager.sLoadIndicator.StopLoadingIndicator();
+            mRNo1 = 2;
             yield break;
         }
 
