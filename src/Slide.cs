@@ -20,6 +20,7 @@ public class Slide : MonoBehaviour
 
 	public void StartMove(Vector3 start, Vector3 end, float time)
 	{
+		StopAllCoroutines();
 		StartCoroutine(StartSlideMove(start, end, time));
 	}
 	

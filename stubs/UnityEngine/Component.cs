@@ -76,6 +76,8 @@ namespace UnityEngine
 			IEnumerator e = m.Invoke(this, args) as IEnumerator;
 			return EngineLoop.StartCoroutine(this, e, methodName);
 		}
+
+		public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, x => true); }
 	}
 
 	public class ScriptableObject : Object
