@@ -176,9 +176,9 @@ public class SoundManager
 		PlaySoundScript newPlayer = gameObj.AddComponent<PlaySoundScript>();
 		// The intro plays once, since loop stays false. The main track loops after it.
 		audio1.Play();
-		// The delay in seconds assumes 44100 samples per second. An intro of 88200 samples starts
-		// the main track after 2.0 s.
-		audio2.PlayDelayed(audio1.clip.samples / 44100f);
+		// The delay in seconds divides the intro's samples by its sample rate. An intro of 88200
+		// samples at 44100 Hz starts the main track after 2.0 s.
+		audio2.PlayDelayed(audio1.clip.samples / (float)audio1.clip.frequency);
 
 		// The returned player fades only the first AudioSource through its audio property, not
 		// both.

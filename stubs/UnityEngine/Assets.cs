@@ -86,7 +86,8 @@ namespace UnityEngine
 	{
 		[SerializeField] internal float mLength;
 		public float length { get { return mLength; } }
-		public int samples { get { return (int)(mLength * 44100); } }
+		public int frequency { get { return 44100; } }
+		public int samples { get { return (int)(mLength * frequency); } }
 	}
 
 	/// <summary>A clip made at run time keeps its curves; its length is the last key's time.</summary>
