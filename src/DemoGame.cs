@@ -158,8 +158,7 @@ public class DemoGame : WindowBaseScript
 		case eRNo0.R0_WIN_TALK:
 			MenuManager.MenuSEDecide();
 			// A friend match goes back to the versus menu too: Title's MENU_MATCHING_ entry starts
-			// at MATCH_00 without the INIT step that takes the Bluetooth manager and its events, and
-			// as a host on both sides; from the menu the players choose host or join again.
+			// at MATCH_00 as a host on both sides; from the menu the players choose host or join again.
 			gotoNext(MenuManager.eMENUUI.MENU_MODE_SEL2);
 			break;
 		case eRNo0.R0_RESULT_C:

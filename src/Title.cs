@@ -1024,6 +1024,20 @@ public class Title : WindowBaseScript
 							// Coming back from matching reopens the Bluetooth handshake directly
 							// at MATCH_00.
 							mRNo1 = (int)eVsModeSelR1.R1_VSSEL_MATCH_00;
+							if (mBluetoothManager == null)
+							{
+								mBluetoothManager = BluetoothManager.Instance;
+
+								BluetoothManager.onBluetoothReceiveMessageEvent += this.onBluetoothReceiveMessage;
+								BluetoothManager.onBluetoothListeningCanceledEvent += this.onBluetoothListeningCanceled;
+								BluetoothManager.onBluetoothAdapterDisabledEvent += this.onBluetoothAdapterDisabled;
+								BluetoothManager.onBluetoothDiscoveryDeviceFoundEvent += this.onBluetoothDiscoveryDeviceFound;
+								BluetoothManager.onBluetoothDiscoveryDeviceUnavailableEvent += this.onBluetoothDiscoveryDeviceUnavailable;
+								BluetoothManager.onBluetoothDiscoveryFinishedEvent += this.onBluetoothDiscoveryFinished;
+								BluetoothManager.onBluetoothClientConnectedEvent += this.onBluetoothClientConnected;
+								BluetoothManager.onBluetoothConnectedToServerEvent += this.onBluetoothConnectedToServer;
+								BluetoothManager.onBluetoothConnectToServerFailedEvent += this.onBluetoothConnectToServerFailed;
+							}
 							break;
 						case MenuManager.eMENUUI.MENU_MODE_DIFF:
 							mRNo0 = eRNo0.R0_DIFF_SEL;
@@ -2053,9 +2067,9 @@ public class Title : WindowBaseScript
 			case eVsModeSelR1.R1_VSSEL_MATCH_00_1:
 				if (mBluetoothManager.BluetoothStatus == BluetoothManager.ENABLE_STATUS.ENABLE_WAIT) break;
 
-				// ENABLE_TRUE goes back to selection without matching. Only the other non-wait
-				// status starts the server or the discovery.
-				if (mBluetoothManager.BluetoothStatus == BluetoothManager.ENABLE_STATUS.ENABLE_TRUE)
+				// Any non-wait status other than ENABLE_TRUE goes back to selection without
+				// matching. Only ENABLE_TRUE starts the server or the discovery.
+				if (mBluetoothManager.BluetoothStatus != BluetoothManager.ENABLE_STATUS.ENABLE_TRUE)
 				{
 					mRNo1 = (int)eVsModeSelR1.R1_VSSEL_SELECT__;
 					VsModeSubEtcOn();

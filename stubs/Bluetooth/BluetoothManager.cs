@@ -15,10 +15,8 @@ public class BluetoothManager : MonoBehaviour
 	{
 		/// <summary>initialize is turning the adapter on.</summary>
 		ENABLE_WAIT = 0,
-		/// <summary>The player has just allowed the adapter to be turned on; it is still coming up (never here).</summary>
+		/// <summary>The adapter is on: ready.</summary>
 		ENABLE_TRUE = 1,
-		/// <summary>The adapter was on already: ready.</summary>
-		ENABLE_ALREADY = 2,
 	}
 
 	public enum CONNECT_STATUS
@@ -88,7 +86,7 @@ public class BluetoothManager : MonoBehaviour
 		if (mEnabling)
 		{
 			mEnabling = false;
-			mEnableStatus = ENABLE_STATUS.ENABLE_ALREADY;
+			mEnableStatus = ENABLE_STATUS.ENABLE_TRUE;
 		}
 		mEvents.Clear();
 		if (mListenFailed)
