@@ -241,8 +241,8 @@ public class VSFriendDisp : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The scan stops at the first free slot. A friend stored after a hole left by an earlier
-	/// removal is not found.
+	/// The scan skips free slots. A friend stored after a hole left by an earlier
+	/// removal is still found.
 	/// </summary>
 	public void RemoveFriend(string name , string addr)
 	{
@@ -250,7 +250,7 @@ public class VSFriendDisp : MonoBehaviour
 		{
 			if(mFriendIconPrefab[i] == null)
 			{
-				break;
+				continue;
 			}
 			else
 			{
