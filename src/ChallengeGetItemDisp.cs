@@ -119,7 +119,7 @@ public class ChallengeGetItemDisp : MonoBehaviour {
 					
 						// Resizes the widget to the sprite's native pixel size, for example 64x64
 						// for a 64x64 atlas entry.
-						work_rect.SetRect(0, 0, temp_sprite_data.width, temp_sprite_data.height);
+						if(temp_sprite_data != null) work_rect.SetRect(0, 0, temp_sprite_data.width, temp_sprite_data.height);
 						work_rect.transform.localPosition = work_vec;
 					}
 				}

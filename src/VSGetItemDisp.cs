@@ -222,7 +222,7 @@ public class VSGetItemDisp : MonoBehaviour
 						
 						// SetRect resizes the widget to the sprite's native size but also moves
 						// it, so the saved position is put back afterwards.
-						rect.SetRect(0, 0, sp_data.width, sp_data.height);
+						if(sp_data != null) rect.SetRect(0, 0, sp_data.width, sp_data.height);
 						
 						//描画位置を再変更
 						rect.transform.localPosition = pos;
