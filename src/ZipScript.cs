@@ -123,6 +123,7 @@ public class ZipScript
 			}
 			catch( ZipException ) {
 				Debug.Log( "CAN'T DECOMPRESS ZIP" );
+				throw;
 			}
 		}
 		OutArray = msDecompress.ToArray();
@@ -153,9 +154,8 @@ public class ZipScript
 				}
 				catch( ZipException ) {
 					Debug.Log( "CAN'T DECOMPRESS ZIP" );
+					throw;
 				}
-				// Set even if extraction threw, so a failed match returns whatever bytes were
-				// written, possibly none.
 				bIsFind = true;
 			}
 		}
