@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Issue 10 (J19): a purchase from the item shop goes through IABScript, the billing stand-in, the server stand-in's
+// A purchase from the item shop goes through IABScript, the billing stand-in, the server stand-in's
 // receipt check and credit, and the history sync that brings the new count back into SysManager.
 [Collection("engine")]
 public class BillingTests : IDisposable

@@ -9,7 +9,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Issue 11 (J9): Title's friend match over the Bluetooth stand-in. The other device is a raw loopback peer speaking
+// Title's friend match over the Bluetooth stand-in. The other device is a raw loopback peer speaking
 // the stand-in's line protocol (its device text first, then one message a line), since the stand-in's events are
 // static (one game per process).
 [Collection("engine")]

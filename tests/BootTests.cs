@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// J1/J2: the boot from launch to the title against the server stand-in started in this process, the
+// The boot from launch to the title against the server stand-in started in this process, the
 // history sync, the save text and the download list.
 [Collection("engine")]
 public class BootTests : IDisposable
@@ -60,7 +60,7 @@ public class BootTests : IDisposable
 		return EngineLoop.FindChildNoCreate(Boot().transform, "Dialog/text").GetComponent<UILabel>().text;
 	}
 
-	// J1: a new user goes through version, time, event list, new person, downloads, daily login and history
+	// A new user goes through version, time, event list, new person, downloads, daily login and history
 	// to the title; a second start keeps the same person and loads the saved download list.
 	[Fact]
 	public void NewUserBootsToTheTitleAndASecondStartKeepsThePerson()
@@ -211,7 +211,7 @@ public class BootTests : IDisposable
 		Assert.Equal("friend1", SysManager.sAreaData[1].mLockFriends[0]);
 	}
 
-	// J2: a server that wants a newer version stops the boot at VER_ERR; a tap opens the store page and the
+	// A server that wants a newer version stops the boot at VER_ERR; a tap opens the store page and the
 	// boot stays there.
 	[Fact]
 	public void AnOlderVersionShowsVerErrAndATapOpensTheStore()
@@ -258,7 +258,7 @@ public class BootTests : IDisposable
 		return item == null ? null : Part(item, "Panel/bg/ScrollView/Label").GetComponent<UILabel>().text;
 	}
 
-	// J3: the title's info button asks the server for the notice page and shows it in the web view; X closes it.
+	// The title's info button asks the server for the notice page and shows it in the web view; X closes it.
 	[Fact]
 	public void InfoShowsTheNoticePage()
 	{
@@ -275,7 +275,7 @@ public class BootTests : IDisposable
 		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(WebViewObject)));
 	}
 
-	// J4: the back key asks whether to quit; no stays, yes ends the program.
+	// The back key asks whether to quit; no stays, yes ends the program.
 	[Fact]
 	public void BackKeyAsksAndYesQuits()
 	{
@@ -294,7 +294,7 @@ public class BootTests : IDisposable
 		Assert.True(EngineLoop.QuitRequested);
 	}
 
-	// J5: the web button asks first; only yes opens the FAQ page in the browser.
+	// The web button asks first; only yes opens the FAQ page in the browser.
 	[Fact]
 	public void WebAsksBeforeOpeningTheFaq()
 	{
@@ -313,7 +313,7 @@ public class BootTests : IDisposable
 		Assert.Equal("http://support.example/contact/faq_list/1707", Application.lastOpenedURL);
 	}
 
-	// J6: the Facebook button signs in, then out, and its caption follows; while the SDK has not finished its
+	// The Facebook button signs in, then out, and its caption follows; while the SDK has not finished its
 	// start the press does nothing.
 	[Fact]
 	public void FacebookButtonSignsInAndOut()

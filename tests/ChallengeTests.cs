@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// J12-J16: the challenge map as a player reaches it (boot to the title against the server stand-in in this
+// The challenge map as a player reaches it (boot to the title against the server stand-in in this
 // process, mode select, area select, map of area 1 = Menu/Prefabs/Challenge/a1), a stage's details, CharSel and
 // the fight scene, then the result driven through the fight's own RESULT step (GameManager.GameChallengeResult:
 // the fight itself is not played out here), DemoGame and ChallengeMode's post-battle steps.
@@ -167,7 +167,7 @@ public class ChallengeTests : IDisposable
 		}
 	}
 
-	// J12/J14/J15: a win on the challenge stage goes through the result screen to the map's reward steps: the
+	// A win on the challenge stage goes through the result screen to the map's reward steps: the
 	// stage is cleared, the EX goals met (time left, fighter) are set and listed, the next (lock) grid is reached
 	// and the boss needing 2 EX goals opens; the map is usable again afterwards.
 	[Fact]
@@ -209,7 +209,7 @@ public class ChallengeTests : IDisposable
 		Assert.Contains(Child(cm, "Camera/Challenge/area1/4").GetComponents<UIEventTrigger>(), t => t.onClick.Count == 1);
 	}
 
-	// J12/J35: a lost fight shows the failed result and goes back to the map; nothing is cleared, the action
+	// A lost fight shows the failed result and goes back to the map; nothing is cleared, the action
 	// point the start cost stays spent.
 	[Fact]
 	public void LostStageReturnsToTheMapWithoutClearing()
@@ -228,7 +228,7 @@ public class ChallengeTests : IDisposable
 		Assert.Equal(4, SysManager.sActPoint);
 	}
 
-	// J12 f / J17: with too few action points Start opens the recovery window (no life) instead of the fight.
+	// With too few action points Start opens the recovery window (no life) instead of the fight.
 	[Fact]
 	public void TooFewActionPointsOpenTheRecoveryWindow()
 	{
@@ -274,7 +274,7 @@ public class ChallengeTests : IDisposable
 		Assert.NotEqual(0, SysManager.GetUnlockFlag(0));
 	}
 
-	// J13: with the lock's EX goals met, Unlock opens the next area at once.
+	// With the lock's EX goals met, Unlock opens the next area at once.
 	[Fact]
 	public void LockOpensWithEnoughExGoals()
 	{
@@ -286,7 +286,7 @@ public class ChallengeTests : IDisposable
 		AssertArea2Open();
 	}
 
-	// J13: area 2's lock needs its 4 EX goals; with the one a first pass meets and no help, Unlock only plays the
+	// Area 2's lock needs its 4 EX goals; with the one a first pass meets and no help, Unlock only plays the
 	// no-good sound; with an Unlock item it asks, uses the item and opens the next area.
 	[Fact]
 	public void LockOpensWithTheUnlockItemAndUsesIt()
@@ -312,7 +312,7 @@ public class ChallengeTests : IDisposable
 		Assert.Equal(0, SysManager.GetItems(SysManager.eITEMKIND.ITEM_UNLOCK));
 	}
 
-	// J13: three friends' UNLOCK requests for the area (facebook.json) are taken on map entry and open the lock;
+	// Three friends' UNLOCK requests for the area (facebook.json) are taken on map entry and open the lock;
 	// the requests are deleted.
 	[Fact]
 	public void LockOpensWithThreeFriendsHelp()
@@ -332,7 +332,7 @@ public class ChallengeTests : IDisposable
 		Assert.DoesNotContain("\"r1\"", File.ReadAllText(Path.Combine(Path.GetDirectoryName(PlayerPrefs.FilePath), "facebook.json")));
 	}
 
-	// J14: the first win on the boss grants its prize items; a second win grants nothing.
+	// The first win on the boss grants its prize items; a second win grants nothing.
 	[Fact]
 	public void BossGrantsItsPrizeOnTheFirstWinOnly()
 	{
@@ -369,7 +369,7 @@ public class ChallengeTests : IDisposable
 		Assert.Equal(miracle + 3, SysManager.GetItems(SysManager.eITEMKIND.ITEM_LIFE_1));
 	}
 
-	// J13 f: the lock of the last area (14) opens to "last area"; tapping it again only says so, and the map
+	// The lock of the last area (14) opens to "last area"; tapping it again only says so, and the map
 	// stays on area 14.
 	[Fact]
 	public void LastAreaLockLeadsNowhereFurther()
@@ -424,7 +424,7 @@ public class ChallengeTests : IDisposable
 		return cm;
 	}
 
-	// J16: with a running event in the server's event file the Event button shows; its map asks the server for a
+	// With a running event in the server's event file the Event button shows; its map asks the server for a
 	// stage's rule, time and cost, and the fight is against the event's fighter.
 	[Fact]
 	public void RunningEventShowsItsMapServerDetailsAndFight()
@@ -441,7 +441,7 @@ public class ChallengeTests : IDisposable
 		Assert.Equal(3, SysManager.sActPoint);
 	}
 
-	// J16: a won event fight is reported to the server, whose reply gives the prize the enemy's entry names: it is
+	// A won event fight is reported to the server, whose reply gives the prize the enemy's entry names: it is
 	// shown, counted and kept by the server (the history sync after the map's rewards reads it back); a lost fight
 	// reports nothing.
 	[Fact]

@@ -129,7 +129,7 @@ public class FightTests : IDisposable
 		return PlayerData.Json2PLATTACK_DATA(File.ReadAllText(file))[0].mAttackPow;
 	}
 
-	// J10: the punch button hits an opponent in reach for the table's power (at AT 100); out of reach it misses.
+	// The punch button hits an opponent in reach for the table's power (at AT 100); out of reach it misses.
 	[Fact]
 	public void PunchInReachTakesTheTablePowerAndOutOfReachNothing()
 	{
@@ -148,7 +148,7 @@ public class FightTests : IDisposable
 		Assert.Equal(1, SysManager.sPlayer[0].miCombo);
 	}
 
-	// J10: a KO gives the round to the one standing; the next round starts with full HP.
+	// A KO gives the round to the one standing; the next round starts with full HP.
 	[Fact]
 	public void KoEndsTheRoundAndTheNextOneStartsAfresh()
 	{
@@ -166,7 +166,7 @@ public class FightTests : IDisposable
 		Assert.Equal(SysManager.eRNO.GAME, SysManager.sRNo[0]);
 	}
 
-	// J10: at time-up the side with more HP takes the round, marked TIMEUP.
+	// At time-up the side with more HP takes the round, marked TIMEUP.
 	[Fact]
 	public void TimeUpGoesToTheSideWithMoreHp()
 	{
@@ -181,7 +181,7 @@ public class FightTests : IDisposable
 		Assert.Equal(0, SysManager.sPlayer[0].miWin);
 	}
 
-	// J7: the CPU, thinking from its data file, presses attack buttons and hurts a player who does nothing.
+	// The CPU, thinking from its data file, presses attack buttons and hurts a player who does nothing.
 	[Fact]
 	public void CpuFromItsDataFilePressesButtons()
 	{

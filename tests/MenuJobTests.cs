@@ -75,7 +75,7 @@ public class MenuJobTests : IDisposable
 		SysManager.sLoadIndicator = sys.AddComponent<LoadIndicator>();
 	}
 
-	// J23: a slider moves the volume, and the volume comes back from the save after a restart.
+	// A slider moves the volume, and the volume comes back from the save after a restart.
 	[Fact]
 	public void SoundVolumeFromTheSliderIsKeptInTheSave()
 	{
@@ -97,7 +97,7 @@ public class MenuJobTests : IDisposable
 		Assert.Equal(0.25f, SysManager.sVolumeBGM);
 	}
 
-	// J17: a Miracle item gives one point and moves the refill clock back an hour; with no heal item the
+	// A Miracle item gives one point and moves the refill clock back an hour; with no heal item the
 	// heal button asks to go to the shop instead.
 	[Fact]
 	public void RecoveryWindowUsesTheMiracleItemAndOffersTheShopWithoutHealItems()
@@ -133,7 +133,7 @@ public class MenuJobTests : IDisposable
 		Assert.True(win.GetComponent<WindowSimple>().IsDead());
 	}
 
-	// J17: points come back by themselves while a menu is up, one an hour, counted from the refill clock.
+	// Points come back by themselves while a menu is up, one an hour, counted from the refill clock.
 	[Fact]
 	public void StaminaRefillsOnePointAnHour()
 	{
@@ -158,7 +158,7 @@ public class MenuJobTests : IDisposable
 		Assert.Equal(5, SysManager.sActPoint);
 	}
 
-	// J27: a wrong code gives the wrong-code message and keeps the typed text; the right code brings that
+	// A wrong code gives the wrong-code message and keeps the typed text; the right code brings that
 	// person's items here and asks to reconnect.
 	[Fact]
 	public void TakeoverWithAWrongCodeThenTheRightOne()
@@ -219,7 +219,7 @@ public class MenuJobTests : IDisposable
 		return ids;
 	}
 
-	// J19: the items tab lists the goods of its kinds without the one-time goods already owned; the fighters
+	// The items tab lists the goods of its kinds without the one-time goods already owned; the fighters
 	// tab lists only the fighters not owned yet.
 	[Fact]
 	public void ShopListsEachTabWithoutWhatIsOwned()
@@ -246,7 +246,7 @@ public class MenuJobTests : IDisposable
 		Assert.Equal("1002,1005", Listed(fighters));
 	}
 
-	// J19: the first purchase asks the age question; the billing service answers unpaid, so the purchase ends
+	// The first purchase asks the age question; the billing service answers unpaid, so the purchase ends
 	// in the error message and nothing is credited.
 	[Fact]
 	public void FirstPurchaseAsksTheAgeQuestionAndEndsUnpaid()
@@ -270,7 +270,7 @@ public class MenuJobTests : IDisposable
 		Assert.Equal(0, SysManager.GetItems(SysManager.eITEMKIND.ITEM_LIFE__));
 	}
 
-	// J25: a button whose name holds "Eng" picks English; OK switches the language and the labels follow.
+	// A button whose name holds "Eng" picks English; OK switches the language and the labels follow.
 	[Fact]
 	public void LanguageSwitchesAndTheLabelsFollow()
 	{
@@ -287,7 +287,7 @@ public class MenuJobTests : IDisposable
 		Assert.True(win.GetComponent<WindowSimple>().IsDead());
 	}
 
-	// J24: the quality is taken only by OK; closing with the X keeps the old one.
+	// The quality is taken only by OK; closing with the X keeps the old one.
 	[Fact]
 	public void QualityIsTakenOnlyByOk()
 	{
@@ -305,7 +305,7 @@ public class MenuJobTests : IDisposable
 		Assert.True(win.GetComponent<WindowSimple>().IsDead());
 	}
 
-	// J31: offline, the shop offers to connect; yes restarts the game through the boot.
+	// Offline, the shop offers to connect; yes restarts the game through the boot.
 	[Fact]
 	public void OfflineShopOffersToConnectAndYesReboots()
 	{
@@ -323,7 +323,7 @@ public class MenuJobTests : IDisposable
 		Assert.True(shop == null);
 	}
 
-	// J31: offline, the data window asks to connect instead of showing its menu; yes closes it to reconnect.
+	// Offline, the data window asks to connect instead of showing its menu; yes closes it to reconnect.
 	[Fact]
 	public void OfflineDataWindowAsksToConnect()
 	{

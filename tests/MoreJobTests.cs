@@ -58,7 +58,7 @@ public class MoreJobTests : IDisposable
 		return PersonStore.Load(Path.Combine(TestEnv.Dir, "srv")).Find(SysManager.sPersonID.ToString());
 	}
 
-	// J11: the pause stops the clock; the move list shows player 1's moves and icons; close goes back to the menu,
+	// The pause stops the clock; the move list shows player 1's moves and icons; close goes back to the menu,
 	// continue lets the clock run again, and title ends the fight at the title screen.
 	[Fact]
 	public void PauseShowsTheMovesContinueResumesAndTitleQuits()
@@ -105,7 +105,7 @@ public class MoreJobTests : IDisposable
 		Assert.False(SysManager.IsPause());
 	}
 
-	// J20: with nothing bought (the billing stand-in answers unpaid), restore asks, then ends in its error message.
+	// With nothing bought (the billing stand-in answers unpaid), restore asks, then ends in its error message.
 	[Fact]
 	public void RestoreWithNothingBoughtEndsInTheErrorMessage()
 	{
@@ -122,7 +122,7 @@ public class MoreJobTests : IDisposable
 		Assert.Equal(IABScript.eResult.FAILED, SysManager.sIAB.mResult);
 	}
 
-	// J22: an owned fighter picked in the profile window becomes the icon, and closing the window sends it to the
+	// An owned fighter picked in the profile window becomes the icon, and closing the window sends it to the
 	// server.
 	[Fact]
 	public void ProfileIconChosenIsSentToTheServer()
@@ -149,7 +149,7 @@ public class MoreJobTests : IDisposable
 		Assert.Equal(icon, Me().icon_name);
 	}
 
-	// J26: the data window's change shows this player's ID and the transfer code the server keeps for it.
+	// The data window's change shows this player's ID and the transfer code the server keeps for it.
 	[Fact]
 	public void DataChangeShowsTheIdAndTheServersCode()
 	{
@@ -169,7 +169,7 @@ public class MoreJobTests : IDisposable
 		PlugRig.Wait(() => Find<OptionData>() == null && Idle(title, "HitBan"));
 	}
 
-	// J28: staff credits ask first; yes opens the staff page under the server's base URL.
+	// Staff credits ask first; yes opens the staff page under the server's base URL.
 	[Fact]
 	public void StaffCreditsOpenTheStaffPage()
 	{
@@ -183,7 +183,7 @@ public class MoreJobTests : IDisposable
 		Assert.StartsWith("http://127.0.0.1:" + Settings.Port + "/", Application.lastOpenedURL);
 	}
 
-	// J29/J30: terms and privacy open the web view on their pages.
+	// Terms and privacy open the web view on their pages.
 	[Fact]
 	public void TermsAndPrivacyOpenTheirPagesInTheWebView()
 	{
@@ -229,7 +229,7 @@ public class MoreJobTests : IDisposable
 		Assert.Null(Find<LoginMenuManager>());
 	}
 
-	// J33: from an area lock, a friend ticked in the friend list gets an app request for that area's key.
+	// From an area lock, a friend ticked in the friend list gets an app request for that area's key.
 	[Fact]
 	public void AskingAFriendForTheAreaKeySendsTheRequest()
 	{

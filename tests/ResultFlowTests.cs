@@ -53,7 +53,7 @@ public class ResultFlowTests : IDisposable
 		return EngineLoop.FindChildNoCreate(demo.transform, path).GetComponent<UILabel>().text;
 	}
 
-	// J7/J35: a won single match adds the bonuses to the score, and OK goes to the next opponent of the ladder.
+	// A won single match adds the bonuses to the score, and OK goes to the next opponent of the ladder.
 	[Fact]
 	public void SingleWinGoesOnToTheNextOpponent()
 	{
@@ -70,7 +70,7 @@ public class ResultFlowTests : IDisposable
 		FightTests.WaitRound();
 	}
 
-	// J7/J35: beating the last opponent ends the run: the congratulation, the run counted, then the staff roll.
+	// Beating the last opponent ends the run: the congratulation, the run counted, then the staff roll.
 	[Fact]
 	public void WinOverTheLastOpponentGoesToTheEnding()
 	{
@@ -86,7 +86,7 @@ public class ResultFlowTests : IDisposable
 		Assert.True(EngineLoop.RunUntil(() => UnityEngine.Object.FindObjectOfType<StaffRoll>() != null, 120), "no staff roll");
 	}
 
-	// J7/J35: a lost match offers to continue; declining counts the run and goes back to the title.
+	// A lost match offers to continue; declining counts the run and goes back to the title.
 	[Fact]
 	public void LossOffersContinueAndDecliningCountsTheRun()
 	{
@@ -103,7 +103,7 @@ public class ResultFlowTests : IDisposable
 		Assert.Equal(MenuManager.eMENUUI.MENU_TITLE____, SysManager.sUINo);
 	}
 
-	// J7/J35: continuing fights the same opponent again with the score started over.
+	// Continuing fights the same opponent again with the score started over.
 	[Fact]
 	public void ContinueFightsTheSameOpponentAgain()
 	{
@@ -119,7 +119,7 @@ public class ResultFlowTests : IDisposable
 		Assert.Equal(0, SysManager.sScore);
 	}
 
-	// J8/J35: a match against the computer shows the round score, then OK goes back to the versus menu.
+	// A match against the computer shows the round score, then OK goes back to the versus menu.
 	[Fact]
 	public void VersusComputerResultReturnsToTheVersusMenu()
 	{

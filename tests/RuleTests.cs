@@ -1,14 +1,14 @@
 using UnityEngine;
 using Xunit;
 
-// Issue 6: members that were renamed to make src compile (eCONDITIONS -> eCRULE, BIT_CONDITIONS) must carry the
+// Members that were renamed to make src compile (eCONDITIONS -> eCRULE, BIT_CONDITIONS) must carry the
 // values the rest of the code reads as literal bits.
 [Collection("engine")]
 public class RuleTests
 {
 	public RuleTests() { TestEnv.Fresh(); }
 
-	// J12: the stage window of a duel stage where only EX moves count. GameManager reads the duel as bit 0x8000 with
+	// The stage window of a duel stage where only EX moves count. GameManager reads the duel as bit 0x8000 with
 	// the round count in the low bits, and the move limit as bit 0x00200000 (ChallengeContentsDisp 1<<21); the
 	// window's texts come from the eCRULE members.
 	[Fact]

@@ -4,7 +4,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// Issue 9: the Facebook and ad jobs on their first-commit paths, with the Facebook and AdMob stand-ins behind them.
+// The Facebook and ad jobs on their first-commit paths, with the Facebook and AdMob stand-ins behind them.
 [Collection("engine")]
 public class SocialTests : IDisposable
 {
@@ -19,7 +19,7 @@ public class SocialTests : IDisposable
 		PlugRig.Offline();
 	}
 
-	// J17/J18: the stamina window's ad button; when the ad closes the Miracle item is granted, saved and the history
+	// The stamina window's ad button; when the ad closes the Miracle item is granted, saved and the history
 	// sync runs.
 	[Fact]
 	public void AdCloseInStaminaWindowGrantsMiracle()
@@ -43,7 +43,7 @@ public class SocialTests : IDisposable
 		Assert.Equal(1, SysManager.GetItems(SysManager.eITEMKIND.ITEM_LIFE_1));
 	}
 
-	// J21: the VS-win prize window's Facebook button signs in and posts the boast with the win count to the feed.
+	// The VS-win prize window's Facebook button signs in and posts the boast with the win count to the feed.
 	[Fact]
 	public void VsWinBoastPostsToTheFeed()
 	{

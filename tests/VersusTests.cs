@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Issue 11 (J9) after the handshake: the fighter pick crossing the link in CharSel, and the way back from a friend
+// The friend match after the handshake: the fighter pick crossing the link in CharSel, and the way back from a friend
 // match's result. The other device is BluetoothTests' loopback peer.
 [Collection("engine")]
 public class VersusTests : IDisposable
