@@ -62,10 +62,9 @@ public class ChallengeNewCharDisp : WindowBaseScript
 		// The search includes inactive children, so tweens under hidden objects are collected too.
 		// Each tween is rewound and disabled so that none plays before MOVE starts it.
 		this.mTweener = base.transform.GetComponentsInChildren<UITweener>(true);
-		UITweener[] array = this.mTweener;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < this.mTweener.Length; i++)
 		{
-			UITweener uITweener = array[i];
+			UITweener uITweener = this.mTweener[i];
 			uITweener.tweenFactor = 0f;
 			uITweener.enabled = false;
 		}
@@ -186,10 +185,9 @@ public class ChallengeNewCharDisp : WindowBaseScript
 			// shown for 5 seconds, or until skipped, and exit runs for 3 seconds before cleanup.
 			this.mBustUp.SetActive(true);
 			MenuManager.MenuSEShutter();
-			UITweener[] array = this.mTweener;
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < this.mTweener.Length; i++)
 			{
-				UITweener uITweener = array[i];
+				UITweener uITweener = this.mTweener[i];
 				if (uITweener.tweenGroup == 5)
 				{
 					uITweener.enabled = true;
@@ -206,10 +204,9 @@ public class ChallengeNewCharDisp : WindowBaseScript
 			if (this.mTimer >= this.mWaitTime)
 			{
 				this.mRNo1++;
-				UITweener[] array = this.mTweener;
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < this.mTweener.Length; i++)
 				{
-					UITweener uITweener2 = array[i];
+					UITweener uITweener2 = this.mTweener[i];
 					if (uITweener2.tweenGroup == 10)
 					{
 						uITweener2.enabled = true;
