@@ -40,14 +40,14 @@ public class ChallengeNewCharDisp : WindowBaseScript
 	private void Start()
 	{
 		this.mRNo1 = 0;
-		bool flag = false;
+		bool bInitFail = false;
 		// Awake resolves these references. If any is missing, the display goes straight to TERM
 		// and nothing is loaded.
 		if (this.mBustUp == null || this.mHitSkip == null || this.mBustUpSprite == null)
 		{
-			flag = true;
+			bInitFail = true;
 		}
-		if (flag)
+		if (bInitFail)
 		{
 			this.mRNo0 = ChallengeNewCharDisp.eRNo0.R0_TERM;
 			return;
@@ -55,18 +55,18 @@ public class ChallengeNewCharDisp : WindowBaseScript
 		this.mbDead = false;
 		this.mbAssetError = false;
 		this.mBG = (UnityEngine.Object.Instantiate(Resources.Load("Menu/Prefabs/PunchingBGPrefab")) as GameObject);
-		Transform transform = this.mBG.transform.FindChild("Camera");
+		Transform bgCamera = this.mBG.transform.FindChild("Camera");
 		// The camera depth is raised so the background's camera sorts against the other cameras.
-		transform.camera.depth = 75f;
+		bgCamera.camera.depth = 75f;
 		this.mBustUp.SetActive(false);
 		// The search includes inactive children, so tweens under hidden objects are collected too.
 		// Each tween is rewound and disabled so that none plays before MOVE starts it.
 		this.mTweener = base.transform.GetComponentsInChildren<UITweener>(true);
 		for (int i = 0; i < this.mTweener.Length; i++)
 		{
-			UITweener uITweener = this.mTweener[i];
-			uITweener.tweenFactor = 0f;
-			uITweener.enabled = false;
+			UITweener tween = this.mTweener[i];
+			tween.tweenFactor = 0f;
+			tween.enabled = false;
 		}
 		this.mHitSkip.SetActive(false);
 	}
@@ -187,11 +187,11 @@ public class ChallengeNewCharDisp : WindowBaseScript
 			MenuManager.MenuSEShutter();
 			for (int i = 0; i < this.mTweener.Length; i++)
 			{
-				UITweener uITweener = this.mTweener[i];
-				if (uITweener.tweenGroup == 5)
+				UITweener tween = this.mTweener[i];
+				if (tween.tweenGroup == 5)
 				{
-					uITweener.enabled = true;
-					uITweener.Play(true);
+					tween.enabled = true;
+					tween.Play(true);
 				}
 			}
 			this.mTimer = 0f;
@@ -206,11 +206,11 @@ public class ChallengeNewCharDisp : WindowBaseScript
 				this.mRNo1++;
 				for (int i = 0; i < this.mTweener.Length; i++)
 				{
-					UITweener uITweener2 = this.mTweener[i];
-					if (uITweener2.tweenGroup == 10)
+					UITweener tween = this.mTweener[i];
+					if (tween.tweenGroup == 10)
 					{
-						uITweener2.enabled = true;
-						uITweener2.Play(true);
+						tween.enabled = true;
+						tween.Play(true);
 					}
 				}
 				this.mTimer = 0f;
