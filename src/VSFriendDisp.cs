@@ -208,7 +208,7 @@ public class VSFriendDisp : MonoBehaviour
 				mFriendIconPrefab[i] = NGUITools.AddChild(mGridObject,(GameObject)Resources.Load("Menu/Prefabs/VSFriendIconPrefab"));
 				if(mFriendIconPrefab[i] != null)
 				{
-					GameObject friendIconObject = mFriendIconPrefab[i] as GameObject;
+					GameObject friendIconObject = mFriendIconPrefab[i];
 					// The object is named after the slot index, which keeps the grid order
 					// matching the slot order.
 					friendIconObject.name = i.ToString();

@@ -155,7 +155,7 @@ public class VSGetItemDisp : MonoBehaviour
 			mIconPrefab[ix] = NGUITools.AddChild(mGridObject, (GameObject)Resources.Load("Menu/Prefabs/Challenge/GetItemIconPrefab"));
             if (null != mIconPrefab[ix])
             {
-                GameObject iconObject = mIconPrefab[ix] as GameObject;
+                GameObject iconObject = mIconPrefab[ix];
                 iconObject.name = ix.ToString();
 
                 GameObject strObject = iconObject.transform.FindChild("str").gameObject;
@@ -334,7 +334,7 @@ public class VSGetItemDisp : MonoBehaviour
 				if((int)eR1Err.ERR_WAIT0 == mRNo1)
 				{
 					mRNo0 = eRNo0.R0_MOVE;
-					mRNo1 = (int)0;
+					mRNo1 = 0;
 				}
 			}
 		}
@@ -481,7 +481,7 @@ public class VSGetItemDisp : MonoBehaviour
 				
 				// FBが押せるように戻す
 				mRNo0 = eRNo0.R0_MOVE;
-				mRNo1 = (int)0;
+				mRNo1 = 0;
 				mWindowSimple.SetEnable(true);
 
 				break;
