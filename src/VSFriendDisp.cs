@@ -227,8 +227,7 @@ public class VSFriendDisp : MonoBehaviour
 					// The delegate looks up PressVSFriend by name, so renaming that method breaks
 					// the click silently.
 					EventDelegate del = new EventDelegate( this , "PressVSFriend");
-					EventDelegate.Parameter param = del.parameters[0];
-					param.value = i;
+					del.parameters[0].value = i;
 					eventTrigger.onClick.Add(del);
 				}
 				break;
