@@ -457,12 +457,12 @@ public class VSGetItemDisp : MonoBehaviour
 					str_tmp = "Win!";
 				}
 
-				string Title2 = Localization.Get("GAME_TITLE");
+				string title = Localization.Get("GAME_TITLE");
 				string url_w = SysManager.sNet.GetBaseUrl();
 				// The post image is resolved relative to the game server's base URL.
 				url_w += "image/bima.png";
 
-				FacebookManager.Instance.Feed(Title2,string.Empty, str_tmp,url_w);
+				FacebookManager.Instance.Feed(title,string.Empty, str_tmp,url_w);
 				break;
 			
 			case (int)eR1Fb.R1_FB_MOVE_1:
