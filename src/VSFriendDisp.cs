@@ -312,7 +312,7 @@ public class VSFriendDisp : MonoBehaviour
                 break;
 
             case (int)eR1Sel.SEL_INIT1:
-                if (1 <= (int)mWindowSimple.mBaseRNo0)
+                if ((int)WindowSimple.eRNo0.WINDOW_R0_MOVE <= (int)mWindowSimple.mBaseRNo0)
                 {
                     mRNo1 = (int)eR1Sel.SEL_MOVE0;
 					mHitBan.SetActive(false);

@@ -76,7 +76,7 @@ public class WebViewDisp : MonoBehaviour
 			case eRNo0.R0_WAIT:
 
                 // The web view is shown only after the base window's opening step reaches 1.
-                if(1 <= (int)mWindowSimple.mBaseRNo0)
+                if((int)WindowSimple.eRNo0.WINDOW_R0_MOVE <= (int)mWindowSimple.mBaseRNo0)
                 {
                     mRNo0 = eRNo0.R0_MOVE;
 
