@@ -252,7 +252,7 @@ public class VitalButton : MonoBehaviour
 	void vitalDataSet()
 	{
 		//5以上はMAXを表示する
-		if(SysManager.sActPoint >= 5)
+		if(SysManager.sActPoint >= SysManager.ciACT_MAX)
 		{
 			//NUMを表示しない
 			mVitalNum.enabled = false;
@@ -280,7 +280,7 @@ public class VitalButton : MonoBehaviour
 			mVitalTime.enabled = true;
 
             //mVitalTimeにセット TimeManagerから現在時間＋差分値を取得する
-            int iDiff = (5 - (SysManager.sActPoint + 1)) * 60 * -1; //今後の処理によってマイナスになるべき場所にマイナスを付与
+            int iDiff = (SysManager.ciACT_MAX - (SysManager.sActPoint + 1)) * SysManager.ciLIFE_TIME * -1; //今後の処理によってマイナスになるべき場所にマイナスを付与
             DateTime tNowTime = DateTime.Now;
             DateTime tActTmpTime = SysManager.sActPointTimer;
 
