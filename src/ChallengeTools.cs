@@ -43,51 +43,51 @@ public class ChallengeTools : MonoBehaviour
 
 	public static GameObject GetMapRoot(string root)
 	{
-		GameObject gameObject;
-		if ((gameObject = GameObject.Find(root)) != null)
+		GameObject map;
+		if ((map = GameObject.Find(root)) != null)
 		{
-			Transform transform = gameObject.transform.Find("Camera");
+			Transform node = map.transform.Find("Camera");
 			// Whatever was found at the root is discarded. A non-null result is returned only when
 			// the path root/Camera/Challenge exists.
-			gameObject = null;
-			if (transform != null)
+			map = null;
+			if (node != null)
 			{
-				if ((transform = transform.Find("Challenge")) != null)
+				if ((node = node.Find("Challenge")) != null)
 				{
-					gameObject = transform.gameObject;
+					map = node.gameObject;
 				}
 			}
 		}
-		if (gameObject == null)
+		if (map == null)
 		{
 			UnityEngine.Debug.LogError("マップ作成用のシーンを読み込んで下さい");
 		}
-		return gameObject;
+		return map;
 	}
 
 	public static string GetArea(GameObject map, out UIWidget area, out int areano)
 	{
 		for (int i = 0; i < map.transform.childCount; i++)
 		{
-			GameObject gameObject = map.transform.GetChild(i).gameObject;
+			GameObject child = map.transform.GetChild(i).gameObject;
             // A name needs "area" plus at least one digit, so names shorter than 5 characters are
             // skipped.
-            if(gameObject.name.Length < 5)
+            if(child.name.Length < 5)
             {
                 continue;
             }
-			if (gameObject.name.Substring(0, 4) == "area")
+			if (child.name.Substring(0, 4) == "area")
 			{
 				// int.Parse throws if the text after "area" is not a number. For example, "area12"
 				// yields the path sMAPFOLDER + "/a12".
-				int num = int.Parse(gameObject.name.Substring(4));
+				int no = int.Parse(child.name.Substring(4));
 				// Only areas 1 through 999 count. The first matching child in child order is
 				// returned.
-				if (1 <= num && num <= 999)
+				if (1 <= no && no <= 999)
 				{
-					string result = ChallengeTools.sMAPFOLDER + "/a" + num;
-					area = gameObject.GetComponent<UIWidget>();
-					areano = num;
+					string result = ChallengeTools.sMAPFOLDER + "/a" + no;
+					area = child.GetComponent<UIWidget>();
+					areano = no;
 					return result;
 				}
 			}
