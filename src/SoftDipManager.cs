@@ -236,7 +236,7 @@ public class SoftDipManager : MonoBehaviour
 		public INTVEC2(int ix,int iy){ x=ix;y=iy; }
 	};
 	/// <summary>
-	/// Used only by the fields in this class. The shown methods do not use it.
+	/// Not used by anything in this class.
 	/// </summary>
 	private const float cSpd = 36.0f;
 	private const float cTrs = 4.0f;
