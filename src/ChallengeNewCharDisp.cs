@@ -40,14 +40,14 @@ public class ChallengeNewCharDisp : WindowBaseScript
 	private void Start()
 	{
 		this.mRNo1 = 0;
-		bool flag = false;
+		bool bInitFail = false;
 		// Awake resolves these references. If any is missing, the display goes straight to TERM
 		// and nothing is loaded.
 		if (this.mBustUp == null || this.mHitSkip == null || this.mBustUpSprite == null)
 		{
-			flag = true;
+			bInitFail = true;
 		}
-		if (flag)
+		if (bInitFail)
 		{
 			this.mRNo0 = ChallengeNewCharDisp.eRNo0.R0_TERM;
 			return;
@@ -55,19 +55,18 @@ public class ChallengeNewCharDisp : WindowBaseScript
 		this.mbDead = false;
 		this.mbAssetError = false;
 		this.mBG = (UnityEngine.Object.Instantiate(Resources.Load("Menu/Prefabs/PunchingBGPrefab")) as GameObject);
-		Transform transform = this.mBG.transform.FindChild("Camera");
+		Transform bgCamera = this.mBG.transform.FindChild("Camera");
 		// The camera depth is raised so the background's camera sorts against the other cameras.
-		transform.camera.depth = 75f;
+		bgCamera.camera.depth = 75f;
 		this.mBustUp.SetActive(false);
 		// The search includes inactive children, so tweens under hidden objects are collected too.
 		// Each tween is rewound and disabled so that none plays before MOVE starts it.
 		this.mTweener = base.transform.GetComponentsInChildren<UITweener>(true);
-		UITweener[] array = this.mTweener;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < this.mTweener.Length; i++)
 		{
-			UITweener uITweener = array[i];
-			uITweener.tweenFactor = 0f;
-			uITweener.enabled = false;
+			UITweener tween = this.mTweener[i];
+			tween.tweenFactor = 0f;
+			tween.enabled = false;
 		}
 		this.mHitSkip.SetActive(false);
 	}
@@ -186,14 +185,13 @@ public class ChallengeNewCharDisp : WindowBaseScript
 			// shown for 5 seconds, or until skipped, and exit runs for 3 seconds before cleanup.
 			this.mBustUp.SetActive(true);
 			MenuManager.MenuSEShutter();
-			UITweener[] array = this.mTweener;
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < this.mTweener.Length; i++)
 			{
-				UITweener uITweener = array[i];
-				if (uITweener.tweenGroup == 5)
+				UITweener tween = this.mTweener[i];
+				if (tween.tweenGroup == 5)
 				{
-					uITweener.enabled = true;
-					uITweener.Play(true);
+					tween.enabled = true;
+					tween.Play(true);
 				}
 			}
 			this.mTimer = 0f;
@@ -206,14 +204,13 @@ public class ChallengeNewCharDisp : WindowBaseScript
 			if (this.mTimer >= this.mWaitTime)
 			{
 				this.mRNo1++;
-				UITweener[] array = this.mTweener;
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < this.mTweener.Length; i++)
 				{
-					UITweener uITweener2 = array[i];
-					if (uITweener2.tweenGroup == 10)
+					UITweener tween = this.mTweener[i];
+					if (tween.tweenGroup == 10)
 					{
-						uITweener2.enabled = true;
-						uITweener2.Play(true);
+						tween.enabled = true;
+						tween.Play(true);
 					}
 				}
 				this.mTimer = 0f;

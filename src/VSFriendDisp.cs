@@ -208,7 +208,7 @@ public class VSFriendDisp : MonoBehaviour
 				mFriendIconPrefab[i] = NGUITools.AddChild(mGridObject,(GameObject)Resources.Load("Menu/Prefabs/VSFriendIconPrefab"));
 				if(mFriendIconPrefab[i] != null)
 				{
-					GameObject friendIconObject = mFriendIconPrefab[i] as GameObject;
+					GameObject friendIconObject = mFriendIconPrefab[i];
 					// The object is named after the slot index, which keeps the grid order
 					// matching the slot order.
 					friendIconObject.name = i.ToString();
@@ -227,8 +227,7 @@ public class VSFriendDisp : MonoBehaviour
 					// The delegate looks up PressVSFriend by name, so renaming that method breaks
 					// the click silently.
 					EventDelegate del = new EventDelegate( this , "PressVSFriend");
-					EventDelegate.Parameter param = del.parameters[0];
-					param.value = i;
+					del.parameters[0].value = i;
 					eventTrigger.onClick.Add(del);
 				}
 				break;
@@ -313,7 +312,7 @@ public class VSFriendDisp : MonoBehaviour
                 break;
 
             case (int)eR1Sel.SEL_INIT1:
-                if (1 <= (int)mWindowSimple.mBaseRNo0)
+                if ((int)WindowSimple.eRNo0.WINDOW_R0_MOVE <= (int)mWindowSimple.mBaseRNo0)
                 {
                     mRNo1 = (int)eR1Sel.SEL_MOVE0;
 					mHitBan.SetActive(false);

@@ -155,7 +155,7 @@ public class VSGetItemDisp : MonoBehaviour
 			mIconPrefab[ix] = NGUITools.AddChild(mGridObject, (GameObject)Resources.Load("Menu/Prefabs/Challenge/GetItemIconPrefab"));
             if (null != mIconPrefab[ix])
             {
-                GameObject iconObject = mIconPrefab[ix] as GameObject;
+                GameObject iconObject = mIconPrefab[ix];
                 iconObject.name = ix.ToString();
 
                 GameObject strObject = iconObject.transform.FindChild("str").gameObject;
@@ -334,7 +334,7 @@ public class VSGetItemDisp : MonoBehaviour
 				if((int)eR1Err.ERR_WAIT0 == mRNo1)
 				{
 					mRNo0 = eRNo0.R0_MOVE;
-					mRNo1 = (int)0;
+					mRNo1 = 0;
 				}
 			}
 		}
@@ -457,12 +457,12 @@ public class VSGetItemDisp : MonoBehaviour
 					str_tmp = "Win!";
 				}
 
-				string Title2 = Localization.Get("GAME_TITLE");
+				string title = Localization.Get("GAME_TITLE");
 				string url_w = SysManager.sNet.GetBaseUrl();
 				// The post image is resolved relative to the game server's base URL.
 				url_w += "image/bima.png";
 
-				FacebookManager.Instance.Feed(Title2,string.Empty, str_tmp,url_w);
+				FacebookManager.Instance.Feed(title,string.Empty, str_tmp,url_w);
 				break;
 			
 			case (int)eR1Fb.R1_FB_MOVE_1:
@@ -481,7 +481,7 @@ public class VSGetItemDisp : MonoBehaviour
 				
 				// FBが押せるように戻す
 				mRNo0 = eRNo0.R0_MOVE;
-				mRNo1 = (int)0;
+				mRNo1 = 0;
 				mWindowSimple.SetEnable(true);
 
 				break;
