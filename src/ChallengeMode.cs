@@ -1560,7 +1560,7 @@ public class ChallengeMode : WindowBaseScript
 					if( SysManager.GetClearAreaStage( (uint)SysManager.sChallengeAreaNo, (uint)mSelStageIx) != 0)		// 解放
 					{
 						// 念の為アクションチェック
-						SysManager.sNetAction |= 8;
+						SysManager.sNetAction |= (uint)SysManager.eNETACT.NETACT_HIS;
 
 						mGridInfo[mSelStageIx].spr.spriteName = ChallengeTools.GridSpr( eGRIDTYPE.LOCK).normal;
 						// The next-area write is limited to 128 area slots.
