@@ -2923,7 +2923,7 @@ public class ChallengeMode : WindowBaseScript
 		List<object>	challenge = null;
 		List<object>	challengeContent = null;
 		List<object>	boss = null;
-		List<object>	mLock = null;
+		List<object>	locks = null;
 		List<object>	secret = null;
 		List<object>	getItems = null;
 
@@ -3006,8 +3006,8 @@ public class ChallengeMode : WindowBaseScript
 		{
 			return false;
 		}
-		mLock = json["lock"] as List<object>;
-		if( mLock == null)
+		locks = json["lock"] as List<object>;
+		if( locks == null)
 		{
 			return false;
 		}
@@ -3262,7 +3262,7 @@ public class ChallengeMode : WindowBaseScript
 			{
 				// For a lock grid, field 0 of its "lock" row is the number of EX goals needed to
 				// open it. It is kept in miUnLock.
-				List<object>	norDat = (List<object>)mLock[mGridInfo[pair.Key].index];
+				List<object>	norDat = (List<object>)locks[mGridInfo[pair.Key].index];
 				mInfo[pair.Key].miEmID   = SysManager.ePlID.ID_BIMAX_FLAME;
 				mInfo[pair.Key].mKind    = 3;
 				mInfo[pair.Key].miUnLock = (int)(long)norDat[0];
