@@ -358,7 +358,7 @@ public class ChallengeLockDisp : MonoBehaviour {
 			// 32 not yet set.
 			if( SysManager.sGameSubMode == SysManager.eGAMESUBMODE.CHALLENGE_NORMAL &&
 					mAreaNo == 0 &&
-					(SysManager.sTutoFlag&32) == 0 ) {
+					(SysManager.sTutoFlag&(uint)SysManager.eTUTO.TUTO_05) == 0 ) {
 				mRNo0 = eRNo0.R0_TUTO0;
 				mRNo1 = 0;
 			} else {
