@@ -56,7 +56,7 @@ public class EffectManager : MonoBehaviour {
         public bool isMaster = false;
         public Transform masterTrans = null;
         public Vector3 pos = new Vector3(0.0f, 0.0f, 0.0f);
-        public bool isInt;
+        public bool isForInit;
     }
 
     // Use this for initialization
@@ -87,9 +87,9 @@ public class EffectManager : MonoBehaviour {
                         }
                     } else {
                         if (tmpData.effNo != -1) {
-                            CallEffect(tmpData.effNo, tmpData.pos, tmpData.isInt);
+                            CallEffect(tmpData.effNo, tmpData.pos, tmpData.isForInit);
                         } else if (tmpData.effPrefab != null) {
-                            CallEffect(tmpData.effPrefab, tmpData.lifeTime, tmpData.pos, tmpData.isInt);
+                            CallEffect(tmpData.effPrefab, tmpData.lifeTime, tmpData.pos, tmpData.isForInit);
                         }
                     }
                 } else {
@@ -222,7 +222,7 @@ public class EffectManager : MonoBehaviour {
         tmpData.isMaster = false;
         tmpData.masterTrans = null;
         tmpData.pos = Pos;
-        tmpData.isInt = isForInit;
+        tmpData.isForInit = isForInit;
         EffectDelayQueue.Enqueue(tmpData);
     }
 
@@ -235,7 +235,7 @@ public class EffectManager : MonoBehaviour {
         tmpData.isMaster = true;
         tmpData.masterTrans = MasterObjTrans;
         tmpData.pos = Trans;
-        tmpData.isInt = false;
+        tmpData.isForInit = false;
         EffectDelayQueue.Enqueue(tmpData);
     }
 
@@ -248,7 +248,7 @@ public class EffectManager : MonoBehaviour {
         tmpData.isMaster = false;
         tmpData.masterTrans = null;
         tmpData.pos = Pos;
-        tmpData.isInt = isForInit;        
+        tmpData.isForInit = isForInit;        
         EffectDelayQueue.Enqueue(tmpData);
     }
 
@@ -261,7 +261,7 @@ public class EffectManager : MonoBehaviour {
         tmpData.isMaster = true;
         tmpData.masterTrans = MasterObjTrans;
         tmpData.pos = Trans;
-        tmpData.isInt = false;
+        tmpData.isForInit = false;
         EffectDelayQueue.Enqueue(tmpData);
     }
 
@@ -274,7 +274,7 @@ public class EffectManager : MonoBehaviour {
         tmpData.isMaster = true;
         tmpData.masterTrans = MasterObjTrans;
         tmpData.pos = Trans;
-        tmpData.isInt = false;
+        tmpData.isForInit = false;
         EffectDelayQueue.Enqueue(tmpData);
     }
 }
