@@ -451,7 +451,7 @@ public class ActRecover : MonoBehaviour
     private void term()
     {
         // Runs its cleanup once: step 0 advances to 1 and later frames do nothing.
-        switch ( (int)mRNo1 ){
+        switch ( mRNo1 ){
             case 0:
                 mRNo1++;
                 if ( null != mWindowObject ){
@@ -496,7 +496,7 @@ public class ActRecover : MonoBehaviour
             }
         }
 
-        switch ( (int)mRNo1 ){
+        switch ( mRNo1 ){
             case (int)eR1Question.R1_Q_INIT0:      //確認ウィンドウ表示
                 mRNo1 = (int)eR1Question.R1_Q_INIT1;
                 mQuestion.SetActive( true );
@@ -546,7 +546,7 @@ public class ActRecover : MonoBehaviour
             }
         }
 
-        switch ( (int)mRNo1 ){
+        switch ( mRNo1 ){
             case (int)eR1Question2.R1_Q2_INIT0:     //確認ウィンドウ２表示
                 // Input is unblocked right away so the player can answer the second question.
                 mRNo1 = (int)eR1Question2.R1_Q2_MOVE0;
@@ -608,7 +608,7 @@ public class ActRecover : MonoBehaviour
             }
         }
 
-        switch ( (int)mRNo1 ){
+        switch ( mRNo1 ){
             case (int)eR1Friend.R1_F_INIT0:				//フレンドリクエストウィンドウ表示指示
                 mQuestion.SetActive( false );
                 mQuestion2.SetActive( false );
@@ -675,7 +675,7 @@ public class ActRecover : MonoBehaviour
             }
         }
 
-        switch ( (int)mRNo1 ){
+        switch ( mRNo1 ){
             case (int)eR1Item.R1_I_INIT0:            //アイテム使用
                 mRNo1 = (int)eR1Item.R1_I_MOVE0;
                 mHitBan.SetActive( false );
@@ -731,7 +731,7 @@ public class ActRecover : MonoBehaviour
             }
         }
 
-        switch ( (int)mRNo1 ){
+        switch ( mRNo1 ){
             case (int)eR1Shop.R1_S_INIT0:				//オンラインストア表示指示
                 bool    chk_fail = true;
 
@@ -794,7 +794,7 @@ public class ActRecover : MonoBehaviour
      *--------------------------------------------------------------------------*/
     private void showadmob()
     {
-        switch ( (int)mRNo1 ){
+        switch ( mRNo1 ){
             case (int)eR1Admob.R1_A_INIT0:			//admob初期化
                 mRNo1 = (int)eR1Admob.R1_A_INIT1;
                 mHitBan.SetActive( true );
