@@ -394,7 +394,7 @@ public class ActRecover : MonoBehaviour
 
         // Moves the current phase to step 2; in useItem that is R1_I_TERM0, which starts the
         // closing delay.
-        mRNo1 = 2;
+        mRNo1 = (int)eR1Item.R1_I_TERM0;
 
         mHitBan.SetActive(true);
 
@@ -422,7 +422,7 @@ public class ActRecover : MonoBehaviour
             mWindowSimple.mFree = 1;
         }
         // Step 2 is R1_Q2_TERM0, which starts the delay before acting on mFree.
-        mRNo1 = 2;
+        mRNo1 = (int)eR1Question2.R1_Q2_TERM0;
 
         mHitBan.SetActive(true);
 
