@@ -213,7 +213,7 @@ public class ActRecover : MonoBehaviour
             if ( null != tmp_label ){
                 // The displayed maximum is fixed at 5, matching the points granted by ITEM_LIFE__
                 // in useItem.
-                tmp_label.text = 5.ToString();
+                tmp_label.text = SysManager.ciACT_MAX.ToString();
             }
         }
 
