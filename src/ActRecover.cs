@@ -517,7 +517,7 @@ public class ActRecover : MonoBehaviour
                 break;
             case (int)eR1Question.R1_Q_INIT1:    // /////
                 // Input stays blocked until the base window reports a phase of 1 or more.
-                if ((int)mWindowSimple.mBaseRNo0 >= 1)
+                if (mWindowSimple.mBaseRNo0 >= WindowSimple.eRNo0.WINDOW_R0_MOVE)
                 {
                     mRNo1++;
 
