@@ -810,7 +810,7 @@ public class NetScript : MonoBehaviour {
 		}
 		
 		// 完了
-		SysManager.sNetAction &= ~8u;
+		SysManager.sNetAction &= ~((uint)SysManager.eNETACT.NETACT_HIS);
 	}
 	
 	public void SendItemAdd(string product, int id) {
@@ -943,7 +943,7 @@ public class NetScript : MonoBehaviour {
 
 		// 完了
 		SysManager.InitAddItems();
-		SysManager.sNetAction &= ~4u;
+		SysManager.sNetAction &= ~((uint)SysManager.eNETACT.NETACT_ACT);
 		SysManager.SaveVar();
 	}
 
@@ -1011,7 +1011,7 @@ public class NetScript : MonoBehaviour {
 
 		// 完了
 		SysManager.InitSubItems();
-		SysManager.sNetAction &= ~4u;
+		SysManager.sNetAction &= ~((uint)SysManager.eNETACT.NETACT_ACT);
 		SysManager.SaveVar();
 	}
 		
