@@ -203,7 +203,7 @@ public class DebugMenuManager : MonoBehaviour
 			SysManager.sStageNo = STAGE_MAX;
 		}
 		
-		SysManager.sSingleIndex = (short)(SysManager.sStageNo % 8);
+		SysManager.sSingleIndex = (short)(SysManager.sStageNo % SysManager.ciSINGLE_EM_MAX);
 		DispSTG();
 	}
 
