@@ -72,11 +72,10 @@ public class WindowSimple : WindowBaseScript {
 	public virtual void WindowCanceled() {
 		// Ignored until the window is usable, so repeated presses act once.
 		if(mbEnable==true) {
-			SysManager.eRNO[] sRNo = SysManager.sRNo;
 			mBaseRNo1 = 0;
 			mClose.enabled = false;
 			mbEnable = false;
-			if(sRNo[0] != 0) {
+			if(SysManager.sRNo[0] != 0) {
 				MenuManager.MenuSEDecide();
 			}
 			if(mBGTweenScale != null) {
