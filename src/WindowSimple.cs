@@ -75,7 +75,7 @@ public class WindowSimple : WindowBaseScript {
 			mBaseRNo1 = 0;
 			mClose.enabled = false;
 			mbEnable = false;
-			if(SysManager.sRNo[0] != 0) {
+			if(SysManager.sRNo[0] != SysManager.eRNO.BOOT) {
 				MenuManager.MenuSEDecide();
 			}
 			if(mBGTweenScale != null) {
