@@ -241,7 +241,7 @@ public class ChallengeContentsDisp : MonoBehaviour
     // 報酬
     string get_str = string.Empty;
     // For reward kind 1, mPrizePtr 0 means a versus reward and any other value means an item
-    // reward. Other kinds leave the text empty.
+    // reward. Kind 0 is a boss reward; other kinds leave the text empty.
     if (mPrizeKind == 0)
     {
       string work_str = Localization.Get("PRIZE_BOSS");
