@@ -776,8 +776,8 @@ public class Title : WindowBaseScript
 	/// <summary>
 	/// Back always works from the current screen, so this handler does not check the hit blocker.
 	/// It is also called with null by the Escape key. Mode select returns to the title with a fade.
-	/// The sub-panels go back to mode select or the vs menu through INIT_1__, which skips the
-	/// mode-select fade-in and the group-10 intro tweens.
+	/// The sub-panels go back to mode select through INIT_1__, which skips the mode-select fade-in
+	/// and the group-10 intro tweens; the vs-computer difficulty panel goes back to the vs menu's INIT____.
 	/// </summary>
 	public void PressBackButton(GameObject btn_object)
 	{
