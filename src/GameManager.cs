@@ -1316,7 +1316,7 @@ public class GameManager : MonoBehaviour
 			camS.targetTexture		= tex;
 			// Slot 5 is the KO stage, so its KoCamera draws into the same texture as the main
 			// camera.
-			camS					= GameManager.soStageWork[5].transform.Find("KoCamera").gameObject.GetComponent<Camera>();
+			camS					= GameManager.soStageWork[(int)eINSTAGEID.KO].transform.Find("KoCamera").gameObject.GetComponent<Camera>();
 			camS.targetTexture		= tex;
 
 			GameObject	uitg		= Instantiate(Resources.Load("Game/RenderTarget")) as GameObject;
