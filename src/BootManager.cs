@@ -628,7 +628,7 @@ public class BootManager : MonoBehaviour {
 			if( mWindowObject != null ){
 				mWindowObject.SetActive(false);
 				// mWindowObject is also null when no info window was shown, hence the check.
-				Destroy((GameObject)mWindowObject);
+				Destroy(mWindowObject);
 				mWindowObject = null;
 				mWindowBaseScript = null;
 			}
@@ -661,7 +661,7 @@ public class BootManager : MonoBehaviour {
 			if (mWindowBaseScript.IsDead () != false) {
 				sRNo [1] = eRNO.TERM;
 				mWindowObject.SetActive(false);
-				Destroy((GameObject)mWindowObject);
+				Destroy(mWindowObject);
 				mWindowObject = null;
 				mWindowBaseScript = null;
 			}
