@@ -406,7 +406,7 @@ public class GameIO_AttackButton : MonoBehaviour
 				if( IdNo == GameIO.BUTTON_NO.BUTTON_NO_SP){
 						// The SP gauge holds one stock per 200 points. Below 200 the button shows
 						// as disabled and ignores touches.
-						int sp = SysManager.sPlayer[GameIO.sGamePad_PadID].miSpGauge / 200 ;
+						int sp = SysManager.sPlayer[GameIO.sGamePad_PadID].miSpGauge / GameManager.ciPLAYERSPGAUGEONE ;
 						if(sp == 0){
 							mSprite.spriteName = mDisable;
 							bDisable = true;
