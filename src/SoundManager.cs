@@ -59,8 +59,8 @@ public class SoundManager
 		{
 			// The reverb filter sits on the same object, so it is removed together with the
 			// one-shot player.
-			AudioReverbFilter hoge = playSound.gameObject.AddComponent<AudioReverbFilter>();
-			hoge.reverbPreset = AudioReverbPreset.Drugged;
+			AudioReverbFilter reverb = playSound.gameObject.AddComponent<AudioReverbFilter>();
+			reverb.reverbPreset = AudioReverbPreset.Drugged;
 			playSound.PlayOneShotReverb();
 		}
 	}
@@ -94,8 +94,8 @@ public class SoundManager
 		PlaySoundScript playSound = CallSe(wavfile, SysManager.sVolumeVoice, false);
 		if(playSound != null)
 		{
-			AudioReverbFilter hoge = playSound.gameObject.AddComponent<AudioReverbFilter>();
-			hoge.reverbPreset = AudioReverbPreset.Drugged;
+			AudioReverbFilter reverb = playSound.gameObject.AddComponent<AudioReverbFilter>();
+			reverb.reverbPreset = AudioReverbPreset.Drugged;
 			playSound.PlayOneShotReverb();
 		}
 	}
