@@ -746,17 +746,17 @@ public class EtcUtilScript : UnityEngine.MonoBehaviour
 			UnityEngine.Debug.Log ("Points[" + nowPos + "] NextPos Length = 0!!");
 			return 0;
 		}
-		bool isErr = true;
+		bool isValid = true;
 		for (int loop = 0; loop < Points[nowPos].NextPos.Length; loop++) {
 			// If any branch has LinkPer at or below zero, nothing is drawn: the point is logged
 			// and -1 is returned. The default LinkPer of -1 therefore has to be replaced before a
 			// point is used.
 			if (Points [nowPos].NextPos [loop].LinkPer <= 0) { 
-				isErr = false;
+				isValid = false;
 				break;
 			}
 		}
-		if (isErr == false) {
+		if (isValid == false) {
 			UnityEngine.Debug.Log ("Points[" + nowPos + "] NextPos LinkPer <= 0!!");
 			return -1;
 		}
