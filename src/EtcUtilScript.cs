@@ -385,7 +385,7 @@ public class EtcUtilScript : UnityEngine.MonoBehaviour
 	}
 	//---------------------------------------------.
 	
-	static public float PI = 0.017453292f;
+	static public float DEG2RAD = 0.017453292f;
 
 	/// <summary>
 	/// ベクトルから 2D 平面での角度を取得
@@ -400,9 +400,9 @@ public class EtcUtilScript : UnityEngine.MonoBehaviour
 		if (addVec.x == 0 && addVec.y == 0) {
 			return false;
 		}
-		// PI holds degrees-to-radians (pi / 180), so dividing the Atan2 result in radians by it
+		// DEG2RAD holds degrees-to-radians (pi / 180), so dividing the Atan2 result in radians by it
 		// gives degrees. For example, the vector (0, 1) gives pi/2, which becomes 90.
-		outQuat = UnityEngine.Quaternion.Euler (0, 0, UnityEngine.Mathf.Atan2 (addVec.y, addVec.x) / PI);
+		outQuat = UnityEngine.Quaternion.Euler (0, 0, UnityEngine.Mathf.Atan2 (addVec.y, addVec.x) / DEG2RAD);
 		return true;
 	}
 	
@@ -452,7 +452,7 @@ public class EtcUtilScript : UnityEngine.MonoBehaviour
 		v.z = 0;
 
 		float cv = UnityEngine.Mathf.Atan2 (centerVec.y, centerVec.x);
-		cv /= PI;
+		cv /= DEG2RAD;
 
 		UnityEngine.Quaternion rot = UnityEngine.Quaternion.AngleAxis (-cv, UnityEngine.Vector3.forward);
 		UnityEngine.Matrix4x4 ry = new UnityEngine.Matrix4x4 ();
@@ -464,7 +464,7 @@ public class EtcUtilScript : UnityEngine.MonoBehaviour
 		v = ry.MultiplyVector (v);
 		
 		float rotA = UnityEngine.Mathf.Atan2 (v.y, v.x);
-		rotA /= PI;
+		rotA /= DEG2RAD;
 		
 		// angle is the full fan width, so half is allowed on each side. Both bounds are strict, so
 		// points exactly on the edge or radius are outside.
@@ -1015,7 +1015,7 @@ public class EtcUtilScript : UnityEngine.MonoBehaviour
 			
 			//ベクトルから角度を作成する
 			lastA = UnityEngine.Mathf.Atan2 (v.y, v.x);
-			lastA /= PI;
+			lastA /= DEG2RAD;
 			// The first segment direction is clamped to +/-angLimitBase around baseGo's facing.
 			// Example: facing 90 with limit 30 keeps it between 60 and 120 degrees.
 			if (lastA < -angLimitBase) {
@@ -1043,7 +1043,7 @@ public class EtcUtilScript : UnityEngine.MonoBehaviour
 		for (int loop = 0; loop < chainNum-1-1; loop++) {
 			//取得ベクトルの向きの角度
 			orgA = UnityEngine.Mathf.Atan2 (revList[loop].y, revList[loop].x);
-			orgA /= PI;
+			orgA /= DEG2RAD;
 			
 			//ベクトル値を自身の向きに揃える
 			UnityEngine.Quaternion rot = UnityEngine.Quaternion.AngleAxis (-orgA, UnityEngine.Vector3.forward);
@@ -1052,7 +1052,7 @@ public class EtcUtilScript : UnityEngine.MonoBehaviour
 
 			//ベクトルから角度を作成する
 			lastA = UnityEngine.Mathf.Atan2 (v.y, v.x);
-			lastA /= PI;
+			lastA /= DEG2RAD;
 			if (lastA < -angLimit) {
 				lastA = -angLimit;
 			}
@@ -1106,7 +1106,7 @@ public class EtcUtilScript : UnityEngine.MonoBehaviour
 		ret.SetTRS (UnityEngine.Vector3.zero, rot, UnityEngine.Vector3.one);
 		v = ret.MultiplyVector (dirVector);
 		float lastA = UnityEngine.Mathf.Atan2 (v.y, v.x);
-		lastA /= PI;//rad->deg
+		lastA /= DEG2RAD;//rad->deg
 		if (lastA < -angLimitBase) {
 			lastA = -angLimitBase;
 		}
@@ -1135,7 +1135,7 @@ public class EtcUtilScript : UnityEngine.MonoBehaviour
 		v.z = 0;
 		v.Normalize ();
 		float rotA = UnityEngine.Mathf.Atan2 (v.y, v.x);
-		rotA /= PI;//rad->deg
+		rotA /= DEG2RAD;//rad->deg
 		// Rotating by minus the normal's angle puts the normal on +X. The incoming angle measured
 		// in that frame is then mirrored.
 		rot = UnityEngine.Quaternion.AngleAxis (rotA * -1, UnityEngine.Vector3.forward);
@@ -1144,7 +1144,7 @@ public class EtcUtilScript : UnityEngine.MonoBehaviour
 		//計算対象ベクトルと壁ベクトルから逆回転する
 		v=rm.MultiplyVector (inAddVec);
 		float lastA = UnityEngine.Mathf.Atan2 (v.y, v.x);
-		lastA /= PI;//rad->deg
+		lastA /= DEG2RAD;//rad->deg
 		lastA *= -1;//逆回転
 		rot = UnityEngine.Quaternion.AngleAxis (lastA, UnityEngine.Vector3.forward);
 		rm.SetTRS (UnityEngine.Vector3.zero, rot, UnityEngine.Vector3.one);
