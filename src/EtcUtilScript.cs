@@ -1038,8 +1038,8 @@ public class EtcUtilScript : UnityEngine.MonoBehaviour
 		UnityEngine.Matrix4x4 retV = new UnityEngine.Matrix4x4 ();
 
 		// Each following segment is clamped to +/-angLimit relative to the segment before it,
-		// working outward from the anchor. The loop stops at chainNum-2, so the final direction
-		// entry keeps its unclamped value.
+		// working outward from the anchor. The last pass clamps entry chainNum-2, the final
+		// direction entry.
 		for (int loop = 0; loop < chainNum-1-1; loop++) {
 			//取得ベクトルの向きの角度
 			orgA = UnityEngine.Mathf.Atan2 (revList[loop].y, revList[loop].x);
