@@ -1654,18 +1654,18 @@ public class PlayerEnemy {
 	/// </summary>
 	//****************************************************************
 	private void dash_f_set() {
-		int num;
+		int press;
 		if( mParent.mDirNow == 0 ) {
-			num = 8;
+			press = 8;
 		} else {
-			num = 2;
+			press = 2;
 		}
-		mParent.mPress = num;
+		mParent.mPress = press;
 		// Seeding the previous-input buffer with a release followed by the direction makes the
 		// parent read this frame's press as a double tap. That is what produces a dash or step
 		// from a single frame.
 		mParent.mOldPrs[ 0 ] = 0;
-		mParent.mOldPrs[ 1 ] = num;
+		mParent.mOldPrs[ 1 ] = press;
 	}
 
 
@@ -1675,28 +1675,28 @@ public class PlayerEnemy {
 	/// </summary>
 	//****************************************************************
 	private void step_f_set() {
-		int num;
+		int press;
 		if( mParent.mDirNow == 0 ) {
 			// The forward step adds bit 4 to the direction (12 = 8|4, 6 = 2|4). The back step uses
 			// the plain direction, so only the double tap makes it a step.
-			num = 12;
+			press = 12;
 		} else {
-			num = 6;
+			press = 6;
 		}
-		mParent.mPress = num;
+		mParent.mPress = press;
 		mParent.mOldPrs[ 0 ] = 0;
-		mParent.mOldPrs[ 1 ] = num;
+		mParent.mOldPrs[ 1 ] = press;
 	}
 	private void step_b_set() {
-		int num;
+		int press;
 		if( mParent.mDirNow == 0 ) {
-			num = 2;
+			press = 2;
 		} else {
-			num = 8;
+			press = 8;
 		}
-		mParent.mPress = num;
+		mParent.mPress = press;
 		mParent.mOldPrs[ 0 ] = 0;
-		mParent.mOldPrs[ 1 ] = num;
+		mParent.mOldPrs[ 1 ] = press;
 	}
 
 
