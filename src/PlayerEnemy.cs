@@ -526,32 +526,32 @@ public class PlayerEnemy {
 	//****************************************************************
 	private void calc_transition() {
 		// 時間・体力取得
-		int a = SysManager.sGameTimeMax;
-		int b = SysManager.sGameTime;
+		int timeMax = SysManager.sGameTimeMax;
+		int timeNow = SysManager.sGameTime;
 
-		int c = SysManager.sPlayer[mParent.mPlID].miHPMax;
-		int d = SysManager.sPlayer[mParent.mPlID].miHP;
+		int hpMax = SysManager.sPlayer[mParent.mPlID].miHPMax;
+		int hpNow = SysManager.sPlayer[mParent.mPlID].miHP;
 
 		// 時間・体力の段階確認
 		int i, j;
 		// Remaining time and HP are each bucketed into quarters, strictly above each boundary. For
 		// example, with a max of 99 and 80 remaining, 80 > 74 gives bucket 0. The transition table
 		// must be at least 4x4, and the value read from it must be a valid index into mEmDataTbl.
-		if( b > ( a * 3 / 4 ) ) {
+		if( timeNow > ( timeMax * 3 / 4 ) ) {
 			i = 0;
-		} else if( b > ( a * 2 / 4 ) ) {
+		} else if( timeNow > ( timeMax * 2 / 4 ) ) {
 			i = 1;
-		} else if( b > ( a / 4 ) ) {
+		} else if( timeNow > ( timeMax / 4 ) ) {
 			i = 2;
 		} else {
 			i = 3;
 		}
 
-		if( d > ( c * 3 / 4 ) ) {
+		if( hpNow > ( hpMax * 3 / 4 ) ) {
 			j = 0;
-		} else if( d > ( c * 2 / 4 ) ) {
+		} else if( hpNow > ( hpMax * 2 / 4 ) ) {
 			j = 1;
-		} else if( d > ( c / 4 ) ) {
+		} else if( hpNow > ( hpMax / 4 ) ) {
 			j = 2;
 		} else {
 			j = 3;
