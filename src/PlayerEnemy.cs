@@ -363,8 +363,8 @@ public class PlayerEnemy {
 		case Player.MOVESTATUS.MOVESTATUS_SUPER:
 			mEmTimer -= Time.deltaTime;
 			if( mEmTimer <= 0.0f ) {
-				// This follow-up roll during attacks gives 16 in 7/16 of cases, 32 in 6/16, and
-				// one case each for 18, 24 and 40. The cooldown here is six times the base sine.
+				// This follow-up roll during attacks gives 16 in 6/16 of cases, 32 in 6/16, and
+				// one case each for 18, 24, 34 and 40. The cooldown here is six times the base sine.
 				switch( UnityEngine.Random.Range( 0, 16 ) ) {
 				default:
 				case 0:
@@ -2151,7 +2151,7 @@ public class PlayerEnemy {
 		EnemyTypeTbl[] enemyTypeTbl = new EnemyTypeTbl[hash.Count];
 
 		int json_cnt = 0;
-		// Each element must be an object containing all nine attack lists. A list may be empty in
+		// Each element must be an object containing all ten attack lists. A list may be empty in
 		// the JSON, but the setters then throw when they pick from it.
 		foreach(Dictionary<string,object> a in hash){
 			enemyTypeTbl[json_cnt] = new EnemyTypeTbl();
