@@ -1766,12 +1766,12 @@ public class SysManager : MonoBehaviour
             DateTime n1 = DateTime.Now;
             DateTime n2;
             int actTmp = sActPoint;
-            if (sActPoint < 5)
+            if (sActPoint < ciACT_MAX)
             {
                 // Once the full-refill moment has passed, life jumps straight to the maximum.
                 if (DateTime.Now > sActPointTimer)
                 {
-                    sActPoint = 5;
+                    sActPoint = ciACT_MAX;
                 }else{
                     // Only ciACT_MAX - sActPoint steps are tried. If none is in the past, the
                     // current value is kept.
@@ -1814,7 +1814,7 @@ public class SysManager : MonoBehaviour
         public static void RecoverTimeReset()
         {
             // The points still missing are clamped to 0..ciACT_MAX.
-            int heal = 5 - sActPoint;
+            int heal = ciACT_MAX - sActPoint;
             if(heal > ciACT_MAX) heal = ciACT_MAX;
             if(heal < 0) heal = 0;
 
