@@ -1603,9 +1603,8 @@ public class SysManager : MonoBehaviour
 				sActPoint = ciACT_MAX;
 			}
             sNetAction |= (uint)eNETACT.NETACT_ACT;
-		// The -60 here is the same step as ciLIFE_TIME. Example: life 3 with the timer at now+120,
-		// adding 1 gives life 4 and a timer at now+60.
-		sActPointTimer = sActPointTimer.AddMinutes( -60 * act_w );
+		// Example: life 3 with the timer at now+120, adding 1 gives life 4 and a timer at now+60.
+		sActPointTimer = sActPointTimer.AddMinutes( -ciLIFE_TIME * act_w );
         }
 
 		public static void SetItems(eITEMKIND kind_w, int cnt)
