@@ -193,7 +193,7 @@ public class GameUI : MonoBehaviour
 	void DispTime()
 	{
 		// The game time is counted in frames at 30 per second. For example, 2700 shows as 90.
-		int wTime						= SysManager.sGameTime/30;
+		int wTime						= SysManager.sGameTime/SysManager.ciFPS;
 		moTime.text						= wTime.ToString();
 	}
 	
