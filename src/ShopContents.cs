@@ -762,7 +762,7 @@ public class ShopContents : WindowBaseScript
 		switch ((eR1Move) mRNo1)
 		{
 			case eR1Move.R1_INIT_0:
-			mRNo1 = 1;
+			mRNo1 = (int)eR1Move.R1_MOVE_0;
 
 			mList.SetActive(true);
 			if (mDispType == ShopMode.eDISP.DISP_LIST)
@@ -974,7 +974,7 @@ public class ShopContents : WindowBaseScript
 			break;
 
 			case eR1Move.R1_MOVE_0:
-			mRNo1 = 2;
+			mRNo1 = (int)eR1Move.R1_MOVE_1;
 			
 			mbTweenEnd = false;
 			foreach (UITweener tween in mTweener)
