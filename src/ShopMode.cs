@@ -339,7 +339,7 @@ public class ShopMode : WindowBaseScript {
         if( DLManager.ResourcesOpen( asset ) != DLSTAT.OK ) {
             DLManager.ResourcesClose( asset );
             SysManager.sLoadIndicator.StopLoadingIndicator();
-            mRNo1 = 2;
+            mRNo1 = (int)eLoadR1.R1_LOAD_TERM;
             yield break;
         }
         
@@ -359,7 +359,7 @@ public class ShopMode : WindowBaseScript {
 
         if( sta == DLSTAT.ERROR ) {
             SysManager.sLoadIndicator.StopLoadingIndicator();
-            mRNo1 = 2;
+            mRNo1 = (int)eLoadR1.R1_LOAD_TERM;
             yield break;
         }
 
@@ -378,7 +378,7 @@ public class ShopMode : WindowBaseScript {
         }
 
         SysManager.sLoadIndicator.StopLoadingIndicator();
-        mRNo1 = 2;
+        mRNo1 = (int)eLoadR1.R1_LOAD_TERM;
     }
 
     private void menuSelect() {
@@ -424,7 +424,7 @@ public class ShopMode : WindowBaseScript {
 
                 mWindowObject = Instantiate( Resources.Load("Menu/Prefabs/ShopContentsPrefab") ) as GameObject;
                 if( mWindowObject != null ) {
-                    mRNo1 = 1;
+                    mRNo1 = (int)eShopping.MOVE_MOVE0;
                     mWindowBaseScript = mWindowObject.GetComponent<WindowBaseScript>();
                     if( mWindowBaseScript != null ) {
                         ShopContents tmpShopContents = mWindowObject.GetComponent<ShopContents>();
@@ -473,7 +473,7 @@ public class ShopMode : WindowBaseScript {
             case eRestore.RESTORE_INIT0:
                 mWindowObject = Instantiate( Resources.Load("Menu/Prefabs/WindowLabelItemPrefab") ) as GameObject;
                 if( mWindowObject != null ) {
-                    mRNo1 = 1;
+                    mRNo1 = (int)eRestore.RESTORE_INIT1;
                     if( mHitBan != null ) {
                         mHitBan.SetActive( false );
                     }
