@@ -420,7 +420,7 @@ public class ShopMode : WindowBaseScript {
                 mRNo1 = (int)eShopping.MOVE_MOVE0;
                 mMenuObject.SetActive( false );
 
-                bool bboota = true;
+                bool bOpenFailed = true;
 
                 mWindowObject = Instantiate( Resources.Load("Menu/Prefabs/ShopContentsPrefab") ) as GameObject;
                 if( mWindowObject != null ) {
@@ -435,14 +435,14 @@ public class ShopMode : WindowBaseScript {
                             } else {
                                 tmpShopContents.SetShopDispData( mShopKind, eDISP.DISP_LIST, eSHOPITEMKIND.RECOVERY__ | eSHOPITEMKIND.DOPING____ | eSHOPITEMKIND.AREAUNLOCK | eSHOPITEMKIND.ETC_______ );
                             }
-                            bboota = false;
+                            bOpenFailed = false;
                             if( mHitBan != null ) {
                                 mHitBan.SetActive( true );
                             }
                         }
                     }
                 }
-                if( bboota == true ) {
+                if( bOpenFailed == true ) {
                     mRNo0 = eRNo0.R0_MENU____;
                     mRNo1 = 0;
                 }
