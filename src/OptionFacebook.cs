@@ -189,7 +189,7 @@ public class OptionFacebook : MonoBehaviour
 					int next_prize = SysManager.CountWinPrize();
 					// A prize index of 128 or more means no next prize, so the label is left
 					// empty.
-					if(next_prize >= 128)
+					if(next_prize >= SysManager.ciVSPRIZE_MAX)
 					{
 						labelwk.text = string.Empty;
 					}
