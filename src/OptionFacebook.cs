@@ -244,11 +244,11 @@ public class OptionFacebook : MonoBehaviour
 
 					UISprite us = my_obj.GetComponent<UISprite>();
 
-					GameObject loxk = my_obj.transform.Find("lock").gameObject;
+					GameObject lock_obj = my_obj.transform.Find("lock").gameObject;
 					UISprite ls;
-					if(loxk != null)
+					if(lock_obj != null)
 					{
-						ls = loxk.GetComponent<UISprite>();
+						ls = lock_obj.GetComponent<UISprite>();
 					}
 					else
 					{
