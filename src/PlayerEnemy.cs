@@ -2140,69 +2140,69 @@ public class PlayerEnemy {
 	public static EnemyTypeTbl[] Json2EnemyTypeTbl(string jsonStr){
 
 		//Json文字列のデコード
-		List<object> hash = Json.Deserialize(jsonStr.ToString()) as List<object>;
+		List<object> list = Json.Deserialize(jsonStr.ToString()) as List<object>;
 
 		//Jsonか判定
-		if(hash==null){
+		if(list==null){
 			Debug.Log("Json2EnemyData : Json string Error.");
 			return null;
 		}
 
-		EnemyTypeTbl[] enemyTypeTbl = new EnemyTypeTbl[hash.Count];
+		EnemyTypeTbl[] enemyTypeTbl = new EnemyTypeTbl[list.Count];
 
 		int json_cnt = 0;
 		// Each element must be an object containing all ten attack lists. A list may be empty in
 		// the JSON, but the setters then throw when they pick from it.
-		foreach(Dictionary<string,object> a in hash){
+		foreach(Dictionary<string,object> entry in list){
 			enemyTypeTbl[json_cnt] = new EnemyTypeTbl();
 
-			List<object> work = a["mCloseAttack"] as List<object>;
+			List<object> work = entry["mCloseAttack"] as List<object>;
 			enemyTypeTbl[json_cnt].mCloseAttack = new int[work.Count];
 			for (int cnt=0;cnt < work.Count;cnt++){
 				enemyTypeTbl[json_cnt].mCloseAttack[cnt] = int.Parse(work[cnt].ToString());
 			}
 
-			work = a["mNearAttack"] as List<object>;
+			work = entry["mNearAttack"] as List<object>;
 			enemyTypeTbl[json_cnt].mNearAttack = new int[work.Count];
 			for (int cnt=0;cnt < work.Count;cnt++){
 				enemyTypeTbl[json_cnt].mNearAttack[cnt] = int.Parse(work[cnt].ToString());
 			}
-			work = a["mMiddleAttack"] as List<object>;
+			work = entry["mMiddleAttack"] as List<object>;
 			enemyTypeTbl[json_cnt].mMiddleAttack = new int[work.Count];
 			for (int cnt=0;cnt < work.Count;cnt++){
 				enemyTypeTbl[json_cnt].mMiddleAttack[cnt] = int.Parse(work[cnt].ToString());
 			}
-			work = a["mFarAttack"] as List<object>;
+			work = entry["mFarAttack"] as List<object>;
 			enemyTypeTbl[json_cnt].mFarAttack = new int[work.Count];
 			for (int cnt=0;cnt < work.Count;cnt++){
 				enemyTypeTbl[json_cnt].mFarAttack[cnt] = int.Parse(work[cnt].ToString());
 			}
-			work = a["mVsAirAttack"] as List<object>;
+			work = entry["mVsAirAttack"] as List<object>;
 			enemyTypeTbl[json_cnt].mVsAirAttack = new int[work.Count];
 			for (int cnt=0;cnt < work.Count;cnt++){
 				enemyTypeTbl[json_cnt].mVsAirAttack[cnt] = int.Parse(work[cnt].ToString());
 			}
-			work = a["mGedanAttack"] as List<object>;
+			work = entry["mGedanAttack"] as List<object>;
 			enemyTypeTbl[json_cnt].mGedanAttack = new int[work.Count];
 			for (int cnt=0;cnt < work.Count;cnt++){
 				enemyTypeTbl[json_cnt].mGedanAttack[cnt] = int.Parse(work[cnt].ToString());
 			}
-			work = a["mTyuudanAttack"] as List<object>;
+			work = entry["mTyuudanAttack"] as List<object>;
 			enemyTypeTbl[json_cnt].mTyuudanAttack = new int[work.Count];
 			for (int cnt=0;cnt < work.Count;cnt++){
 				enemyTypeTbl[json_cnt].mTyuudanAttack[cnt] = int.Parse(work[cnt].ToString());
 			}
-			work = a["mNageAttack"] as List<object>;
+			work = entry["mNageAttack"] as List<object>;
 			enemyTypeTbl[json_cnt].mNageAttack = new int[work.Count];
 			for (int cnt=0;cnt < work.Count;cnt++){
 				enemyTypeTbl[json_cnt].mNageAttack[cnt] = int.Parse(work[cnt].ToString());
 			}
-			work = a["mGCAttack"] as List<object>;
+			work = entry["mGCAttack"] as List<object>;
 			enemyTypeTbl[json_cnt].mGCAttack = new int[work.Count];
 			for (int cnt=0;cnt < work.Count;cnt++){
 				enemyTypeTbl[json_cnt].mGCAttack[cnt] = int.Parse(work[cnt].ToString());
 			}
-			work = a["mBulletAttack"] as List<object>;
+			work = entry["mBulletAttack"] as List<object>;
 			enemyTypeTbl[json_cnt].mBulletAttack = new int[work.Count];
 			for (int cnt=0;cnt < work.Count;cnt++){
 				enemyTypeTbl[json_cnt].mBulletAttack[cnt] = int.Parse(work[cnt].ToString());
