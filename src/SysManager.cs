@@ -1010,7 +1010,7 @@ public class SysManager : MonoBehaviour
 		/// </summary>
 		public static void DeviceChangeChallengeRestoreSub(int type_w=0)
 		{
-            uint axi, bxi, cxi, dxi;
+            uint lastArea, lastStage, areaNo, fileNo;
 			eGRIDTYPE eg;
             List<object> lstA = null;
             string path;
@@ -1043,16 +1043,16 @@ public class SysManager : MonoBehaviour
 			// areaServer uses the area*1000+stage format. Example: 2005 means areas 0 and 1 are
 			// fully cleared, stages 1-4 of area 2 are cleared, and stage 5 is opened but not
 			// cleared.
-			axi = areaServer / 1000u;
-			bxi = areaServer % 1000u;
+			lastArea = areaServer / 1000u;
+			lastStage = areaServer % 1000u;
 
-			for (cxi = 0u; cxi < axi + 1u; cxi++)
+			for (areaNo = 0u; areaNo < lastArea + 1u; areaNo++)
 			{
-                dxi = cxi + 1;
+                fileNo = areaNo + 1;
 
 				// Area files are named from 1 ("a1", "a2", ...) while area indexes start at 0. A
 				// missing file skips that area.
-				path = mapFolder + "/a" + dxi.ToString();
+				path = mapFolder + "/a" + fileNo.ToString();
 				temp = (TextAsset)Resources.Load(path, typeof(TextAsset));
 				if (null == temp) continue;
 
@@ -1071,16 +1071,16 @@ public class SysManager : MonoBehaviour
 	                    // ordinary stages, starting at 1.
 	                    if(eg != eGRIDTYPE.BOSS)
 	                    {
-	                        SysManager.SetAreaStageAdvance(cxi, (uint)jxi);
-	                        if(axi == cxi)
+	                        SysManager.SetAreaStageAdvance(areaNo, (uint)jxi);
+	                        if(lastArea == areaNo)
 	                        {
 	                            // The stage is opened before this test, so in the last area stage
-	                            // bxi ends up opened but not cleared.
-	                            if(jxi >= bxi) break;
+	                            // lastStage ends up opened but not cleared.
+	                            if(jxi >= lastStage) break;
 
-	                            SysManager.SetClearAreaStage(cxi, (uint)jxi);
+	                            SysManager.SetClearAreaStage(areaNo, (uint)jxi);
 	                        }else{
-	                            SysManager.SetClearAreaStage(cxi, (uint)jxi);
+	                            SysManager.SetClearAreaStage(areaNo, (uint)jxi);
 	                        }
 
 	                        jxi++;
