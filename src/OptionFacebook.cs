@@ -189,7 +189,7 @@ public class OptionFacebook : MonoBehaviour
 					int next_prize = SysManager.CountWinPrize();
 					// A prize index of 128 or more means no next prize, so the label is left
 					// empty.
-					if(next_prize >= 128)
+					if(next_prize >= SysManager.ciVSPRIZE_MAX)
 					{
 						labelwk.text = string.Empty;
 					}
@@ -244,11 +244,11 @@ public class OptionFacebook : MonoBehaviour
 
 					UISprite us = my_obj.GetComponent<UISprite>();
 
-					GameObject loxk = my_obj.transform.Find("lock").gameObject;
+					GameObject lock_obj = my_obj.transform.Find("lock").gameObject;
 					UISprite ls;
-					if(loxk != null)
+					if(lock_obj != null)
 					{
-						ls = loxk.GetComponent<UISprite>();
+						ls = lock_obj.GetComponent<UISprite>();
 					}
 					else
 					{

@@ -363,8 +363,8 @@ public class PlayerEnemy {
 		case Player.MOVESTATUS.MOVESTATUS_SUPER:
 			mEmTimer -= Time.deltaTime;
 			if( mEmTimer <= 0.0f ) {
-				// This follow-up roll during attacks gives 16 in 7/16 of cases, 32 in 6/16, and
-				// one case each for 18, 24 and 40. The cooldown here is six times the base sine.
+				// This follow-up roll during attacks gives 16 in 6/16 of cases, 32 in 6/16, and
+				// one case each for 18, 24, 34 and 40. The cooldown here is six times the base sine.
 				switch( UnityEngine.Random.Range( 0, 16 ) ) {
 				default:
 				case 0:
@@ -526,32 +526,32 @@ public class PlayerEnemy {
 	//****************************************************************
 	private void calc_transition() {
 		// 時間・体力取得
-		int a = SysManager.sGameTimeMax;
-		int b = SysManager.sGameTime;
+		int timeMax = SysManager.sGameTimeMax;
+		int timeNow = SysManager.sGameTime;
 
-		int c = SysManager.sPlayer[mParent.mPlID].miHPMax;
-		int d = SysManager.sPlayer[mParent.mPlID].miHP;
+		int hpMax = SysManager.sPlayer[mParent.mPlID].miHPMax;
+		int hpNow = SysManager.sPlayer[mParent.mPlID].miHP;
 
 		// 時間・体力の段階確認
 		int i, j;
 		// Remaining time and HP are each bucketed into quarters, strictly above each boundary. For
 		// example, with a max of 99 and 80 remaining, 80 > 74 gives bucket 0. The transition table
 		// must be at least 4x4, and the value read from it must be a valid index into mEmDataTbl.
-		if( b > ( a * 3 / 4 ) ) {
+		if( timeNow > ( timeMax * 3 / 4 ) ) {
 			i = 0;
-		} else if( b > ( a * 2 / 4 ) ) {
+		} else if( timeNow > ( timeMax * 2 / 4 ) ) {
 			i = 1;
-		} else if( b > ( a / 4 ) ) {
+		} else if( timeNow > ( timeMax / 4 ) ) {
 			i = 2;
 		} else {
 			i = 3;
 		}
 
-		if( d > ( c * 3 / 4 ) ) {
+		if( hpNow > ( hpMax * 3 / 4 ) ) {
 			j = 0;
-		} else if( d > ( c * 2 / 4 ) ) {
+		} else if( hpNow > ( hpMax * 2 / 4 ) ) {
 			j = 1;
-		} else if( d > ( c / 4 ) ) {
+		} else if( hpNow > ( hpMax / 4 ) ) {
 			j = 2;
 		} else {
 			j = 3;
@@ -1654,18 +1654,18 @@ public class PlayerEnemy {
 	/// </summary>
 	//****************************************************************
 	private void dash_f_set() {
-		int num;
+		int press;
 		if( mParent.mDirNow == 0 ) {
-			num = 8;
+			press = 8;
 		} else {
-			num = 2;
+			press = 2;
 		}
-		mParent.mPress = num;
+		mParent.mPress = press;
 		// Seeding the previous-input buffer with a release followed by the direction makes the
 		// parent read this frame's press as a double tap. That is what produces a dash or step
 		// from a single frame.
 		mParent.mOldPrs[ 0 ] = 0;
-		mParent.mOldPrs[ 1 ] = num;
+		mParent.mOldPrs[ 1 ] = press;
 	}
 
 
@@ -1675,28 +1675,28 @@ public class PlayerEnemy {
 	/// </summary>
 	//****************************************************************
 	private void step_f_set() {
-		int num;
+		int press;
 		if( mParent.mDirNow == 0 ) {
 			// The forward step adds bit 4 to the direction (12 = 8|4, 6 = 2|4). The back step uses
 			// the plain direction, so only the double tap makes it a step.
-			num = 12;
+			press = 12;
 		} else {
-			num = 6;
+			press = 6;
 		}
-		mParent.mPress = num;
+		mParent.mPress = press;
 		mParent.mOldPrs[ 0 ] = 0;
-		mParent.mOldPrs[ 1 ] = num;
+		mParent.mOldPrs[ 1 ] = press;
 	}
 	private void step_b_set() {
-		int num;
+		int press;
 		if( mParent.mDirNow == 0 ) {
-			num = 2;
+			press = 2;
 		} else {
-			num = 8;
+			press = 8;
 		}
-		mParent.mPress = num;
+		mParent.mPress = press;
 		mParent.mOldPrs[ 0 ] = 0;
-		mParent.mOldPrs[ 1 ] = num;
+		mParent.mOldPrs[ 1 ] = press;
 	}
 
 
@@ -2140,69 +2140,69 @@ public class PlayerEnemy {
 	public static EnemyTypeTbl[] Json2EnemyTypeTbl(string jsonStr){
 
 		//Json文字列のデコード
-		List<object> hash = Json.Deserialize(jsonStr.ToString()) as List<object>;
+		List<object> list = Json.Deserialize(jsonStr.ToString()) as List<object>;
 
 		//Jsonか判定
-		if(hash==null){
+		if(list==null){
 			Debug.Log("Json2EnemyData : Json string Error.");
 			return null;
 		}
 
-		EnemyTypeTbl[] enemyTypeTbl = new EnemyTypeTbl[hash.Count];
+		EnemyTypeTbl[] enemyTypeTbl = new EnemyTypeTbl[list.Count];
 
 		int json_cnt = 0;
-		// Each element must be an object containing all nine attack lists. A list may be empty in
+		// Each element must be an object containing all ten attack lists. A list may be empty in
 		// the JSON, but the setters then throw when they pick from it.
-		foreach(Dictionary<string,object> a in hash){
+		foreach(Dictionary<string,object> entry in list){
 			enemyTypeTbl[json_cnt] = new EnemyTypeTbl();
 
-			List<object> work = a["mCloseAttack"] as List<object>;
+			List<object> work = entry["mCloseAttack"] as List<object>;
 			enemyTypeTbl[json_cnt].mCloseAttack = new int[work.Count];
 			for (int cnt=0;cnt < work.Count;cnt++){
 				enemyTypeTbl[json_cnt].mCloseAttack[cnt] = int.Parse(work[cnt].ToString());
 			}
 
-			work = a["mNearAttack"] as List<object>;
+			work = entry["mNearAttack"] as List<object>;
 			enemyTypeTbl[json_cnt].mNearAttack = new int[work.Count];
 			for (int cnt=0;cnt < work.Count;cnt++){
 				enemyTypeTbl[json_cnt].mNearAttack[cnt] = int.Parse(work[cnt].ToString());
 			}
-			work = a["mMiddleAttack"] as List<object>;
+			work = entry["mMiddleAttack"] as List<object>;
 			enemyTypeTbl[json_cnt].mMiddleAttack = new int[work.Count];
 			for (int cnt=0;cnt < work.Count;cnt++){
 				enemyTypeTbl[json_cnt].mMiddleAttack[cnt] = int.Parse(work[cnt].ToString());
 			}
-			work = a["mFarAttack"] as List<object>;
+			work = entry["mFarAttack"] as List<object>;
 			enemyTypeTbl[json_cnt].mFarAttack = new int[work.Count];
 			for (int cnt=0;cnt < work.Count;cnt++){
 				enemyTypeTbl[json_cnt].mFarAttack[cnt] = int.Parse(work[cnt].ToString());
 			}
-			work = a["mVsAirAttack"] as List<object>;
+			work = entry["mVsAirAttack"] as List<object>;
 			enemyTypeTbl[json_cnt].mVsAirAttack = new int[work.Count];
 			for (int cnt=0;cnt < work.Count;cnt++){
 				enemyTypeTbl[json_cnt].mVsAirAttack[cnt] = int.Parse(work[cnt].ToString());
 			}
-			work = a["mGedanAttack"] as List<object>;
+			work = entry["mGedanAttack"] as List<object>;
 			enemyTypeTbl[json_cnt].mGedanAttack = new int[work.Count];
 			for (int cnt=0;cnt < work.Count;cnt++){
 				enemyTypeTbl[json_cnt].mGedanAttack[cnt] = int.Parse(work[cnt].ToString());
 			}
-			work = a["mTyuudanAttack"] as List<object>;
+			work = entry["mTyuudanAttack"] as List<object>;
 			enemyTypeTbl[json_cnt].mTyuudanAttack = new int[work.Count];
 			for (int cnt=0;cnt < work.Count;cnt++){
 				enemyTypeTbl[json_cnt].mTyuudanAttack[cnt] = int.Parse(work[cnt].ToString());
 			}
-			work = a["mNageAttack"] as List<object>;
+			work = entry["mNageAttack"] as List<object>;
 			enemyTypeTbl[json_cnt].mNageAttack = new int[work.Count];
 			for (int cnt=0;cnt < work.Count;cnt++){
 				enemyTypeTbl[json_cnt].mNageAttack[cnt] = int.Parse(work[cnt].ToString());
 			}
-			work = a["mGCAttack"] as List<object>;
+			work = entry["mGCAttack"] as List<object>;
 			enemyTypeTbl[json_cnt].mGCAttack = new int[work.Count];
 			for (int cnt=0;cnt < work.Count;cnt++){
 				enemyTypeTbl[json_cnt].mGCAttack[cnt] = int.Parse(work[cnt].ToString());
 			}
-			work = a["mBulletAttack"] as List<object>;
+			work = entry["mBulletAttack"] as List<object>;
 			enemyTypeTbl[json_cnt].mBulletAttack = new int[work.Count];
 			for (int cnt=0;cnt < work.Count;cnt++){
 				enemyTypeTbl[json_cnt].mBulletAttack[cnt] = int.Parse(work[cnt].ToString());

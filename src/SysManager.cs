@@ -1010,7 +1010,7 @@ public class SysManager : MonoBehaviour
 		/// </summary>
 		public static void DeviceChangeChallengeRestoreSub(int type_w=0)
 		{
-            uint axi, bxi, cxi, dxi;
+            uint lastArea, lastStage, areaNo, fileNo;
 			eGRIDTYPE eg;
             List<object> lstA = null;
             string path;
@@ -1043,16 +1043,16 @@ public class SysManager : MonoBehaviour
 			// areaServer uses the area*1000+stage format. Example: 2005 means areas 0 and 1 are
 			// fully cleared, stages 1-4 of area 2 are cleared, and stage 5 is opened but not
 			// cleared.
-			axi = areaServer / 1000u;
-			bxi = areaServer % 1000u;
+			lastArea = areaServer / 1000u;
+			lastStage = areaServer % 1000u;
 
-			for (cxi = 0u; cxi < axi + 1u; cxi++)
+			for (areaNo = 0u; areaNo < lastArea + 1u; areaNo++)
 			{
-                dxi = cxi + 1;
+                fileNo = areaNo + 1;
 
 				// Area files are named from 1 ("a1", "a2", ...) while area indexes start at 0. A
 				// missing file skips that area.
-				path = mapFolder + "/a" + dxi.ToString();
+				path = mapFolder + "/a" + fileNo.ToString();
 				temp = (TextAsset)Resources.Load(path, typeof(TextAsset));
 				if (null == temp) continue;
 
@@ -1071,16 +1071,16 @@ public class SysManager : MonoBehaviour
 	                    // ordinary stages, starting at 1.
 	                    if(eg != eGRIDTYPE.BOSS)
 	                    {
-	                        SysManager.SetAreaStageAdvance(cxi, (uint)jxi);
-	                        if(axi == cxi)
+	                        SysManager.SetAreaStageAdvance(areaNo, (uint)jxi);
+	                        if(lastArea == areaNo)
 	                        {
 	                            // The stage is opened before this test, so in the last area stage
-	                            // bxi ends up opened but not cleared.
-	                            if(jxi >= bxi) break;
+	                            // lastStage ends up opened but not cleared.
+	                            if(jxi >= lastStage) break;
 
-	                            SysManager.SetClearAreaStage(cxi, (uint)jxi);
+	                            SysManager.SetClearAreaStage(areaNo, (uint)jxi);
 	                        }else{
-	                            SysManager.SetClearAreaStage(cxi, (uint)jxi);
+	                            SysManager.SetClearAreaStage(areaNo, (uint)jxi);
 	                        }
 
 	                        jxi++;
@@ -1603,9 +1603,8 @@ public class SysManager : MonoBehaviour
 				sActPoint = ciACT_MAX;
 			}
             sNetAction |= (uint)eNETACT.NETACT_ACT;
-		// The -60 here is the same step as ciLIFE_TIME. Example: life 3 with the timer at now+120,
-		// adding 1 gives life 4 and a timer at now+60.
-		sActPointTimer = sActPointTimer.AddMinutes( -60 * act_w );
+		// Example: life 3 with the timer at now+120, adding 1 gives life 4 and a timer at now+60.
+		sActPointTimer = sActPointTimer.AddMinutes( -ciLIFE_TIME * act_w );
         }
 
 		public static void SetItems(eITEMKIND kind_w, int cnt)
@@ -1766,12 +1765,12 @@ public class SysManager : MonoBehaviour
             DateTime n1 = DateTime.Now;
             DateTime n2;
             int actTmp = sActPoint;
-            if (sActPoint < 5)
+            if (sActPoint < ciACT_MAX)
             {
                 // Once the full-refill moment has passed, life jumps straight to the maximum.
                 if (DateTime.Now > sActPointTimer)
                 {
-                    sActPoint = 5;
+                    sActPoint = ciACT_MAX;
                 }else{
                     // Only ciACT_MAX - sActPoint steps are tried. If none is in the past, the
                     // current value is kept.
@@ -1814,7 +1813,7 @@ public class SysManager : MonoBehaviour
         public static void RecoverTimeReset()
         {
             // The points still missing are clamped to 0..ciACT_MAX.
-            int heal = 5 - sActPoint;
+            int heal = ciACT_MAX - sActPoint;
             if(heal > ciACT_MAX) heal = ciACT_MAX;
             if(heal < 0) heal = 0;
 
